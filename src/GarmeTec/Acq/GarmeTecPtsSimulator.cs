@@ -1,0 +1,763 @@
+using System;
+using System.Collections;
+using System.Resources;
+using System.Threading;
+
+using RaltaLia.GarmeTec.Acq.Resources.Translation;
+using RaltaLia.GarmeTec.LVEmsCommon;
+using RaltaLia.Acq;
+
+namespace RaltaLia.GarmeTec.Acq
+{
+    /// <summary>
+    /// Answers the acquisition and control commands with synthetic data so the lab software runs
+    /// with no module attached. Every generated reply is queued in signals and copied out by
+    /// ReadAcq.
+    /// </summary>
+    class GarmeTecPtsSimulator : GarmeTecPtsServer
+    {
+        private ArrayList signals;           // Contains the trace to display
+        private long firstInitTime;
+
+        // Acquisition/Control Table of Scope application
+        private int nbPoints;               // Number of cells taken for an input
+        private byte nbInputs;              // Number of inputs
+        private byte[] inputs;              // Contains the inputs number
+        private double samplingFreq;        // Sampling frequency
+        private byte range;                 // Range selection
+        private bool encoder;               // Encoder selection
+        string serialNumber = "";
+        private LVEmsSignal[] param = new LVEmsSignal[16];
+        private Random rnd = new Random();
+        private int sourceLoadType;
+        private int lastSourceLoadType;
+        private int parameterType;
+        private float voltage;
+        private float current;
+        float temperature;
+        private float speed;
+        private float torque;
+        private long lastTime;
+        private double delay;
+        private int sourceLoadState;
+        private float encoderValue;
+        private bool trigHard;
+       
+        private float trigLevel;
+        private bool trigDetected;
+        private int functionNo = -1;
+
+        private bool started;
+        private double phaseE3;
+        private double phaseE4;
+        private long tInit;
+
+        /// <summary>
+        /// sn is the zero-based module index. The serial number is stored as its decimal text and
+        /// shown one higher by GetModuleSerialNumber.
+        /// </summary>
+        public GarmeTecPtsSimulator(int sn)
+        {
+            serialNumber = sn.ToString();
+            signals = new ArrayList();
+            firstInitTime = DateTime.Now.Ticks;
+            inputs = new byte[16];  
+            for (int i = 0; i < 8; i++)
+            {
+                // The limits are kept on raw 12-bit counts. The analog inputs span -10 to 10 so
+                // that the AI channels scale over that range in Generate9063Inputs.
+                inputHighMax[i] = 4094;
+                inputHighMin[i] = 0;
+                inputLowMax[i] = 4094;
+                inputLowMin[i] = 0;
+                inputAIMax[i] = 4094;
+                inputAIMin[i] = 0;
+                inputAIMaxRange[i] = 10;
+                inputAIMinRange[i] = -10;
+            }
+            for (int i=0; i<2; i++)
+            {
+                outputAOMax[i] = 4095;
+                outputAOMin[i] = 0;
+            }
+
+            // All 16 slots must exist before InitParameters or Generate9063Inputs index them.
+            // Slots 0-3 and 4-7 are the paired inputs and slots 8-15 are the AI inputs.
+            for (int i = 0; i < 16; i++)
+            {
+                param[i] = new LVEmsSignal();
+            }
+        }
+
+
+        public override void GetModuleSerialNumber(ref string sn)
+        {
+            // Only indices 0, 1 and 2 get their own label. Any other index falls back to the
+            // generic label, still numbered from one, so sn 5 reads as "6" followed by
+            // Strings.ModuleN.
+            switch (serialNumber)
+            {
+                case "0": sn = (Convert.ToInt16(serialNumber) + 1).ToString() + Strings.Module0;
+                    break;
+                case "1": sn = (Convert.ToInt16(serialNumber) + 1).ToString() + Strings.Module1;
+                    break;
+                case "2": sn = (Convert.ToInt16(serialNumber) + 1).ToString() + Strings.Module2;
+                    break;
+                default: sn = (Convert.ToInt16(serialNumber) + 1).ToString() + Strings.ModuleN;
+                    break;
+            }
+        }
+
+
+        public override bool ReadAcq(int length, byte[] data, byte endPoint)
+        {
+            // Endpoint 130, and endpoint 129 with more than one byte, return the sample buffer.
+            // Endpoint 129 with a single byte is the trigger poll, and every other endpoint
+            // returns the control-function reply.
+            if (endPoint == 130 || (endPoint == 129 && length > 1))
+            {
+                if (encoder)
+                {
+                    // The last two bytes of the buffer are reserved for the encoder value, so
+                    // samples stop two bytes short. Any bytes beyond signals.Count are left as the
+                    // caller passed them.
+                    for (int i = 0; i < length - 2; i++)
+                    {
+                        if (i < signals.Count) data[i] = (byte)signals[i];
+                    }
+                    // The encoder value is offset by 32768 so that a signed value becomes an
+                    // unsigned 16-bit count, written low byte first. A value of -1 becomes 32767,
+                    // giving 0x7F in the high byte and 0xFF in the low byte. The index length -
+                    // 512 equals length - 2 only when length is 514.
+                    data[length - 512 + 1] = (byte)((encoderValue + 32768) / 256);
+                    data[length - 512] = (byte)((encoderValue + 32768) % 256);
+
+                }
+                else
+                {
+                    for (int i = 0; i < length; i++)
+                    {
+                        if (i < signals.Count) data[i] = (byte)signals[i];
+                    }
+                }
+            }
+            else if (endPoint == 129)
+            {
+                // A hardware-trigger request gives one real trigger answer and is then cleared, so
+                // later polls report triggered (1) until the next AskScopeHardData.
+                if (trigHard)
+                {
+                    if (trigDetected) data[0] = 1;
+                    else data[0] = 0;
+                    trigHard = false;
+                }
+                else data[0] = 1;
+            }
+            else
+            {
+                switch (functionNo)
+                {
+                    case 29:
+                        // Function 29 reports the phase angle, amplitude and frequency between E3
+                        // (param[2]) and E4 (param[3]). When it is not started, it only resets the
+                        // time base and returns zeros.
+                        if (started)
+                        {
+                           
+                            DateTime d1 =  DateTime.Now;
+                            long temp = d1.Ticks;
+                           
+                            // DateTime ticks are 100 ns units, so dividing by 1e7 gives seconds
+                            // since the previous poll.
+                            double deltaT = (temp - tInit) / 10000000.0;
+                            tInit = temp; 
+                            double angle;
+                            // When the frequencies differ, each phase advances on its own from the
+                            // time elapsed, so the angle drifts. When they are equal, the angle is
+                            // the fixed difference of the configured phases in degrees. The + 360
+                            // then % 360 keeps the result in 0 to 360.
+                            if (param[3].frequency != param[2].frequency)
+                            {
+                                phaseE3 += (deltaT * param[2].frequency * 360);
+                                phaseE3 = phaseE3 % 360;
+                                phaseE4 += (deltaT * param[3].frequency * 360);
+                                phaseE4 = phaseE4 % 360;
+                                angle = (phaseE3 - phaseE4 + 360) % 360;
+                            }
+                            else
+                            {
+                                angle = (param[3].phase - param[2].phase) * 180 / Math.PI;
+                                angle = (angle + 360) % 360;
+                            }
+
+                            // The angle goes out as a big-endian 16-bit value of whole degrees.
+                            data[0] = (byte)(angle / 256);
+                            data[1] = (byte)(angle % 256);
+
+                            // Amplitude is scaled so that 800 maps to 2048 counts. For example,
+                            // 400 gives 1024, which is bytes 4 and 0. Frequency is sent in
+                            // hundredths, so 60 Hz goes out as 6000.
+                            data[2] = (byte)(param[3].amplitude * 2048 / 800 / 256);
+                            data[3] = (byte)(param[3].amplitude * 2048 / 800 % 256);
+                            data[4] = (byte)(param[2].amplitude * 2048 / 800 / 256);
+                            data[5] = (byte)(param[2].amplitude * 2048 / 800 % 256);
+                            data[6] = (byte)(param[3].frequency * 100 / 256);
+                            data[7] = (byte)(param[3].frequency * 100 % 256);
+                            data[8] = (byte)(param[2].frequency * 100 / 256);
+                            data[9] = (byte)(param[2].frequency * 100 % 256);
+                        }
+                        else 
+                        {
+                            tInit = DateTime.Now.Ticks;
+                            data[0] = 0; data[1] = 0; data[2] = 0; data[3] = 0; data[4] = 0;
+                            data[5] = 0; data[6] = 0; data[7] = 0; data[8] = 0; data[9] = 0;
+                        }
+                        break;
+                    default:
+                        data[0] = 0;
+                        data[1] = 0;
+                        // The guards stop a write past the end when the caller's buffer is shorter
+                        // than 4 bytes.
+                        if(data.GetLength(0) > 2) data[2] = 0;
+                        if (data.GetLength(0) > 3) data[3] = 0;
+                        break;
+                }
+            }
+            return true;
+        }
+
+        public override bool WriteAcq(LVEmsCommand cmd)
+        {
+            switch (cmd.name)
+            {
+                case LVEmsGlobal.Commands.SetInitTable:
+                    {
+                        // The repeat count goes out minus one, so 1 is added back. Sampling
+                        // frequency is then the 72 MHz clock divided by (repeat × rate − 0.5). For
+                        // example, repeat 1 and rate 7200 gives about 10000 Hz.
+                        int nbRepeat = cmd.command[0] * 256 + cmd.command[1] + 1;
+                        int SampleRate = cmd.command[2] * 256 + cmd.command[3];
+
+                        samplingFreq = 72000000d / (nbRepeat * SampleRate - 0.5);
+                        nbInputs = cmd.command[5];
+                        // command[4] holds the total cell count in units of 256, split evenly
+                        // across the inputs. For example, 8 × 256 cells with 4 inputs gives 512
+                        // points per input. Zero inputs gives zero points instead of dividing by
+                        // zero.
+                        nbPoints = nbInputs > 0 ? cmd.command[4] * 256 / nbInputs : 0;
+                        // The input numbers start at command[6]. The inputs array holds 16
+                        // entries, so nbInputs must not exceed 16.
+                        for (int i = 0; i < nbInputs; i++)
+                        {
+                            inputs[i] = cmd.command[6 + i];
+                        }
+                        // Bit 1 of command[23] turns on the encoder, which reserves the last two
+                        // bytes of the sample buffer in ReadAcq.
+                        encoder = ((cmd.command[23] & 0x02) != 0);
+                        // The trigger level is compared against raw counts from 0 to 4094 in
+                        // GenerateWaveForm.
+                        trigLevel = cmd.command[24] * 256 + cmd.command[25];
+                        break;
+                    }
+                case LVEmsGlobal.Commands.SetRelayOrEncoderTable:
+                    {
+                        range = cmd.command[1];
+                        break;
+                    }
+                case LVEmsGlobal.Commands.SetInitTableForPhasorRef:
+                    {
+                        int nbRepeat = cmd.command[0] * 256 + cmd.command[1] + 1;
+                        int SampleRate = cmd.command[2] * 256 + cmd.command[3];
+
+                        samplingFreq = 72000000d / (nbRepeat * SampleRate - 0.5);
+                        nbInputs = cmd.command[5];
+                        nbPoints = nbInputs > 0 ? cmd.command[4] * 256 / nbInputs : 0;
+                        for (int i = 0; i < nbInputs; i++)
+                        {
+                            inputs[i] = cmd.command[6 + i];
+                        }
+                        // This variant also carries the range bits at command[22], whereas
+                        // SetRelayOrEncoderTable carries them at command[1].
+                        range = cmd.command[22];
+                        encoder = ((cmd.command[23] & 0x02) != 0);
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskScopeData:
+                    {
+                        // The software is asking for a trace. We calculate the delay
+                        // taking into account the sampling frequency
+                        // and we wait this delay before sending the answer.
+                        // This delay shall correspond to the delay in the real application
+                        Thread.Sleep((int)(nbPoints / samplingFreq) * 1000);
+                        // The real trace is produced here and read back later through ReadAcq.
+                        Generate9063Inputs();
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskScopeHardData:
+                    trigHard = true;
+                    Generate9063Inputs();
+                    break;
+                case LVEmsGlobal.Commands.AskHarmonicData:
+                    Generate9063Inputs();
+                    break;
+                case LVEmsGlobal.Commands.AskHarmonicDataAutomatic:
+                    Generate9063Inputs();
+                    break;
+                case LVEmsGlobal.Commands.AskPhasorRef:
+                    Generate9063Inputs();
+                    break;
+                case LVEmsGlobal.Commands.AskPhasorData:
+                    Generate9063Inputs();
+                    break;
+                case LVEmsGlobal.Commands.AskMeteringData:
+                    Generate9063Inputs();
+                    break;
+                case LVEmsGlobal.Commands.AskSeriesCompensationData:
+                    Generate9063Inputs();
+                    break;
+
+                case LVEmsGlobal.Commands.SetInitControl:
+                    {
+                        functionNo = cmd.command[0];
+                        // Bit 0 of command[3] starts or stops the selected control function.
+                        started = ((cmd.command[3] & 0x01) != 0);
+                        break;
+                    }
+
+                case LVEmsGlobal.Commands.SetInit8960:
+                case LVEmsGlobal.Commands.Ask8960Data:
+                    {
+                        sourceLoadType = cmd.command[1];
+                        parameterType = cmd.command[2];
+                        // Parameter types 0 and 1 set a voltage or a current on the sources (10 to
+                        // 16). Other types set speed (9) or torque (10).
+                        if (parameterType == 0 || parameterType == 1)
+                        {
+                            switch (sourceLoadType)
+                            {
+                                case 10:
+                                case 11:
+                                case 12:
+                                case 13:
+                                case 14:
+                                case 15:
+                                case 16:
+                                    DateTime d1 =  DateTime.Now;
+                                    long temp = d1.Ticks;
+
+                                    // The elapsed seconds since the previous call drive the
+                                    // simulated drift. A change of source type resets the state to
+                                    // 20 degrees and zero current. Because only types 10 to 16
+                                    // reach this branch, the voltage always resets to zero here.
+                                    if (sourceLoadType == lastSourceLoadType)
+                                    {
+                                        delay = temp - lastTime;
+                                        delay = delay / 10000000.0;
+
+                                    }
+                                    else
+                                    {
+                                        delay = 0;
+                                        
+                                        
+                                        if (sourceLoadType == 8)
+                                        {
+                                            voltage = -50;
+
+                                        }
+                                        else
+                                        {
+                                            voltage = 0;
+                                        }
+                                        current = 0;
+                                        temperature = 20;
+                                    }
+                                    lastTime = temp;
+                                    // command[3] flags that a new setpoint is present. The raw
+                                    // 12-bit value is scaled linearly, so 0 gives about -154.7 V
+                                    // and 4095 gives about +154.6 V, or about -8.6 A to +8.6 A for
+                                    // current.
+                                    if (cmd.command[3] != 0)
+                                    {
+                                        if (parameterType == 0)
+                                        {
+                                            voltage = cmd.command[4] * 256 + cmd.command[5];
+                                            voltage = voltage / 4095 * 309.3363f - 154.70592f;
+                                        }
+                                        else
+                                        {
+                                            current = cmd.command[6] * 256 + cmd.command[7];
+                                            current = current / 4095 * 17.2f - 8.6021f;
+                                        }
+                                    }
+                                    break;
+                            }
+                        }
+                        else
+                        {
+                            switch (sourceLoadType)
+                            {
+                                case 9:
+                                    {
+                                        if (cmd.command[3] != 0)
+                                        {
+                                            speed = cmd.command[4] * 256 + cmd.command[5];
+                                            // 0 to 4095 maps to -2500 to +2500 for speed and -3 to
+                                            // +3 for torque.
+                                            speed = speed / 4095 * 5000 - 2500;
+                                        }
+                                        break;
+                                    }
+                                case 10:
+                                    {
+                                        if (cmd.command[3] != 0)
+                                        {
+                                            torque = cmd.command[6] * 256 + cmd.command[7];
+                                            torque = torque / 4095 * 6 - 3;
+                                        }
+                                        break;
+                                    }
+
+                            }
+                        }
+
+                        // This must be recorded after the delay is computed so that the next call
+                        // can tell whether the type changed.
+                        lastSourceLoadType = sourceLoadType;
+                        Generate8960Inputs();
+                        break;
+                    }
+
+                case LVEmsGlobal.Commands.Ask8960Switch:
+                    {
+                        Generate8960Inputs();
+                        break;
+                    }
+
+
+            }
+            return true;
+        }
+
+
+        
+
+        public void InitParameters(int i, LVEmsSignal signal)
+        {
+            
+                param[i].waveForm = signal.waveForm;
+                param[i].amplitude = signal.amplitude;
+                param[i].frequency = signal.frequency;
+                param[i].phase = signal.phase;
+                param[i].DC = signal.DC;
+           
+        }
+
+        public void InitSourceLoadSwitch(int state)
+        {
+            sourceLoadState = state;
+        }
+
+        public void SetEncoderValue(float value)
+        {
+            encoderValue = value;
+        }
+
+        /// <summary>
+        /// Builds one interleaved trace. For each point, each selected input in order writes its
+        /// sample as two bytes, low byte first.
+        /// </summary>
+        private void Generate9063Inputs()
+        {
+            double duration = nbPoints / samplingFreq;
+            ArrayList tabFormes = new System.Collections.ArrayList();
+
+            for (int i = 0; i < 4; i++)
+            {
+                // A set range bit selects the ×10 lower scale for that input: ±80 instead of ±800
+                // for inputs 0-3, and ±4 instead of ±40 for inputs 4-7.
+                param[i].max = (range & (1 << i)) == 0 ? 800 : 80;
+                param[i].min = (range & (1 << i)) == 0 ? -800 : -80;
+            }
+            for (int i = 4; i < 8; i++)
+            {
+                param[i].max = (range & (1 << i)) == 0 ? 40 : 4;
+                param[i].min = (range & (1 << i)) == 0 ? -40 : -4;
+            }
+
+            for (int i = 8; i < 16; i++)
+            {
+                param[i].max = inputAIMaxRange[i - 8];
+                param[i].min = inputAIMinRange[i - 8];
+            }
+
+            DateTime d1 = DateTime.Now;
+            // Time runs from construction, so traces taken one after another carry on the waveform
+            // instead of restarting at phase zero.
+            double temp = d1.Ticks - firstInitTime;
+            temp = temp / 10000000.0;
+
+            tabFormes.Clear();
+            for (int z = 0; z < nbInputs; z++)
+            {
+
+                LVEmsSignal p;
+                // Even input numbers 0-6 map to slots 0-3 and odd numbers 1-7 map to slots 4-7.
+                // For example, input 5 uses slot 6. Any other number indexes param directly and
+                // has its DC rescaled from the ±10 scale to the slot's span.
+                if (inputs[z] == 0 || inputs[z] == 2 || inputs[z] == 4 || inputs[z] == 6)
+                    p = param[inputs[z] / 2].Clone();
+                else if (inputs[z] == 1 || inputs[z] == 3 || inputs[z] == 5 || inputs[z] == 7)
+                    p = param[(inputs[z] - 1) / 2 + 4].Clone();
+                else
+                {
+                    p = param[inputs[z]].Clone();
+                    p.DC = p.DC * (p.max - p.min) / 20;
+                }
+
+                double scale = 4094;
+
+                int[] tabForme1 = GenerateWaveForm(nbPoints, duration, temp, p, scale);
+                tabFormes.Add(tabForme1);
+
+            }
+            signals.Clear();
+            for (int i = 0; i < nbPoints; i++)
+            {
+
+                for (int y = 0; y < tabFormes.Count; y++)
+                {
+                    // Samples are sent inverted against 4095.
+                    int Signal = 4095 - (((int[])tabFormes[y])[i]);
+                    signals.Add((byte)(Signal % 256));
+                    signals.Add((byte)(Signal / 256));
+                }
+            }
+        }
+
+        public void Generate8960Inputs()
+        {
+            byte[] data = new byte[15];
+            int[] moduleDAC = new int[7];
+            signals.Clear();
+            // Source/load state 0 selects the load model, and any other value selects the
+            // power-supply model.
+            if (sourceLoadState == 0) 
+            {
+                GenerateLoadInputs(ref moduleDAC);
+            }
+            else
+            {
+                GeneratePowerSupplyInputs(ref moduleDAC);
+            }
+          
+            data[0] = (byte)sourceLoadState;
+            // The first two values go out as 32-bit big-endian and the third as 16-bit. Only the
+            // first 11 of the 15 bytes are filled, and the last 4 stay zero.
+            data[1] = (byte)(moduleDAC[0] / 16777216);
+            data[2] = (byte)((moduleDAC[0] / 65536) & 0xff);
+            data[3] = (byte)((moduleDAC[0] / 256) & 0xff);
+            data[4] = (byte)(moduleDAC[0] % 256);
+            data[5] = (byte)(moduleDAC[1] / 16777216);
+            data[6] = (byte)((moduleDAC[1] / 65536) & 0xff);
+            data[7] = (byte)((moduleDAC[1] / 256) & 0xff);
+            data[8] = (byte)(moduleDAC[1] % 256);
+            data[9] = (byte)(moduleDAC[2] / 256);
+            data[10] = (byte)(moduleDAC[2] % 256);
+
+            for (int i = 0; i < data.GetLength(0); i++)
+            {
+                signals.Add(data[i]);
+            }
+        }
+
+        private void GeneratePowerSupplyInputs(ref int[] data)
+        {
+            Random rand = new Random();
+            switch (sourceLoadType)
+            {
+                case 0:
+                case 3:
+                    data[0] = rand.Next(8386560);
+                    data[1] = rand.Next(8386560);
+                    data[2] = rand.Next(4095);
+                    break;
+                case 10:
+                    // Each type advances the simulated voltage, current and temperature by the
+                    // elapsed delay. The values are then re-encoded on the same linear scales as
+                    // WriteAcq: 23-bit-sized counts for voltage and current, and 12 bits over -100
+                    // to 100 for temperature.
+                    if (parameterType == 0) current = (float)(current - current * (1 - Math.Pow(0.9, delay)));
+                    else voltage = (float)(voltage + delay / 5);
+                    temperature = (float)(temperature + current / 50);
+                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
+                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
+                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
+                    break;
+                case 11:
+                    voltage = (float)(voltage + (delay / 5) * current / 3.21);
+                    temperature = (float)(temperature + current / 50);
+                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
+                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
+                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
+                    break;
+                case 12:
+                    voltage = (float)(voltage + (delay / 5) * current / 3.21);
+                    temperature = (float)(temperature + current / 50);
+                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
+                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
+                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
+                    break;
+                case 13:
+                    if (voltage < 15)
+                        voltage = (float)(voltage + (delay / 5) * current / 3.21);
+                    else
+                        voltage = (float)(voltage - (delay / 5) * current / 3.21);
+                    temperature = (float)(temperature + current / 50);
+                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
+                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
+                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
+                    break;
+                case 14:
+                    voltage = (float)(voltage + (delay / 5) * current / 3.21);
+                    temperature = (float)(temperature + current * voltage / 150);
+                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
+                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
+                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
+                    break;
+                case 15:
+                    voltage = (float)(voltage + (delay / 5) * current / 3.21);
+                    temperature = (float)(temperature + current * voltage / 150);
+                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
+                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
+                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
+                    break;
+                case 16:
+                    voltage = (float)(voltage - (delay / 5) * current / 3.21);
+                    temperature = (float)(temperature + current * voltage / 150);
+                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
+                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
+                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
+                    break;
+            }
+            data[0] = 0;
+            data[1] = 0;
+            data[2] = 0;
+        }
+
+        private void GenerateLoadInputs(ref int[] data)
+        {
+            Random rand = new Random();
+            switch (sourceLoadType)
+            {
+                case 0:
+                case 1:
+                case 2:
+                case 3:
+                case 4:
+                case 5:
+                case 6:
+                case 7:
+                    data[0] = rand.Next(8386560);
+                    data[1] = rand.Next(8386560);
+                    data[2] = rand.Next(4095);
+                    break;
+                case 9:
+                    data[0] = (int)((speed - (-2500)) / 5000 * 8386560 + 0.5);
+                    break;
+                case 10:
+                    data[1] = (int)((torque - (-3)) / 6 * 8386560 + 0.5);
+                    break;
+                case 11:
+                    break;
+                case 12:
+                    break;
+                case 13:
+                    break;
+            }
+            data[0] = 0;
+            data[1] = 0;
+            data[2] = 0;
+        }
+
+
+        /// <summary>
+        /// Returns nbrPts samples starting at initTime and spaced duration/nbrPts apart. Each
+        /// sample is the value offset by half of the max − min span and scaled to 0..scale. The
+        /// amplitude is treated as RMS and converted to peak, for example ×√2 for a sine. The loop
+        /// also sets trigDetected if any sample exceeds trigLevel.
+        /// </summary>
+        private int[] GenerateWaveForm(int nbrPts, double duration, double initTime, LVEmsSignal s, double scale)
+        {
+            double w = 2 * Math.PI * s.frequency;
+            int[] tab = new int[nbrPts];
+            double amplitude;
+            switch (s.waveForm)
+            {
+                case LVEmsSignal.WaveForm.Sinus:
+                    amplitude = s.amplitude * Math.Sqrt(2);
+                    break;
+
+                case LVEmsSignal.WaveForm.Square:
+                    amplitude = s.amplitude;
+                    break;
+
+                case LVEmsSignal.WaveForm.Triangle:
+                    amplitude = s.amplitude * Math.Sqrt(3);
+                    break;
+
+                case LVEmsSignal.WaveForm.SawTooth:
+                    amplitude = s.amplitude * 2 * Math.Sqrt(3);
+                    break;
+
+                default:
+                    amplitude = s.amplitude * Math.Sqrt(2);
+                    break;
+
+            }
+
+            double t = initTime;
+            trigDetected = false;
+            for (int i = 0; i < nbrPts; i++)
+            {
+                switch (s.waveForm)
+                {
+                    case LVEmsSignal.WaveForm.Sinus:
+                        tab[i] = (int)Math.Round(((amplitude * Math.Cos(w * t + s.phase) + s.DC) / (s.max - s.min) + 0.5) * scale);
+                        break;
+
+                    case LVEmsSignal.WaveForm.Square:
+                        if (Math.IEEERemainder((w * t + s.phase), 2 * Math.PI) > 0 && Math.IEEERemainder((w * t + s.phase), 2 * Math.PI) < Math.PI)
+                            tab[i] = (int)Math.Round(((amplitude + s.DC) / (s.max - s.min) + 0.5) * scale);
+                        else
+                            tab[i] = (int)Math.Round(((-amplitude + s.DC) / (s.max - s.min) + 0.5) * scale);
+                        break;
+
+                    case LVEmsSignal.WaveForm.Triangle:
+                        double temp0 = Math.IEEERemainder((w * t + s.phase), 2 * Math.PI);
+                        if (temp0 > 0 && temp0 < Math.PI)
+                            tab[i] = (int)Math.Round(((amplitude * temp0 / Math.PI * 2 - amplitude + s.DC) / (s.max - s.min) + 0.5) * scale);
+                        else
+                            tab[i] = (int)Math.Round(((-amplitude * temp0 / Math.PI * 2 - amplitude + s.DC) / (s.max - s.min) + 0.5) * scale);
+                        break;
+
+                    case LVEmsSignal.WaveForm.SawTooth:
+                        tab[i] = (int)Math.Round(((Math.IEEERemainder((amplitude * (w * t + s.phase) / Math.PI / 2), amplitude) + s.DC) / (s.max - s.min) + 0.5) * scale);
+                        break;
+                    default: break;
+                }
+                // Values outside the range are clipped to the counter limits before the trigger
+                // test.
+                if (tab[i] > scale) tab[i] = (int)scale;
+                if (tab[i] < 0) tab[i] = 0;
+                if (tab[i] > trigLevel) trigDetected = true;
+                t += (duration / nbrPts);
+            }
+            return tab;
+        }
+       
+
+       
+
+    }
+}

@@ -1,0 +1,28 @@
+using System.Runtime.InteropServices;
+
+namespace RaltaLia
+{
+	/// <summary>
+	/// Validates that the configured number is zero or a power of two.
+	/// </summary>
+	internal class LVPowerValidater : IValidater
+	{
+		private int mNumberToCheckFor;
+		public LVPowerValidater(int i)
+		{
+			mNumberToCheckFor = i;
+		}
+
+		[ComVisible(true)]
+		public bool Validate(object val)
+		{
+			bool b=false;
+			// n & (n-1) clears the lowest set bit, so the result is zero only when at most one bit
+			// is set. For example, 8 & 7 = 0 but 6 & 5 = 4. Zero and int.MinValue also pass.
+			if ((mNumberToCheckFor & (mNumberToCheckFor-1)) == 0)
+				b = true;
+		
+			return b;
+		}
+	}
+}

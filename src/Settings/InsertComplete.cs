@@ -1,0 +1,9 @@
+namespace RaltaLia.Settings
+{
+    /// <summary>
+    /// InsertComplete
+    /// </summary>
+    /// <param name="sender"></param>
+    /// <param name="e"></param>
+    delegate void InsertComplete(object sender, OnInsertEventArgs e);
+}

@@ -1,0 +1,9 @@
+namespace RaltaLia.Settings
+{
+    /// <summary>
+    /// RemoveElementHandler
+    /// </summary>
+    /// <param name="sender"></param>
+    /// <param name="e"></param>
+    delegate void RemoveElementHandler(object sender, OnRemoveEventArgs e);
+}

@@ -1,0 +1,19 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace WeifenLuo.WinFormsUI.Docking
+{
+    internal static class Win32Helper
+    {
+        public static Control ControlAtPoint(Point pt)
+        {
+            return Control.FromChildHandle(NativeMethods.WindowFromPoint(pt));
+        }
+
+        public static uint MakeLong(int low, int high)
+        {
+            // The high word is shifted up 16 bits, e.g. low 3 and high 2 give 0x20003.
+            return (uint)((high << 16) + low);
+        }
+    }
+}
