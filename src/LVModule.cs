@@ -13,7 +13,6 @@ using System.Runtime.Remoting.Channels;
 using System.Runtime.Remoting;
 using System.Runtime.InteropServices;
 using RaltaLia.Instruments;
-using AcqConcreteGenericFactory;
 using Microsoft.Win32;
 using System.Net.Sockets;
 using System.Drawing;
@@ -21,13 +20,8 @@ using RaltaLia.Windows;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Windows.GuiComponents;
 using RaltaLia.Net;
-using RaltaLia.ComponentModel;
-using RaltaLia.UIComponent;
 using RaltaLia.AcqInterfaces;
 using RaltaLia.Localization;
-using RaltaLia.Globals;
-using RaltaLia.LVMetaData;
-using RaltaLia.Security;
 
 namespace RaltaLia
 {

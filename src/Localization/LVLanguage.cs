@@ -112,7 +112,7 @@ namespace RaltaLia.Localization
 		/// SetLanguage raises Translate only while this table holds at least one entry.
 		/// </summary>
 		[System.Runtime.InteropServices.ComVisible(true)]
-		static  public object LanguagePropertyProviderHashtable
+		static  public Hashtable LanguagePropertyProviderHashtable
 		{
 			[System.Runtime.InteropServices.ComVisible(true)]
 			get{return mLanguagePropertyProviderHashtable;}

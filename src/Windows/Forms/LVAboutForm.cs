@@ -47,7 +47,7 @@ namespace RaltaLia.Windows.Forms
 			this.mNameLabel = new RaltaLia.Windows.Forms.LVLabel();
 			this.mVersionLabel = new RaltaLia.Windows.Forms.LVLabel();
 			this.mCopyrightLabel = new RaltaLia.Windows.Forms.LVLabel();
-			this.mLanguageProvider = new RaltaLia.Localization.LVLanguagePropertyProvider(this.components);
+			this.mLanguageProvider = new RaltaLia.Windows.Forms.LVLanguagePropertyProvider(this.components);
 			this.mOkButton = new RaltaLia.Windows.Forms.LVButton();
 			this.mLink = new System.Windows.Forms.LinkLabel();
 			((System.ComponentModel.ISupportInitialize)(this.mPictureBox)).BeginInit();
