@@ -22,6 +22,7 @@ namespace RaltaLia
     /// //Défini l’identifiant des paramètres de la classe acceptés par Files (ident dans les appels à GetAttribute ou SetAttribute)
     /// LVFile.ParamId.
     /// </example>
+    [Serializable]
     internal class LVFile : ISerializable
     {
         #region ParamId
@@ -344,7 +345,7 @@ namespace RaltaLia
             [System.Runtime.InteropServices.ComVisible(true)]
 			get 
 			{
-				return members[ aIndex ];
+				return members[ (ParamId)aIndex ];
 			}
 		}
 

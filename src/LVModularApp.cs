@@ -113,7 +113,7 @@ namespace RaltaLia
 			// DLL must be in the startup folder.
 			AppDomain appDomain = AppDomain.CreateDomain("ApplicationLoader");
 			ApplicationFinder finder = (ApplicationFinder)appDomain.CreateInstanceFromAndUnwrap(
-				Application.StartupPath + "\\RaltaLia.Windows.GuiComponents.dll",
+				typeof(ApplicationFinder).Assembly.Location,
 				"RaltaLia.Windows.GuiComponents.ApplicationFinder");
 			// Search the assemblies of the startup path for types of the given module type.
 			System.Type[] externalModuleTypes = finder.SearchForModules(Application.StartupPath,

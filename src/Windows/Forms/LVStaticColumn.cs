@@ -102,7 +102,7 @@ namespace RaltaLia.Windows.Forms
             mWidth = 50;
             mWidthPercent = 1;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            Assembly WindowsComponentsAssembly = System.Reflection.Assembly.Load("RaltaLia.Windows.GuiComponents");
+            Assembly WindowsComponentsAssembly = System.Reflection.Assembly.Load("RaltaLia");
             Type[] parameters = new[] { typeof(Form) };
 
             ArrayList itemsTypesList = new ArrayList();

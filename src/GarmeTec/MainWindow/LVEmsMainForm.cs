@@ -1,0 +1,112 @@
+using System;
+using System.Collections;
+using System.Windows.Forms;
+using RaltaLia.UIComponent;
+using RaltaLia.Windows.Forms;
+using RaltaLia.Windows.GuiComponents;
+
+namespace RaltaLia.GarmeTec.MainWindow
+{
+	/// <summary>
+	/// Main window of the electromechanical systems module: its File menu runs the file commands of
+	/// <see cref="LVFileModuleForm"/>, and each open file shows as a document titled with its name.
+	/// </summary>
+	internal class LVEmsMainForm : LVFileModuleForm
+	{
+		private LVFileManager mFileManager;
+		private LVModuleMenu mMenu;
+		/// <summary>The document of each open file, by file id.</summary>
+		private Hashtable mDocuments = new Hashtable();
+
+		public LVEmsMainForm(LVFileManager aFileManager)
+		{
+			mFileManager = aFileManager;
+			this.Text = "RaltaLia";
+			this.FormBorderStyle = FormBorderStyle.Sizable;
+			this.ClientSize = new System.Drawing.Size(800, 600);
+			this.IsMdiContainer = true;
+
+			mMenu = new LVModuleMenu();
+			MenuItem file = mMenu.AddItem(mMenu, "File", "&File");
+			mMenu.AddItem(file, "New", "&New");
+			mMenu.AddItem(file, "Open", "&Open...");
+			this.MRUMenuItem = mMenu.AddItem(file, "OpenRecent", "Open &Recent");
+			mMenu.AddItem(file, "Save", "&Save");
+			mMenu.AddItem(file, "SaveAs", "Save &As...");
+			mMenu.AddItem(file, "SaveAll", "Save A&ll");
+			mMenu.AddItem(file, "Close", "&Close");
+			mMenu.AddItem(file, "CloseAll", "Close All");
+			mMenu.AddItem(file, "Import", "&Import...");
+			mMenu.AddItem(file, "Export", "&Export...");
+			mMenu.AddItem(file, "Exit", "E&xit");
+			mMenu.AddItem(mMenu, "RaltaLia", "RaltaLia").OwnerDraw = true;
+			this.Menu = mMenu;
+			Initialize();
+		}
+
+		protected override void OnMenuItemClick(object sender, EventArgs e)
+		{
+			int current = mFileManager.CurrentID;
+			switch (((LVModuleMenuEventArgs)e).Id)
+			{
+				case "New": NewFile(mFileManager, new LVFile()); break;
+				case "Open": OpenFile(mFileManager); break;
+				case "Save": SaveFile(mFileManager, current); break;
+				case "SaveAs": SaveFileAs(mFileManager, current); break;
+				case "SaveAll": SaveAllFile(mFileManager); break;
+				case "Close": CloseFile(mFileManager, current); break;
+				case "CloseAll": CloseAllFile(mFileManager); break;
+				case "Import": ImportFile(mFileManager); break;
+				case "Export": ExportFile(mFileManager); break;
+				case "Exit": Close(); return;
+				case "RaltaLia": new LVAboutForm().ShowDialog(this); return;
+				default: return;
+			}
+			UpdateDocuments();
+		}
+
+		protected override int OpenRecentFile(LVFileManager aFileMgr, string aRecentFileName)
+		{
+			int fileId = base.OpenRecentFile(aFileMgr, aRecentFileName);
+			UpdateDocuments();
+			return fileId;
+		}
+
+		/// <summary>
+		/// Shows a document for each open file, titled with its name, closes the documents of closed
+		/// files and activates the manager's current file.
+		/// </summary>
+		private void UpdateDocuments()
+		{
+			for (int id = 0; id < mFileManager.NumberOfFiles; id++)
+			{
+				LVFile file = mFileManager[id];
+				LVDocument document = (LVDocument)mDocuments[id];
+				if (file != null && document == null)
+				{
+					document = new LVDocument();
+					document.Tag = id;
+					document.MdiParent = this;
+					mDocuments[id] = document;
+					document.Show();
+				}
+				else if (file == null && document != null)
+				{
+					mDocuments.Remove(id);
+					document.Close();
+				}
+				if (file != null)
+					document.Text = file.Name;
+			}
+			if (mDocuments[mFileManager.CurrentID] != null)
+				((LVDocument)mDocuments[mFileManager.CurrentID]).Activate();
+		}
+
+		protected override void OnMdiChildActivate(EventArgs e)
+		{
+			base.OnMdiChildActivate(e);
+			if (ActiveMdiChild is LVDocument && ActiveMdiChild.Tag is int)
+				mFileManager.CurrentID = (int)ActiveMdiChild.Tag;
+		}
+	}
+}
