@@ -130,11 +130,11 @@ namespace RaltaLia
                 }
                 catch
                 {
-                    LVErrorMessageBox leErrorMessageBox = new LVErrorMessageBox(RaltaLia.Localization.LVLanguage.GetText("LKEY_1",Assembly.GetExecutingAssembly()));
+                    LVErrorMessageBox leErrorMessageBox = new LVErrorMessageBox(RaltaLia.Localization.LVLanguage.GetText("LKEY_SET_1",Assembly.GetExecutingAssembly()));
                     Assembly mylittleassembly = Assembly.GetExecutingAssembly();
                     leErrorMessageBox.ShowDialog();
                 }
-
+                mValueChanged = false;
             }
         }
 

@@ -69,7 +69,7 @@ namespace RaltaLia
                     // Skipped while a box is already showing, keeping a single error window.
                     if (!lvmb.Visible)
                     {
-                        lvmb.Message = LVLanguage.GetText("LKEY_2", Assembly.GetExecutingAssembly());
+                        lvmb.Message = LVLanguage.GetText("LKEY_SET_2", Assembly.GetExecutingAssembly());
                         lvmb.Show();
                     }
 
