@@ -88,7 +88,6 @@ namespace RaltaLia.GarmeTec.MainWindow
 					document.Tag = id;
 					document.MdiParent = this;
 					mDocuments[id] = document;
-					document.Show();
 				}
 				else if (file == null && document != null)
 				{
@@ -96,7 +95,10 @@ namespace RaltaLia.GarmeTec.MainWindow
 					document.Close();
 				}
 				if (file != null)
+				{
 					document.Text = file.Name;
+					document.Show();
+				}
 			}
 			if (mDocuments[mFileManager.CurrentID] != null)
 				((LVDocument)mDocuments[mFileManager.CurrentID]).Activate();
@@ -106,7 +108,10 @@ namespace RaltaLia.GarmeTec.MainWindow
 		{
 			base.OnMdiChildActivate(e);
 			if (ActiveMdiChild is LVDocument && ActiveMdiChild.Tag is int)
+			{
 				mFileManager.CurrentID = (int)ActiveMdiChild.Tag;
+				this.Text = "RaltaLia - " + ActiveMdiChild.Text;
+			}
 		}
 	}
 }
