@@ -296,7 +296,7 @@ namespace RaltaLia
 			// 
 			// LVSplashScreen
 			// 
-			this.AutoScaleBaseSize = new System.Drawing.Size(5, 13);
+			this.AutoScale = false;
 			this.BackColor = System.Drawing.SystemColors.Control;
 			this.ClientSize = new System.Drawing.Size(530, 298);
 			this.ControlBox = false;
