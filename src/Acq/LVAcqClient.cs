@@ -2,9 +2,6 @@ using System;
 using System.Threading;
 using System.Runtime.InteropServices;
 
-using RaltaLia.Controls;
-using RaltaLia.Controls.Properties;
-
 namespace RaltaLia.Acq
 {
 	/// <summary>
@@ -84,7 +81,7 @@ namespace RaltaLia.Acq
 		public void SuspendThread()
 		{
 			mThreadState.Reset();
-			mDataProvider.Stop();
+			mDataProvider?.Stop();
 		}
 
 		protected void StartThread()

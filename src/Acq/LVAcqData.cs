@@ -1,8 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
 
-using RaltaLia.General;
-
 namespace RaltaLia.Acq
 {
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Reflection;
 
 namespace RaltaLia.AcqInterfaces
@@ -21,17 +22,10 @@ namespace RaltaLia.AcqInterfaces
             string name = ((AssemblyTitleAttribute)attributes[0]).Title;
 
             // Extraire le chemin d'accès à l'assemblage... !
-            string[] stringSeparators = new string[] {"\\"};
-            string[] result;
-            
-            // Découper le chemin
-            result = assemblyPath.Split(stringSeparators, StringSplitOptions.None);
-        
             // Fusionner l'information sans le nom du fichier!
-            string ressource = result[result.Length-1];
-            // Keeps the directory with its trailing backslash; e.g. "C:\drv\a.dll" gives
-            // "C:\drv\".
-            assemblyPath = assemblyPath.Remove(assemblyPath.Length - ressource.Length,  ressource.Length);
+            string ressource = Path.GetFileName(assemblyPath);
+            // Keeps the full directory; e.g. "C:\drv\a.dll" gives "C:\drv".
+            assemblyPath = Path.GetDirectoryName(Path.GetFullPath(assemblyPath));
 
             // Récupérer le nom de l'assemblage... (Auparavant le nom du fichier!)
             AssemblyName assName = assembly.GetName();
@@ -41,7 +35,7 @@ namespace RaltaLia.AcqInterfaces
 			// Create a new application domain:
             AppDomainSetup setup = new AppDomainSetup();
             // The new domain probes the driver's own folder for its dependencies.
-            setup.ApplicationBase = "file:///"+assemblyPath;
+            setup.ApplicationBase = assemblyPath;
            
             
 			// Get the current application domain:
@@ -67,9 +61,9 @@ namespace RaltaLia.AcqInterfaces
 			// Iterate through the assembly to find the factory type:
 			foreach (Type ntype in types)
 			{
-				// Takes the first match; IFactory itself would match if it is declared in the same
-				// assembly.
-				if(factoryType.IsAssignableFrom(ntype))
+				// Takes the first class that can be created; IFactory itself and abstract types are
+				// skipped.
+				if(factoryType.IsAssignableFrom(ntype) && !ntype.IsInterface && !ntype.IsAbstract)
 				{
 					fqName = ntype.FullName;
 					break;

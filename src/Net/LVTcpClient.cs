@@ -92,6 +92,9 @@ namespace RaltaLia.Net
 						new Exception("Socket shutdown, connection must be reset."));
 
 					mSocket.Close();
+
+					if(mDisconnectedEvent != null)
+						mDisconnectedEvent(this,null);
 				}
 			}
 			catch (Exception e)

@@ -88,10 +88,14 @@ namespace RaltaLia.Net
 			// Retrieve the client
 			Client client = (Client)ar.AsyncState;
 
-			byte[] data = client.GetReceivedData(ar);
+			byte[] data;
+			// A reset, or Stop shutting the socket down, ends the receive with an error: the
+			// connection is gone as when nothing is received
+			try { data = client.GetReceivedData(ar); }
+			catch(SocketException) { data = new byte[0]; }
 			if(data.Length > 0)
 			{
-				mReceiveHandler(this,new LVTcpClientArgs(data));
+				mReceiveHandler(this,new LVTcpClientArgs(data) { ByteCount = data.Length });
 			}
 			// Socket is closed, connection is invalid
 			else
@@ -134,7 +138,8 @@ namespace RaltaLia.Net
 		[System.Runtime.InteropServices.ComVisible(true)]public void Stop()
 		{
 			// Shutdown children sockets
-			foreach(LVTcpServer.Client client in mClients)
+			// A copy: each shutdown ends a receive, which removes its client from mClients
+			foreach(LVTcpServer.Client client in mClients.ToArray())
 			{
 				client.Socket.Shutdown(SocketShutdown.Both);
 			}
@@ -225,7 +230,11 @@ namespace RaltaLia.Net
 		private void OnConnectRequest(IAsyncResult ar)
 		{
 			Socket sListen = (Socket)ar.AsyncState;
-			NewConnection(sListen.EndAccept(ar));
+			Socket clientSocket;
+			try { clientSocket = sListen.EndAccept(ar); }
+			// Stop closed the listening socket, which ends the pending accept
+			catch(ObjectDisposedException) { return; }
+			NewConnection(clientSocket);
 			sListen.BeginAccept(new AsyncCallback(OnConnectRequest),sListen);
 		}
 

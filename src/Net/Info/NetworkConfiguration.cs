@@ -183,8 +183,7 @@ namespace RaltaLia.Net.Info
             {
                 //First attempt to read the adapter info from WMI
                 adapterSettings = GetTCPIPSettings_WMI();
-                // WMI is tried first; any exception there falls through to the IP Helper reader,
-                // which leaves SubnetMasks null.
+                // WMI is tried first; any exception there falls through to the IP Helper reader.
                 return adapterSettings;
             }
             catch (Exception e)
@@ -216,15 +215,15 @@ namespace RaltaLia.Net.Info
                     List<AdapterTCPIPSettings> adaptersList = adapters.ToArray().OfType<AdapterTCPIPSettings>().ToList();
                     IPAddress ip = CheckHostServerSubnet(adaptersList, hostEntry.AddressList);
                     //return the first ipv4 address that matches the subnet of the incoming server ipaddress.                    
-                    return ip.ToString();
+                    if (!IPAddress.None.Equals(ip)) return ip.ToString();
                 }
             }
             catch(Exception e)
             {
 
             }            
-            // Loopback is returned only when lookup or matching threw, or when either result was
-            // null.
+            // Loopback is returned when lookup or matching threw, when either result was null, or
+            // when no adapter is on the server's subnet.
             return "127.0.0.1";
         }
 
@@ -245,8 +244,8 @@ namespace RaltaLia.Net.Info
                     {
                         //testing for IPv4 only ipaddresses
                         byte[] ip = adapter.Ips[jj].GetAddressBytes();
-                        // Assumes SubnetMasks is non-null and parallel to Ips, which holds for WMI
-                        // results but not for the IP Helper path.
+                        // Assumes SubnetMasks is non-null and parallel to Ips, as both readers
+                        // fill them.
                         byte[] mask = adapter.SubnetMasks[jj].GetAddressBytes();
 
                         for (int ii = 0; ii < server.Length; ii++)
@@ -394,8 +393,8 @@ namespace RaltaLia.Net.Info
                 settings.Gateways = ConvertIPArrayListToIPAddressArray(adapter.gatewayList);
                 settings.Ips = ConvertIPArrayListToIPAddressArray(adapter.ipAddressList);
                 settings.MacAddress = ConvertMACAddressBytesToString(adapter.address);
-                // No mask is set here, so subnet matching on these entries would fail.
-                settings.SubnetMasks = null;
+                // One mask per address, in the same order as Ips.
+                settings.SubnetMasks = ConvertIPArrayListToIPAddressArray(adapter.ipMaskList);
                 adapterSettings.Add(settings);
             }
 
