@@ -15,6 +15,7 @@ namespace RaltaLia.Examples
 			switch (part)
 			{
 				case "core": return CoreExample.Run();
+				case "acquisition": return AcquisitionExample.Run();
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;
