@@ -600,6 +600,82 @@ namespace RaltaLia.GarmeTec.LVEmsCommon
           Cutoff = 2
       };
       #endregion
+      #region Command8960
+      /// <summary>
+      /// The source and load codes of the setup frame: PowerSupplyType and LoadType under the
+      /// names the controller gives them.
+      /// </summary>
+      public class Command8960
+      {
+          public enum SetupSourceCmd
+          {
+              DCSupply = PowerSupplyType.Voltage,
+              DCSupplyPlus = PowerSupplyType.VoltagePlus,
+              DCSupplyNeg = PowerSupplyType.VoltageNeg,
+              DCSupply20kW = PowerSupplyType.Current,
+              DCSupply20kWPlus = PowerSupplyType.CurrentPlus,
+              DCSupply20kWNeg = PowerSupplyType.CurrentNeg,
+              ACSource = PowerSupplyType.ACPowerSource,
+              AC50Hz = PowerSupplyType.ACPowerSource50Hz,
+              AC60Hz = PowerSupplyType.ACPowerSource60Hz,
+              FloatingLeadAcid = PowerSupplyType.FloatLeadAcid,
+              FastLeadAcid = PowerSupplyType.FastLeadAcid,
+              VoltageWithCutoff = PowerSupplyType.VoltageCutOff,
+              TimedCharge = PowerSupplyType.TimedCharge,
+              WithdVdt = PowerSupplyType.WithdVdt,
+              WithdTdt = PowerSupplyType.WithdTdt,
+              ThreeStepCharge = PowerSupplyType.ThreeStepCharge,
+              Discharger = PowerSupplyType.Discharger,
+              SolarPanel = PowerSupplyType.SolarPanel
+          };
+
+          public enum SetupLoadCmd
+          {
+              Torque2Quad = LoadType.Torque2Quad,
+              PrimeMoverCW = LoadType.PrimeMoverCW,
+              PrimeMoverCCW = LoadType.PrimeMoverCCW,
+              CSPrimeMoverCW = LoadType.CSPrimeMoverCW,
+              CSPrimeMoverCCW = LoadType.CSPrimeMoverCCW,
+              CTPrimeMoverCW = LoadType.CTPrimeMoverCW,
+              CTPrimeMoverCCW = LoadType.CTPrimeMoverCCW,
+              Speed4Quad = LoadType.Speed4Quad,
+              MachineLoad = LoadType.MechanicalLoad,
+              SpeedSweep = LoadType.SpeedSweep,
+              TorqueSweep = LoadType.TorqueSweep,
+              WindTurbine = LoadType.WindTurbine,
+              HydraulicTurbine = LoadType.HydraulicTurbine,
+              BikeIncline = LoadType.Bicycle
+          };
+      }
+      #endregion
+      #region ControlMode
+      /// <summary>
+      /// First byte of an 8960 frame: the control mode of a setup frame (ClosedLoop is 2, the
+      /// command input, as in the DLL's ControlMode) or a HostCommand under the controller's name.
+      /// </summary>
+      public enum ControlMode
+      {
+          ClosedLoop = 2,
+          Command = HostCommand.LangUnit,
+          RegisterFriction = HostCommand.FrictionCalib,
+          CopyDefaultFriction = HostCommand.CopyFrictionLUT,
+          StartPowerSupply = HostCommand.StartNormal,
+          ClosePowerSupply = HostCommand.App8960Closing,
+          OverwriteFrictionLUT = HostCommand.OverwriteFrictionLUT,
+          Switch = HostCommand.GetSwitchState
+      };
+      #endregion
+      #region PulleyRatioMode
+      /// <summary>
+      /// PulleyRatio as speed ratios: 24/12 is 2:1, 24/24 is 1:1 and 24/32 is 3:4.
+      /// </summary>
+      public enum PulleyRatioMode
+      {
+          Ratio_2_1 = PulleyRatio._24_12,
+          Ratio_1_1 = PulleyRatio._24_24,
+          Ratio_3_4 = PulleyRatio._24_32
+      };
+      #endregion
       #endregion
 
   }
