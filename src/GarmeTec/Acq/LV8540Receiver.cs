@@ -3,11 +3,6 @@ using System.IO.Ports;
 using System.Collections;
 using System.Threading;
 using RaltaLia.Acq;
-using RaltaLia.InstallationTools.LVExceptions;
-using RaltaLia.LVFlowControl;
-using RaltaLia.LVFlowControl.LVModule;
-using RaltaLia.LVDataModule.LVDataBase;
-using RaltaLia.GarmeTec.LVEmsModule;
 using RaltaLia.GarmeTec.LVEmsCommon;
 
 namespace RaltaLia.GarmeTec.Acq

@@ -1,7 +1,6 @@
 using System;
 using RaltaLia.Acq;
 using RaltaLia.GarmeTec.LVEmsCommon;
-using RaltaLia.GarmeTec.ApplicationServicesClass;
 using RaltaLia.GarmeTec.LVEmsCommon.Primitives;
 
 namespace RaltaLia.GarmeTec.Acq

@@ -1,7 +1,6 @@
 using System;
 using RaltaLia.Acq;
 using RaltaLia.GarmeTec.LVEmsCommon;
-using RaltaLia.LVBridgeSharedMem;
  
 namespace RaltaLia.GarmeTec.Acq
 {

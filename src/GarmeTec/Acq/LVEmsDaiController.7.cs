@@ -2,8 +2,6 @@ using System;
 using RaltaLia;
 using RaltaLia.Acq;
 using RaltaLia.GarmeTec.LVEmsCommon;
-using RaltaLia.GarmeTec.LVEmsData;
-using RaltaLia.GarmeTec.LVEmsData.LVEmsPwmRectifierFunc;
 
 namespace RaltaLia.GarmeTec.Acq
 {

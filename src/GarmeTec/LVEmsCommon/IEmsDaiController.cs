@@ -1,8 +1,6 @@
 using System;
 using RaltaLia.Instruments;
 using System.Collections;
-using LVDataAcquisitionLib;
-using LVPowerProfileLib;
 using RaltaLia.Acq;
 using RaltaLia.Settings;
 
