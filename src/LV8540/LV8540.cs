@@ -289,7 +289,7 @@ namespace LV8540
             string strMsgNotCalc = ((char)0x05).ToString() + string.Format("{0:00}", nStation) + strFunction + Convert.ToString(nWaitingTime) + strValue;
 
             // The checksum adds the character codes of everything after the ENQ and keeps the last
-            // two hex digits. "007B1" sums to 0x153, so "53" is sent, followed by CR LF.
+            // two hex digits. "007B1" sums to 0x10A, so "0A" is sent, followed by CR LF.
             for (int j = 1; j < strMsgNotCalc.Length; j++)
                 nCalc += (int)strMsgNotCalc[j];
             string strCalc = nCalc.ToString("X");
