@@ -96,6 +96,18 @@ namespace RaltaLia.Tests
 		}
 
 		[Fact]
+		public void ModuleWithoutUsbDriverReportsItselfAbsent()
+		{
+			GarmeTecPtsAcq acq = new GarmeTecPtsAcq(LVEmsGlobal.Module.Module9063, 0);
+			LVEmsCommand ask = new LVEmsCommand();
+			ask.name = LVEmsGlobal.Commands.AskScopeData;
+			Assert.False(acq.ValidateDeviceId());
+			Assert.False(acq.WriteAcq(ask));
+			Assert.Equal(0u, acq.GetFirmwareVersion());
+			acq.Dispose();
+		}
+
+		[Fact]
 		public void PanelInputsInterleaveIntoAcquisitionChannels()
 		{
 			Assert.Equal(new[] { 0, 6, 1, 7, 9 },
