@@ -66,7 +66,21 @@ namespace RaltaLia.Examples
 
 			new LVErrorMessageBox("The value is out of range.").ShowDialog();
 			Console.WriteLine("error box closed");
+
+			using (ExampleApp first = new ExampleApp(), second = new ExampleApp())
+			{
+				Console.WriteLine("apps: " + LVApp.InstanceCount(typeof(ExampleApp)) + " of ExampleApp, registered: "
+					+ (LVApp.GetApp(typeof(ExampleApp)) == first) + ", found as an LVApp: " + (LVApp.GetDerivedApp(typeof(LVApp)) == first));
+				first.OpenBrowser("http://localhost/");
+				first.OpenEmailClient("lab@localhost", null, null, "Report", null);
+				Console.WriteLine("browser and e-mail client: no handler registered here, nothing opened");
+			}
+			Console.WriteLine("apps after dispose: " + LVApp.InstanceCount(typeof(ExampleApp)));
 			return 0;
+		}
+
+		class ExampleApp : LVApp
+		{
 		}
 	}
 }

@@ -106,5 +106,23 @@ namespace RaltaLia.Tests
 			Assert.True(changes > 0);
 			Assert.Throws<ArgumentOutOfRangeException>(() => new LVIntEditorControl(11, 0, 10, 1, 1));
 		}
+
+		class RegistryApp : LVApp
+		{
+		}
+
+		[Fact]
+		public void AppRegistryKeepsTheFirstInstanceAndCountsTheRest()
+		{
+			RegistryApp first = new RegistryApp(), second = new RegistryApp();
+			Assert.Equal(2, LVApp.InstanceCount(typeof(RegistryApp)));
+			Assert.Same(first, LVApp.GetApp(typeof(RegistryApp)));
+			Assert.Same(first, LVApp.GetDerivedApp(typeof(RegistryApp)));
+			second.Dispose();
+			Assert.Equal(1, LVApp.InstanceCount(typeof(RegistryApp)));
+			first.Dispose();
+			Assert.Null(LVApp.GetApp(typeof(RegistryApp)));
+			Assert.Equal(0, LVApp.InstanceCount(typeof(RegistryApp)));
+		}
 	}
 }
