@@ -94,8 +94,9 @@ namespace RaltaLia.Windows.Forms
    					ushort lsState = 0;
 					ushort rsState = 0;
 
-					lsState = GetKeyState((int)VirtualKeys.LSHIFT); 
-					rsState = GetKeyState((int)VirtualKeys.RSHIFT);
+					// GetKeyState is a user32 call, absent under Mono: WinForms' ModifierKeys tells
+					// the same without telling left from right.
+					lsState = (Control.ModifierKeys & Keys.Shift) != 0 ? (ushort)0x8000 : (ushort)0;
 					// The high bit 0x8000 marks a key as down. Either the left or the right key
 					// counts.
 					return ((lsState & 0x8000) != 0) || (0 != (rsState & 0x8000));
@@ -111,8 +112,7 @@ namespace RaltaLia.Windows.Forms
 					ushort lsState = 0;
 					ushort rsState = 0;
 
-					lsState = GetKeyState((int)VirtualKeys.LCONTROL); 
-					rsState = GetKeyState((int)VirtualKeys.RCONTROL);
+					lsState = (Control.ModifierKeys & Keys.Control) != 0 ? (ushort)0x8000 : (ushort)0;
 					return ((lsState & 0x8000) != 0) || (0 != (rsState & 0x8000));
 				}
 			}
@@ -138,7 +138,8 @@ namespace RaltaLia.Windows.Forms
 			{
 				Point point = Point.Empty;
 
-				Window.GetCaretPos( ref point );
+				// WinForms' GetPositionFromCharIndex replaces the user32 GetCaretPos.
+				point = GetPositionFromCharIndex( this.SelectionStart );
 
 				return point;
 			}
@@ -150,7 +151,8 @@ namespace RaltaLia.Windows.Forms
 			IntPtr charIndex;
 
 			// A line of -1 asks for the first character index of the line that holds the caret.
-			charIndex = Window.SendMessage( new HandleRef( this, Handle ), EM_LINEINDEX , line, 0 );
+			// The WinForms members replace the user32 EM_LINEINDEX message.
+			charIndex = (IntPtr)( line == -1 ? GetFirstCharIndexOfCurrentLine() : GetFirstCharIndexFromLine( line ) );
 
 			return (int)charIndex;
 		}

@@ -5,7 +5,6 @@ using System.Collections;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Runtime.InteropServices;
-using RaltaLia.Eventing;
 using RaltaLia.Localization;
 using System.Text.RegularExpressions;
 

@@ -117,7 +117,7 @@ namespace RaltaLia.Windows.Forms
             }
             set
             {
-                if (maxLevel < 1)
+                if (value < 1)
                 {
                     throw new IndexOutOfRangeException("the MaxLevel parameter must be upper or equal than 1");
                 }

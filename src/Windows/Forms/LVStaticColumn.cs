@@ -102,7 +102,8 @@ namespace RaltaLia.Windows.Forms
             mWidth = 50;
             mWidthPercent = 1;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            Assembly WindowsComponentsAssembly = System.Reflection.Assembly.Load("RaltaLia.Windows.GuiComponents");
+            // The GuiComponents types, once an assembly of their own, are in this one now.
+            Assembly WindowsComponentsAssembly = executingAssembly;
             Type[] parameters = new[] { typeof(Form) };
 
             ArrayList itemsTypesList = new ArrayList();

@@ -548,7 +548,7 @@ namespace RaltaLia.Windows.Forms
 		/// <summary>
 		/// Appel du click
 		/// </summary>  
-		[ComVisible(true)]
+		[method: ComVisible(true)]
 		public event System.EventHandler Click
 		{
 			[ComVisible(true)]

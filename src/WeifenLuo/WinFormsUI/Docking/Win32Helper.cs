@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -7,7 +8,8 @@ namespace WeifenLuo.WinFormsUI.Docking
     {
         public static Control ControlAtPoint(Point pt)
         {
-            return Control.FromChildHandle(NativeMethods.WindowFromPoint(pt));
+            // user32 is absent off Windows (Mono), where no control is found.
+            return Environment.OSVersion.Platform == PlatformID.Win32NT ? Control.FromChildHandle(NativeMethods.WindowFromPoint(pt)) : null;
         }
 
         public static uint MakeLong(int low, int high)
