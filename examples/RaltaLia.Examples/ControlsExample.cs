@@ -162,18 +162,18 @@ namespace RaltaLia.Examples
 			form.Controls.Add(masked);
 			Console.WriteLine("numeric boxes: " + number.NumericValue + ", 0x" + hex.Text + " = " + hex.NumericValue + ", " + masked.Text);
 
-			LVEnumComboBoxes couplings = new LVEnumComboBoxes();
-			couplings.Bounds = new Rectangle(310, 260, 140, 50);
-			couplings.ComboBoxNumber = 2;
-			couplings.EnumType = typeof(AcDcEnum);
-			couplings.ComboBoxChanged += delegate(object s, EventArgs e)
+			LVEnumComboBoxes answers = new LVEnumComboBoxes();
+			answers.Bounds = new Rectangle(310, 260, 140, 50);
+			answers.ComboBoxNumber = 2;
+			answers.EnumType = typeof(YesNoEnum);
+			answers.ComboBoxChanged += delegate(object s, EventArgs e)
 			{
 				LVEnumCBChangedEventArgs a = (LVEnumCBChangedEventArgs)e;
-				Console.WriteLine("couplings: box " + a.ComboBoxIndex + " " + a.OldSelectedItemIndex + " -> " + a.SelectedItemIndex
-					+ ", box 1 offers " + couplings.GetComboBox(1).Items.Count + " item(s)");
+				Console.WriteLine("answers: box " + a.ComboBoxIndex + " " + a.OldSelectedItemIndex + " -> " + a.SelectedItemIndex
+					+ ", box 1 offers " + answers.GetComboBox(1).Items.Count + " item(s)");
 			};
-			form.Controls.Add(couplings);
-			couplings.SetSelectedObject(0, AcDcEnum.DC);
+			form.Controls.Add(answers);
+			answers.SetSelectedObject(0, YesNoEnum.Yes);
 
 			LVStaticColumn column = new LVStaticColumn(new Point(470, 180), 7, 170, form, new string[] {
 				"RaltaLia.Windows.Forms.LVStaticItem", "RaltaLia.Windows.Forms.LVButtonItem", "RaltaLia.Windows.Forms.LVCheckBoxItem",
