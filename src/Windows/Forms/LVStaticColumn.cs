@@ -102,8 +102,7 @@ namespace RaltaLia.Windows.Forms
             mWidth = 50;
             mWidthPercent = 1;
             Assembly executingAssembly = Assembly.GetExecutingAssembly();
-            // The GuiComponents types, once an assembly of their own, are in this one now.
-            Assembly WindowsComponentsAssembly = executingAssembly;
+            Assembly WindowsComponentsAssembly = System.Reflection.Assembly.Load("RaltaLia");
             Type[] parameters = new[] { typeof(Form) };
 
             ArrayList itemsTypesList = new ArrayList();
