@@ -17,6 +17,7 @@ namespace RaltaLia.Examples
 				case "core": return CoreExample.Run();
 				case "acquisition": return AcquisitionExample.Run();
 				case "ems": return EmsExample.Run();
+				case "controls": return ControlsExample.Run();
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;
