@@ -1,7 +1,7 @@
 using System;
 using System.Xml;
 using System.IO;
-using RaltaLia.Localization;
+using RaltaLia.Util;
 
 namespace RaltaLia
 {

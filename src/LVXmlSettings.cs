@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Xml;
-using RaltaLia.Localization;
+using RaltaLia.Util;
 
 namespace RaltaLia
 {
