@@ -50,14 +50,9 @@ namespace RaltaLia
                 }
                 catch
                 {
-                    // On failure the previous value is read back through the context's
-                    // PropertyValue property, so the grid keeps the old float. The context must
-                    // expose that property and it must hold a float.
-                    Type objtype = context.GetType();
-
-                    PropertyInfo myproperty = objtype.GetProperty("PropertyValue");
-
-                    object Proclass = myproperty.GetValue(context, null);
+                    // On failure the previous value is read back through the context's property
+                    // descriptor, so the grid keeps the old float. The property must hold a float.
+                    object Proclass = context.PropertyDescriptor.GetValue(context.Instance);
 
                     temp = (float)Proclass;
 

@@ -34,12 +34,10 @@ namespace RaltaLia
 				}
 				catch
 				{
-					// On failure the property keeps its current value, read by reflection from the
-					// context's PropertyValue. This needs a non-null context that has that
-					// property holding a boxed Int32.
-					Type t = context.GetType();
-					PropertyInfo PI = t.GetProperty("PropertyValue");
-					object o = PI.GetValue(context,null);
+					// On failure the property keeps its current value, read through the context's
+					// property descriptor. This needs a non-null context whose property holds a
+					// boxed Int32.
+					object o = context.PropertyDescriptor.GetValue(context.Instance);
 					retour = (Int32) o;
 					if (lvmb.IsDisposed)
 					{

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace RaltaLia
 {
 	/// <summary>
-	/// Validates that the configured number is zero or a power of two.
+	/// Validates that the value is zero or a power of two.
 	/// </summary>
 	internal class LVPowerValidater : IValidater
 	{
@@ -19,7 +19,7 @@ namespace RaltaLia
 			bool b=false;
 			// n & (n-1) clears the lowest set bit, so the result is zero only when at most one bit
 			// is set. For example, 8 & 7 = 0 but 6 & 5 = 4. Zero and int.MinValue also pass.
-			if ((mNumberToCheckFor & (mNumberToCheckFor-1)) == 0)
+			if (((int)val & ((int)val-1)) == 0)
 				b = true;
 		
 			return b;

@@ -152,9 +152,9 @@ namespace RaltaLia
             bool found = false;
             foreach (XmlNode node in root)
             {
-                // Children are matched on Value, not on Name, and the first equal one is replaced
-                // in place; otherwise the node is appended.
-                if (node.Value == ((XmlNode)val).Value)
+                // Children are matched on Name, one per settings class, and the first equal one is
+                // replaced in place; otherwise the node is appended.
+                if (node.Name == ((XmlNode)val).Name)
                 {
                     root.ReplaceChild((XmlNode)val, node);
                     found = true;

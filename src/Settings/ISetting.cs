@@ -7,7 +7,7 @@ namespace RaltaLia.Settings
     /// A setting that translates its labels, sends refresh and deep-refresh notifications, and
     /// knows its parent setting.
     /// </summary>
-    interface ISetting
+    public interface ISetting
     {
         /// <summary>
         /// Refresh notification sender

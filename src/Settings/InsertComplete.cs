@@ -5,5 +5,5 @@ namespace RaltaLia.Settings
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    delegate void InsertComplete(object sender, OnInsertEventArgs e);
+    public delegate void InsertComplete(object sender, OnInsertEventArgs e);
 }

@@ -76,7 +76,7 @@ namespace RaltaLia.Settings
         {
             ValidationAttribute it = (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)];
 
-            if ((value is int) && (it.Format != null) && (it.Format != ""))
+            if ((value is int) && it != null && (it.Format != null) && (it.Format != ""))
             {
                 string ss = ((int)value).ToString(it.Format);
                 // Leading spaces produced by the numeric format are stripped for display.

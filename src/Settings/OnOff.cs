@@ -9,7 +9,7 @@ namespace RaltaLia.Settings
 	/// <summary>
 	/// Enumeration for On/Off.
 	/// </summary>
-	enum OnOff
+	public enum OnOff
 	{
         /// <summary>
         /// Off is value 0, so default(OnOff) is Off.

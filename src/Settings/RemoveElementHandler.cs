@@ -5,5 +5,5 @@ namespace RaltaLia.Settings
     /// </summary>
     /// <param name="sender"></param>
     /// <param name="e"></param>
-    delegate void RemoveElementHandler(object sender, OnRemoveEventArgs e);
+    public delegate void RemoveElementHandler(object sender, OnRemoveEventArgs e);
 }

@@ -248,7 +248,7 @@ namespace RaltaLia.Settings
     /// Exposes each reflected property through a SettingModifier so the property grid sees the
     /// modifier table instead of the raw properties.
     /// </summary>
-    internal class Setting : ICustomTypeDescriptor, ISetting
+    public class Setting : ICustomTypeDescriptor, ISetting
     {
 
 
@@ -1274,7 +1274,7 @@ namespace RaltaLia.Settings
 
     #region expandable setting
 
-    internal class ExpandableSetting : Setting
+    public class ExpandableSetting : Setting
     {
         protected string id = "";
         /// <summary>

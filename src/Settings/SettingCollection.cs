@@ -11,7 +11,7 @@ namespace RaltaLia.Settings
     /// a SettingCollectionModifier stored under its Id, and the element's refresh events are
     /// forwarded to this collection's listeners.
     /// </summary>
-    internal class SettingCollection<T> : CollectionBase, ISettingCollection, ICustomTypeDescriptor, ISetting where T : ExpandableSetting
+    public class SettingCollection<T> : CollectionBase, ISettingCollection, ICustomTypeDescriptor, ISetting where T : ExpandableSetting
     {
         private bool refresh = true;
         private ISetting mySettingParent;
@@ -493,7 +493,7 @@ namespace RaltaLia.Settings
     }
 
     #region Events
-    internal class OnInsertEventArgs : EventArgs
+    public class OnInsertEventArgs : EventArgs
     {
         private string id;
         private int index;
@@ -517,7 +517,7 @@ namespace RaltaLia.Settings
         }
     }
 
-    internal class OnRemoveEventArgs : EventArgs
+    public class OnRemoveEventArgs : EventArgs
     {
         private string id;
 

@@ -7,7 +7,7 @@ namespace RaltaLia.Settings
     /// Modifier des collections
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    internal class SettingCollectionModifier<T> : PropertyDescriptor, IDisposable where T : ExpandableSetting
+    public class SettingCollectionModifier<T> : PropertyDescriptor, IDisposable where T : ExpandableSetting
     {
         #region Fields
         /// <summary>

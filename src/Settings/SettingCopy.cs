@@ -9,7 +9,7 @@ namespace RaltaLia.Settings
 	/// Detached snapshot of one setting's attributes and value; the setters only store, with no
 	/// checks.
 	/// </summary>
-	internal class SettingCopy
+	public class SettingCopy
 	{
         private bool readOnly = false;
         /// <summary>

@@ -5,7 +5,7 @@ namespace RaltaLia.Settings
     /// <summary>
     /// Carries the setting that changed to event handlers.
     /// </summary>
-    internal class SettingEventArgs : EventArgs
+    public class SettingEventArgs : EventArgs
     {
         public SettingModifier Setting
         {

@@ -12,7 +12,7 @@ namespace RaltaLia.Settings
     /// the editor metadata, are rebuilt into attributes on each request, and most setters raise a
     /// refresh on the setting only when the value really changes.
     /// </summary>
-    class SettingModifier : PropertyDescriptor, IDisposable
+    public class SettingModifier : PropertyDescriptor, IDisposable
     {
         string propertyName;
         protected bool disposed = false;
@@ -284,7 +284,7 @@ namespace RaltaLia.Settings
 
             if (DisplayName != "")
             {
-                attributesList.Add(new DisplayNameAttribute(displayName));
+                attributesList.Add(new DisplayNameAttribute(DisplayName));
             }
 
             if (Description != "")
@@ -523,7 +523,7 @@ namespace RaltaLia.Settings
         /// <summary>Readable name displayed to the UI. Defaults to the name of the setting.</summary>
         public override string DisplayName  
         {            
-            get { return displayName; }
+            get { return displayName != "" ? displayName : propertyName; }
         }
 
         public void SetDescription(string description)

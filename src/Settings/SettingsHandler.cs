@@ -3,5 +3,5 @@ namespace RaltaLia.Settings
 	/// <summary>
 	/// Handler for setting events; the details come in SettingEventArgs.
 	/// </summary>
-	delegate void SettingsHandler(object obj, SettingEventArgs args);
+	public delegate void SettingsHandler(object obj, SettingEventArgs args);
 }

@@ -19,8 +19,10 @@ namespace RaltaLia.Windows.Forms
         public void SetSpitterTo(int value) 
         {
             // This reaches the PropertyGrid's private "gridView" field and its non-public
-            // MoveSplitterTo by reflection. If either name is not found, fi or mi is null and the
-            // call throws NullReferenceException.
+            // MoveSplitterTo by reflection. Mono's PropertyGrid has neither, so the call is
+            // skipped when not on Windows.
+            if (Environment.OSVersion.Platform != PlatformID.Win32NT)
+                return;
             FieldInfo fi = typeof(PropertyGrid).GetField("gridView", BindingFlags.Instance | BindingFlags.NonPublic);
             Object view = fi.GetValue(this);
             MethodInfo mi = view.GetType().GetMethod("MoveSplitterTo", BindingFlags.Instance | BindingFlags.NonPublic);
