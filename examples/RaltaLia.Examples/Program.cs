@@ -18,6 +18,7 @@ namespace RaltaLia.Examples
 				case "acquisition": return AcquisitionExample.Run();
 				case "ems": return EmsExample.Run();
 				case "controls": return ControlsExample.Run();
+				case "settings": return SettingsExample.Run(args.Length > 1 ? args[1] : "");
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;
