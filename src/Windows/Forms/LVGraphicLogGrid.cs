@@ -66,7 +66,7 @@ namespace RaltaLia.Windows.Forms
         /// Horizontal division number.
         ///</summary> 
         [LVDescription("Horizontal division number.")]
-        [TypeConverter(typeof(LVIntegerTypeConverter))] 
+        [TypeConverter(typeof(LVIntTypeConverter))] 
         [LVCategory("Log Grid")]
         [DefaultValue(0)]
         public int HorizontalDivisionNb
@@ -85,7 +85,7 @@ namespace RaltaLia.Windows.Forms
         /// Horizontal sub-division number.
         ///</summary> 
         [LVDescription("Horizontal division number.")]
-        [TypeConverter(typeof(LVIntegerTypeConverter))] 
+        [TypeConverter(typeof(LVIntTypeConverter))] 
         [LVCategory("Log Grid")]
         [DefaultValue(0)]
         public int HorizontalSubDivisionNb
@@ -122,7 +122,7 @@ namespace RaltaLia.Windows.Forms
         /// Vertical division number.
         ///</summary> 
         [LVDescription("Vertical division number.")]
-        [TypeConverter(typeof(LVIntegerTypeConverter))] 
+        [TypeConverter(typeof(LVIntTypeConverter))] 
         [LVCategory("Log Grid")]
         [DefaultValue(0)]
         public  int VerticalDivisionNb
@@ -141,7 +141,7 @@ namespace RaltaLia.Windows.Forms
         /// Vertical sub-division number.
         ///</summary> 
         [LVDescription("Vertical sub-division number.")]
-        [TypeConverter(typeof(LVIntegerTypeConverter))] 
+        [TypeConverter(typeof(LVIntTypeConverter))] 
         [LVCategory("Log Grid")]
         [DefaultValue(0)]
         public int VerticalSubDivisionNb

@@ -54,7 +54,7 @@ namespace RaltaLia.Windows.Forms
         /// Horizontal division number.
         ///</summary> 
         [LVDescription("Horizontal division number.")]
-        [TypeConverter(typeof(LVIntegerTypeConverter))] 
+        [TypeConverter(typeof(LVIntTypeConverter))] 
         [LVCategory("Log Grid")]
         [DefaultValue(0)]
         public int HorizontalDivisionNb
@@ -73,7 +73,7 @@ namespace RaltaLia.Windows.Forms
         /// Horizontal sub-division number.
         ///</summary> 
         [LVDescription("Horizontal sub-division number.")]
-        [TypeConverter(typeof(LVIntegerTypeConverter))] 
+        [TypeConverter(typeof(LVIntTypeConverter))] 
         [LVCategory("Log Grid")]
         [DefaultValue(0)]
         public int HorizontalSubDivisionNb
@@ -92,7 +92,7 @@ namespace RaltaLia.Windows.Forms
         /// Vertical division number.
         ///</summary> 
         [LVDescription("Vertical division number.")]
-        [TypeConverter(typeof(LVIntegerTypeConverter))] 
+        [TypeConverter(typeof(LVIntTypeConverter))] 
         [LVCategory("Log Grid")]
         [DefaultValue(0)]
         public int VerticalDivisionNb

@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
+using RaltaLia.Localization;
 
 namespace RaltaLia.Windows.Forms
 {
@@ -14,8 +15,10 @@ namespace RaltaLia.Windows.Forms
 	internal class LVGraphicPanel : UserControl, ITranslatable
 	{
 		#region Events
-        [DllImport("user32.dll")]
-        private static extern IntPtr LockWindowUpdate(IntPtr intPtr);
+        [DllImport("user32.dll", EntryPoint = "LockWindowUpdate")]
+        private static extern IntPtr LockWindowUpdate32(IntPtr intPtr);
+        // user32.dll exists only on Windows; elsewhere painting is not frozen.
+        private static IntPtr LockWindowUpdate(IntPtr intPtr) { return Environment.OSVersion.Platform == PlatformID.Win32NT ? LockWindowUpdate32(intPtr) : IntPtr.Zero; }
 
 		public event MouseEventHandler CenterPanelClick;
 		public event ObjectClick CenterPanelObjMouseDown;
@@ -1274,7 +1277,7 @@ namespace RaltaLia.Windows.Forms
 
 			if(mScrollablePanel)
 			{
-				if(((OutOfBoundAxisEventArgs)e).Orientation == Orientation.Horizontal)
+				if(((OutOfBoundAxisEventArgs)e).Orientation == OutOfBoundOrientation.Width)
 				{
 					// See if previous position is at the end of the scroll bar
 					if(GetScrollPosition() > 99)

@@ -343,7 +343,7 @@ namespace RaltaLia.Windows.Forms
 			{
 				if(ImgData>mainRadius)
 				{
-					this.OutOfBoundEvent(ImgData, mainRadius, LVGraphicAxis.OutOfBoundOrientation.Width);
+					this.OutOfBoundEvent(ImgData, mainRadius, OutOfBoundOrientation.Width);
 				}
 			}
 			return ImgData;

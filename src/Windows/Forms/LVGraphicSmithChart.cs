@@ -4,9 +4,6 @@ using System.Xml.Serialization;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using NationalInstruments;
-using NationalInstruments.UI;
-using NationalInstruments.UI.WindowsForms;
 
 namespace RaltaLia.Windows.Forms
 { 

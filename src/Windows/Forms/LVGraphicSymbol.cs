@@ -5,9 +5,6 @@ using System.Collections;
 using System.Windows.Forms;
 using System.Runtime.InteropServices;
 
-using NationalInstruments;
-using NationalInstruments.UI;
-using NationalInstruments.UI.WindowsForms;
 
 namespace RaltaLia.Windows.Forms
 {
