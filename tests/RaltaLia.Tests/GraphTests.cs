@@ -121,6 +121,9 @@ namespace RaltaLia.Tests
 			Assert.Equal(200, log.GetImgDataFromAxisData(100));
 			Assert.Equal(100f, log.GetAxisDataFromImgData(200), 2);
 			Assert.Equal(0, log.GetImgDataFromAxisData(0));
+			LVGraphicLogAxis logUp = Axis(new LVGraphicLogAxis(), Orientation.West, 0, 3, 1, 20, 300);
+			Assert.Equal(100, logUp.GetImgDataFromAxisData(100));
+			Assert.Equal(100f, logUp.GetAxisDataFromImgData(100), 2);
 			log.Base = 2;
 			log.Max = 4;
 			Assert.Equal(300 * 3 / 4, log.GetImgDataFromAxisData(8));

@@ -79,9 +79,9 @@ namespace RaltaLia.Windows.Forms
             else if (Orientation == Orientation.East || Orientation == Orientation.West)
             {
                 tmpDeltaAxis = mMax - mMin;
-                // Vertical axes subtract the value from WindowSize.Height. Only horizontal axes
-                // look at Invert.
-                tmpTemp = WindowSize.Height - (float)Math.Pow(mBase, ((tmpDeltaAxis / WindowSize.Height) * aImgData + mMin));
+                // Vertical axes measure the pixel up from the bottom edge, as
+                // GetImgDataFromAxisData does. Only horizontal axes look at Invert.
+                tmpTemp = (float)Math.Pow(mBase, ((tmpDeltaAxis / WindowSize.Height) * (WindowSize.Height - aImgData) + mMin));
             }
             else
             {
