@@ -19,6 +19,7 @@ namespace RaltaLia.Examples
 				case "ems": return EmsExample.Run();
 				case "controls": return ControlsExample.Run();
 				case "settings": return SettingsExample.Run(args.Length > 1 ? args[1] : "");
+				case "graph": return GraphExample.Run();
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;
