@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 using RaltaLia.Windows.GuiComponents;
-using RaltaLia.Windows.GuiComponents.Menu;
 using RaltaLia.Localization;
 using System.Runtime.InteropServices;
 

@@ -7,13 +7,10 @@ using System.Drawing.Drawing2D;
 using System.Timers;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using RaltaLia.CscOpenGl;
 using RaltaLia.Localization;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Drawing;
 
-using RaltaLia.Windows.Controls;
-using RaltaLia.SourceMeters;
 
 namespace RaltaLia.Windows.GuiComponents
 {
@@ -207,7 +204,7 @@ namespace RaltaLia.Windows.GuiComponents
                 }
             }
             [ComVisible(true)]
-            public RaltaLia.SourceMeters.LVInstruments Instrument{
+            public RaltaLia.LVInstruments Instrument{
                 [ComVisible(true)]
                 get{
                     return mInstrument;
