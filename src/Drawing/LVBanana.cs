@@ -961,7 +961,7 @@ namespace RaltaLia.Drawing
 
             // The element name is the part of Name before the first underscore, so Name must
             // contain one. The XML constructor builds it as element name, underscore, id.
-            return LVVectorObjects2Xml.CreateVariousObjectNode(aXmlDoc, this.Name.Substring(0, this.Name.IndexOf("_")), this.Id.ToString(), temporaryMPoints, lineStyle, this.DisplayInfo.PenWidth, brushType, this.DisplayInfo.PenColor.Name.ToString().ToUpper(), this.FillColor.Name.ToString().ToUpper(), "SOLID", isShadowed, this.Layer.ToString(), this.DrawingOrder.ToString());
+            return LVVectorObjects2Xml.CreateVariousObjectNode(aXmlDoc, this.Name.Substring(0, this.Name.IndexOf("_")), this.Id.ToString(), temporaryMPoints, lineStyle, this.DisplayInfo.PenWidth, brushType, this.DisplayInfo.PenColor.Name.ToString().ToUpper(), this.FillColor.Name.ToString().ToUpper(), "SOLID", isShadowed, this.Layer.ToString(), this.DrawingOrder.ToString(CultureInfo.InvariantCulture));
         }
         #endregion //LVBanana Method
     }

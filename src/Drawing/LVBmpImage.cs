@@ -366,13 +366,13 @@ namespace RaltaLia.Drawing
 				pointArray[1].Y = tempFloat;
 			}
 			// The node name is the Name text before the first underscore. A Name with no
-			// underscore makes IndexOf return -1 and Substring throw. Numbers use the current
-			// culture's ToString, while loading parses DrawingOrder with a '.' decimal separator.
+			// underscore makes IndexOf return -1 and Substring throw. DrawingOrder is written with
+			// a '.' decimal separator, as loading parses it.
 			XmlNode parentNode = LVVectorObjects2Xml.CreateImageObjectNode(aXmlDoc,
 				this.Name.Substring(0,this.Name.IndexOf("_")),
 				this.Id.ToString(),pointArray,this.mPath,
 				this.Layer.ToString(),
-                this.DrawingOrder.ToString());
+                this.DrawingOrder.ToString(CultureInfo.InvariantCulture));
 			return parentNode;
 		}
 		#endregion public methods

@@ -40,6 +40,11 @@ namespace RaltaLia.Drawing
 			LVVectorObject[] tempLVVOA = new LVVectorObject[paramXmlNode.Length];
 			for(int i=0;i<paramXmlNode.Length;i++)
 			{
+				// The composite takes the number its members name in their Composite child.
+				if (paramXmlNode[i]["Composite"] != null)
+				{
+					mId = Int32.Parse(paramXmlNode[i]["Composite"].Attributes["n"].Value);
+				}
 				if (paramXmlNode[i].Name == "TEXT")
 				{
 					tempLVVOA.SetValue(new LVVectorText((XmlNode)paramXmlNode.GetValue(i)),i);
@@ -147,14 +152,24 @@ namespace RaltaLia.Drawing
 		}
 
 		/// <summary>
-		/// the composite is not exported by itself
+		/// the composite is not exported by itself: each component is written as its own node
+		/// with a Composite child giving the composite's number and the component's order
 		/// </summary>
 		/// <param name="aXmlDoc">xml document</param>
-		/// <returns>null</returns>
+		/// <returns>a fragment holding the components' nodes</returns>
 		[ComVisible(true)]
 		public override XmlNode Export2Xml(XmlDocument aXmlDoc)
 		{
-			XmlNode xmlNode = null;
+			XmlNode xmlNode = aXmlDoc.CreateDocumentFragment();
+			for(int i=0;i<mLVVectorObjectArray.Length;i++)
+			{
+				XmlNode componentNode = mLVVectorObjectArray[i].Export2Xml(aXmlDoc);
+				XmlNode compositeNode = LVVectorObjects2Xml.CreateObjectNode(aXmlDoc, "Composite");
+				compositeNode.Attributes.Append(LVVectorObjects2Xml.CreateAttribute(aXmlDoc, "n", mId.ToString()));
+				compositeNode.Attributes.Append(LVVectorObjects2Xml.CreateAttribute(aXmlDoc, "order", i.ToString()));
+				componentNode.AppendChild(compositeNode);
+				xmlNode.AppendChild(componentNode);
+			}
 			return xmlNode;
 		}
 		#endregion public methods

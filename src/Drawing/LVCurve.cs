@@ -346,7 +346,7 @@ namespace RaltaLia.Drawing
 				this.mPoints, lineStyle, this.DisplayInfo.PenWidth, this.tension,
 				this.DisplayInfo.PenColor.Name.ToString().ToUpper(), isShadwed,
 				this.Layer.ToString(),
-                this.DrawingOrder.ToString());
+                this.DrawingOrder.ToString(CultureInfo.InvariantCulture));
 			return parentNode;
 		}
 		#endregion public methods

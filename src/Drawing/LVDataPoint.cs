@@ -529,9 +529,8 @@ namespace RaltaLia.Drawing
             string sBrushType = "SOLID";
             bool bIsShadow = IsShadowed;
             string sLayer = Layer.ToString();
-            // Written with the current culture, while the loader parses DrawingOrder with "." as
-            // the decimal separator.
-            string sDrawingOrder = this.DrawingOrder.ToString();
+            // Written with "." as the decimal separator, as the loader parses DrawingOrder.
+            string sDrawingOrder = this.DrawingOrder.ToString(CultureInfo.InvariantCulture);
 
             XmlNode node = LVVectorObjects2Xml.CreateVariousObjectNode(doc, sName, sId, pCoord, sLineStyle, fPenWidth, sFillMode, sPenColor, sBrushColor, sBrushType, bIsShadow, sLayer, sDrawingOrder);
             return node;

@@ -354,7 +354,7 @@ namespace RaltaLia.Drawing {
             // colour is written as its name.
             return LVVectorObjects2Xml.CreateVariousObjectNode(aXmlDoc, this.Name.Substring(0, this.Name.IndexOf("_")), this.Id.ToString(), this.mPoints, lLineStyle,
                 this.DisplayInfo.PenWidth, lObjectStyle, DisplayInfo.PenColor.Name.ToString().ToUpper(), FillColor.Name.ToString().ToUpper(), "SOLID", lAddShadow,
-                this.Layer.ToString(), this.DrawingOrder.ToString());
+                this.Layer.ToString(), this.DrawingOrder.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -773,7 +773,7 @@ namespace RaltaLia.Drawing {
 
             return LVVectorObjects2Xml.CreateSegmentObjectNode(aXmlDoc, this.Name.Substring(0, this.Name.IndexOf("_")), this.Id.ToString(), this.mPoints, lLineStyle,
                 this.DisplayInfo.PenWidth, this.HasStartArrow.ToString().ToUpper(), this.HasEndArrow.ToString().ToUpper(), DisplayInfo.PenColor.Name.ToString().ToUpper(), lAddShadow,
-                this.Layer.ToString(), this.DrawingOrder.ToString());
+                this.Layer.ToString(), this.DrawingOrder.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>

@@ -881,7 +881,7 @@ namespace RaltaLia.Drawing
             
             // Only the first point is written, as the centre, with Width/2 as the radius. Colours
             // are written by name in upper case, and the brush type is always SOLID.
-            return LVVectorObjects2Xml.CreateCircleObjectNode(aXmlDoc, Name.Substring(0, Name.IndexOf("_")), Id.ToString(), pointCdp[0], linestyle, 1, objectStyle, (Width/2), BorderColor.Name.ToString().ToUpper(), theDisplayInfoPenWidth, FillColor.Name.ToString().ToUpper(), "SOLID", isshadow, Layer.ToString(), DrawingOrder.ToString());
+            return LVVectorObjects2Xml.CreateCircleObjectNode(aXmlDoc, Name.Substring(0, Name.IndexOf("_")), Id.ToString(), pointCdp[0], linestyle, 1, objectStyle, (Width/2), BorderColor.Name.ToString().ToUpper(), theDisplayInfoPenWidth, FillColor.Name.ToString().ToUpper(), "SOLID", isshadow, Layer.ToString(), DrawingOrder.ToString(CultureInfo.InvariantCulture));
         }
         #endregion // Export2Xml
     }

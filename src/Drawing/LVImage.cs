@@ -302,7 +302,7 @@ namespace RaltaLia.Drawing
             }
             // Only the name part before the first underscore is written as the element name. A
             // name with no underscore makes Substring throw.
-            return LVVectorObjects2Xml.CreateImageObjectNode(aXmlDoc, Name.Substring(0, Name.IndexOf("_")), this.Id.ToString(), lPoints, this.Path, this.Layer.ToString(), this.DrawingOrder.ToString());
+            return LVVectorObjects2Xml.CreateImageObjectNode(aXmlDoc, Name.Substring(0, Name.IndexOf("_")), this.Id.ToString(), lPoints, this.Path, this.Layer.ToString(), this.DrawingOrder.ToString(CultureInfo.InvariantCulture));
         }
     }
 }

@@ -571,7 +571,7 @@ namespace RaltaLia.Drawing
             // Text goes back out with "\P" line breaks, while the family and colour names are
             // written in upper case. The name is cut at its first underscore, so Substring throws
             // if there is none.
-            return LVVectorObjects2Xml.CreateTextObjectNode(aXmlDoc, Name.Substring(0, Name.IndexOf("_")), Id.ToString(), mPoints, Text.Replace("\n", "\\P"), LStringAlignment, DisplayInfo.FontFamily.Name.ToString().ToUpper(), DisplayInfo.FontSize, DisplayInfo.ActiveBrushColor.Name.ToString().ToUpper(), LFontStyle, LIsRectangleF, Layer.ToString(), DrawingOrder.ToString(), TranslationId, null, null);
+            return LVVectorObjects2Xml.CreateTextObjectNode(aXmlDoc, Name.Substring(0, Name.IndexOf("_")), Id.ToString(), mPoints, Text.Replace("\n", "\\P"), LStringAlignment, DisplayInfo.FontFamily.Name.ToString().ToUpper(), DisplayInfo.FontSize, DisplayInfo.ActiveBrushColor.Name.ToString().ToUpper(), LFontStyle, LIsRectangleF, Layer.ToString(), DrawingOrder.ToString(CultureInfo.InvariantCulture), TranslationId, null, null);
 
         }
 

@@ -454,7 +454,7 @@ namespace RaltaLia.Drawing
 				this.Name.Substring(0,this.Name.IndexOf("_")),this.Id.ToString(),tempPoints,
 				lineStyle,tempPenWidth,objectStyle,this.BorderColor.Name.ToString().ToUpper(),
 				this.FillColor.Name.ToString().ToUpper(),"SOLID",isShadowed,this.Layer.ToString(),
-				this.DrawingOrder.ToString());
+				this.DrawingOrder.ToString(CultureInfo.InvariantCulture));
 		}
 	}//class 
 }

@@ -100,16 +100,16 @@ namespace RaltaLia.Drawing
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"Text",paramText));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"Justification",paramJustification));
 			// The font size is written twice, as TextHeight and as the Font size attribute. Both
-			// use six fixed decimals, e.g. 12 -> "12.000000". A comma is not replaced here, so the
-			// decimal separator follows the current culture.
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"TextHeight",paramFontSize.ToString("####0.000000")));
+			// use six fixed decimals with a period, e.g. 12 -> "12.000000", whatever the current
+			// culture, as the readers parse them.
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"TextHeight",paramFontSize.ToString("####0.000000", CultureInfo.InvariantCulture)));
 			
 			string[] namesArray = {"name","size","color","style"};
-			string[] valuesArray = {paramFontName, paramFontSize.ToString("####0.000000"), paramFontColor, paramFontStyle};
+			string[] valuesArray = {paramFontName, paramFontSize.ToString("####0.000000", CultureInfo.InvariantCulture), paramFontColor, paramFontStyle};
 			vectorObjNode.AppendChild(CreateNodeWithXAttributes(paramDoc,"Font",namesArray,valuesArray));
 
-			// bool.ToString gives "True" or "False".
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString()));
+			// Written "TRUE" or "FALSE", the upper case the readers compare with.
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString().ToUpper()));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "Layer", paramLayer));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "DrawingOrder", paramDrawingOrder));
 			// TraductionKey is emitted only when a key is given, and TextContainer only when a
@@ -152,7 +152,7 @@ namespace RaltaLia.Drawing
 			}
 			
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineStyle",paramLineStyle));
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000")));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000", CultureInfo.InvariantCulture)));
 			
 			// Only objects whose identity is exactly "SEGMENT" get StartArrow and EndArrow nodes
 			// here, always set to "FALSE". Segments with real arrow values go through
@@ -164,7 +164,7 @@ namespace RaltaLia.Drawing
 			}
 
 			string[] namesArray = {"color","width"};
-			string[] valuesArray = {paramPenColor, paramLineWidth.ToString("####0.000000")};
+			string[] valuesArray = {paramPenColor, paramLineWidth.ToString("####0.000000", CultureInfo.InvariantCulture)};
 			vectorObjNode.AppendChild(CreateNodeWithXAttributes(paramDoc,"Pen",namesArray,valuesArray));
 
 			string[] namesArray2 = {"color","brushType"};
@@ -173,7 +173,7 @@ namespace RaltaLia.Drawing
 
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"ObjectStyle",paramObjectStyle));
 
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString()));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString().ToUpper()));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "Layer", paramLayer));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "DrawingOrder", paramDrawingOrder));
 
@@ -204,15 +204,15 @@ namespace RaltaLia.Drawing
 			}
 			
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineStyle",paramLineStyle));
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000")));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000", CultureInfo.InvariantCulture)));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"StartArrow",paramHasStartArrow));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"EndArrow",paramHasEndArrow));
 
 			string[] namesArray = {"color","width"};
-			string[] valuesArray = {paramPenColor, paramLineWidth.ToString("####0.000000")};
+			string[] valuesArray = {paramPenColor, paramLineWidth.ToString("####0.000000", CultureInfo.InvariantCulture)};
 			vectorObjNode.AppendChild(CreateNodeWithXAttributes(paramDoc,"Pen",namesArray,valuesArray));
 
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString()));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString().ToUpper()));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "Layer", paramLayer));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "DrawingOrder", paramDrawingOrder));
 
@@ -243,16 +243,15 @@ namespace RaltaLia.Drawing
 			}
 			
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineStyle",paramLineStyle));
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000")));
-			// Tension uses the default float ToString with the current culture, not the fixed
-			// format.
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"TENSION",paramTension.ToString()));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000", CultureInfo.InvariantCulture)));
+			// Tension uses the default float format, not the fixed one, with a period.
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"TENSION",paramTension.ToString(CultureInfo.InvariantCulture)));
 
 			string[] namesArray = {"color","width"};
-			string[] valuesArray = {paramPenColor, paramLineWidth.ToString("####0.000000")};
+			string[] valuesArray = {paramPenColor, paramLineWidth.ToString("####0.000000", CultureInfo.InvariantCulture)};
 			vectorObjNode.AppendChild(CreateNodeWithXAttributes(paramDoc,"Pen",namesArray,valuesArray));
 
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString()));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString().ToUpper()));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "Layer", paramLayer));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "DrawingOrder", paramDrawingOrder));
 
@@ -280,20 +279,20 @@ namespace RaltaLia.Drawing
 				(-paramCoord.Y).ToString(), "0"));
 
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineStyle",paramLineStyle));
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000")));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"LineWidth",paramLineWidth.ToString("####0.000000", CultureInfo.InvariantCulture)));
 			
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"ObjectStyle",paramObjectStyle));
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"Radius",paramRadius.ToString("####0.######")));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc,"Radius",paramRadius.ToString("####0.######", CultureInfo.InvariantCulture)));
 			
 			string[] namesArray = {"color","width"};
-			string[] valuesArray = {paramPenColor, paramPenWidth.ToString("####0.######")};
+			string[] valuesArray = {paramPenColor, paramPenWidth.ToString("####0.######", CultureInfo.InvariantCulture)};
 			vectorObjNode.AppendChild(CreateNodeWithXAttributes(paramDoc,"Pen",namesArray,valuesArray));
 
 			string[] namesArray2 = {"color","brushType"};
 			string[] valuesArray2 = {paramBrushColor, paramBrushType};
 			vectorObjNode.AppendChild(CreateNodeWithXAttributes(paramDoc,"Brush",namesArray2,valuesArray2));
 
-			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString()));
+			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "IsShadowed", paramIsShadowed.ToString().ToUpper()));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "Layer", paramLayer));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "DrawingOrder", paramDrawingOrder));
 

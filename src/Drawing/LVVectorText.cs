@@ -814,17 +814,16 @@ namespace RaltaLia.Drawing
                 Style = "STRIKEOUT";
             }
 
-            // This overwrites mPoints[0] itself rather than a copy. Each call therefore shifts the
-            // stored point by FontSize again, and the XML-constructor example of -112 is written
-            // as -100. The same shifted value is also what IsPointOver and GetBoundingBox read
-            // afterwards.
-            mPoints[0] = new PointF(this.mPoints[0].X, this.mPoints[0].Y + this.DisplayInfo.FontSize);
+            // The font size taken off by the XML constructor is added back on a copy, so the
+            // XML-constructor example of -112 is written as -100 and the stored point stays.
+            PointF[] lPoints = (PointF[])this.mPoints.Clone();
+            lPoints[0].Y += this.DisplayInfo.FontSize;
 
             // Create TextNode using toolbox
             XmlNode textNode = LVVectorObjects2Xml.CreateTextObjectNode(aXmlDoc,
                                                                         this.Name.Substring(0,this.Name.IndexOf("_")),
                                                                         this.Id.ToString(),
-                                                                        this.mPoints,
+                                                                        lPoints,
                                                                         this.Text,
                                                                         textJustif,
                                                                         this.DisplayInfo.FontFamily.Name.ToString().ToUpper(),
@@ -833,7 +832,7 @@ namespace RaltaLia.Drawing
                                                                         Style,
                                                                         isTextShadowed,
                                                                         this.Layer.ToString(),
-                                                                        this.DrawingOrder.ToString(),
+                                                                        this.DrawingOrder.ToString(CultureInfo.InvariantCulture),
                                                                         null,
                                                                         this.TextContainerId,
                                                                         this.Order.ToString());

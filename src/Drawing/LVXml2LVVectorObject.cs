@@ -38,10 +38,9 @@ namespace RaltaLia.Drawing
 					// trimmed text. A Layer value of " 3 " matches id "3", while "03" does not.
 					int lId = Int32.Parse(mLayerNodeList[i].Attributes["id"].Value);
 					// Scales are read by position: the first child gives X and the second gives Y,
-					// whatever their names. Single.Parse takes the decimal separator from the
-					// thread's current culture.
-					float lScaleX = (float) Single.Parse(mLayerNodeList[i].ChildNodes[0].Attributes["value"].Value);
-					float lScaleY = (float) Single.Parse(mLayerNodeList[i].ChildNodes[1].Attributes["value"].Value);
+					// whatever their names. They are written with a period whatever the culture.
+					float lScaleX = (float) Single.Parse(mLayerNodeList[i].ChildNodes[0].Attributes["value"].Value, System.Globalization.CultureInfo.InvariantCulture);
+					float lScaleY = (float) Single.Parse(mLayerNodeList[i].ChildNodes[1].Attributes["value"].Value, System.Globalization.CultureInfo.InvariantCulture);
 					LVGraphicLayer mGraphicLayer = new LVGraphicLayer(lScaleX, lScaleY, lId);
 					// Boucle d'extraction des objets de chaque calque
 					for(int j=0;j<mLayerNodeList.Count;j++)

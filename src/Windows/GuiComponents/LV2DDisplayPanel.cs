@@ -15,12 +15,12 @@ namespace RaltaLia.Windows.GuiComponents
 		protected override void OnPaint(PaintEventArgs e)
 		{
 			// The bitmap is created once, at the size of the first paint; later client-size
-			// changes do not resize it.
+			// changes do not resize it. The drawing context is made again for each paint.
 			if(mImage == null)
 			{
 				mImage = new Bitmap(ClientSize.Width, ClientSize.Height);
-				mGraphicContext = Graphics.FromImage(mImage);
 			}
+			mGraphicContext = Graphics.FromImage(mImage);
 			mGraphicsContainer = mGraphicContext.BeginContainer();
 			mGraphicContext.Clear(Color.Transparent);
 			if (mAntiAlias)
@@ -46,8 +46,7 @@ namespace RaltaLia.Windows.GuiComponents
 			}
 			mGraphicContext.EndContainer(mGraphicsContainer);
 			e.Graphics.DrawImage(mImage, ClientRectangle);
-			// The context is disposed after each paint, while mImage is kept and still points to
-			// it.
+			// The context is disposed after each paint, while mImage is kept for the next one.
 			mGraphicContext.Dispose();
 		}
 		#endregion Methods

@@ -174,8 +174,8 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 				layerNode = RaltaLia.Drawing.LVVectorObjects2Xml.CreateObjectNode(paramDoc, "LAYER");
 				layerNode.Attributes.Append(RaltaLia.Drawing.LVVectorObjects2Xml.CreateAttribute(paramDoc, "id", this.GetLayer(i).LayerId.ToString()));
 				// Adds to the layer node the zooming feature attributed to the layer
-				layerNode.AppendChild( RaltaLia.Drawing.LVVectorObjects2Xml.CreateNodeWithAttribute(paramDoc, "MinVisibleZoom",this.GetLayer(i).MinVisibleZoom.ToString()));
-				layerNode.AppendChild( RaltaLia.Drawing.LVVectorObjects2Xml.CreateNodeWithAttribute(paramDoc, "MaxVisibleZoom",this.GetLayer(i).MaxVisibleZoom.ToString()));
+				layerNode.AppendChild( RaltaLia.Drawing.LVVectorObjects2Xml.CreateNodeWithAttribute(paramDoc, "MinVisibleZoom",this.GetLayer(i).MinVisibleZoom.ToString(System.Globalization.CultureInfo.InvariantCulture)));
+				layerNode.AppendChild( RaltaLia.Drawing.LVVectorObjects2Xml.CreateNodeWithAttribute(paramDoc, "MaxVisibleZoom",this.GetLayer(i).MaxVisibleZoom.ToString(System.Globalization.CultureInfo.InvariantCulture)));
 				// Adds the layer node to the document
 				layersNode.AppendChild(layerNode);
 				i++;
