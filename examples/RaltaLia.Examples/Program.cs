@@ -14,6 +14,7 @@ namespace RaltaLia.Examples
 			string part = args.Length > 0 ? args[0] : "";
 			switch (part)
 			{
+				case "drawing": return DrawingExample.Run();
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;
