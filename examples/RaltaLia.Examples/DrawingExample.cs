@@ -73,6 +73,8 @@ namespace RaltaLia.Examples
 			string saved = Save(doc, Path.Combine(dir, "saved.xml"));
 			string savedAgain = Save(new ExampleDocument(Path.Combine(dir, "saved.xml")), Path.Combine(dir, "saved2.xml"));
 			Console.WriteLine("saved to {0}; loaded again and saved: {1}", dir, saved == savedAgain ? "identical" : "DIFFERENT");
+			// Shown on its own, the borderless document gets a frame so that it can be closed.
+			doc.FormBorderStyle = FormBorderStyle.Sizable;
 			Application.Run(doc);
 			return saved == savedAgain ? 0 : 1;
 		}
