@@ -118,7 +118,7 @@ namespace RaltaLia.Tests
 			return p;
 		}
 
-		static Point Screen(LVInteractiveDisplayPanel p, float x, float y)
+		static Point ToPanel(LVInteractiveDisplayPanel p, float x, float y)
 		{
 			return new Point((int)Math.Round((x + p.CurrentX) * p.ZoomFactor), (int)Math.Round((y + p.CurrentY) * p.ZoomFactor));
 		}
@@ -229,7 +229,7 @@ namespace RaltaLia.Tests
 			p.MaxPreviousViews = 10;
 
 			p.FitToWindowSaveView();
-			Point topLeft = Screen(p, 10, 20), bottomRight = Screen(p, 210, 120);
+			Point topLeft = ToPanel(p, 10, 20), bottomRight = ToPanel(p, 210, 120);
 			Assert.Equal(p.ClientSize.Width, bottomRight.X - topLeft.X);
 			Assert.InRange(p.ClientSize.Height - bottomRight.Y - topLeft.Y, -1, 1);
 
@@ -276,7 +276,7 @@ namespace RaltaLia.Tests
 
 				doc.PanelControl.ZoomFactor = 10;
 				doc.PanelControl.CurrentY = 10;
-				Point inside = Screen(doc.PanelControl, 2, -5), outside = Screen(doc.PanelControl, 3.5f, -5);
+				Point inside = ToPanel(doc.PanelControl, 2, -5), outside = ToPanel(doc.PanelControl, 3.5f, -5);
 				Assert.True(doc.IsPointInObject("RECTANGLE_3", inside.X, inside.Y));
 				Assert.False(doc.IsPointInObject("RECTANGLE_3", outside.X, outside.Y));
 				Assert.False(doc.IsPointInObject("NO_SUCH", inside.X, inside.Y));
@@ -296,7 +296,7 @@ namespace RaltaLia.Tests
 				new LVInteractiveDisplayPanel.LVProbeImage(image, image, LVInteractiveDisplayPanel.ProbeEnd.BottomLeft, LVInteractiveDisplayPanel.ProbeGrab.Center, LVInstruments.Spectrum) });
 			ArrayList docked = new ArrayList();
 			p.DockedProbe += (s, e) => docked.Add((LVProbeEventArgs)e);
-			Point tp = Screen(p, 9, -2);
+			Point tp = ToPanel(p, 9, -2);
 			Assert.Equal(tp, ((LVTestPoint)p.GetObject("TESTPOINT_14")).GetDockPosition(p.ZoomFactor, p.CurrentX, p.CurrentY));
 
 			// With a centre grab and a bottom-left tip, the tip is 16 px left of and below the cursor.
@@ -326,7 +326,7 @@ namespace RaltaLia.Tests
 			object changed = null;
 			p.ObjectChanged += (s, e) => changed = s;
 
-			Point centre = Screen(p, 2, -5);
+			Point centre = ToPanel(p, 2, -5);
 			p.Mouse("up", MouseButtons.Left, centre.X, centre.Y);
 			Assert.Same(rect, p.SelectedObject);
 			Assert.Same(rect, changed);
@@ -335,7 +335,7 @@ namespace RaltaLia.Tests
 			p.Mouse("down", MouseButtons.Left, centre.X, centre.Y);
 			p.Mouse("move", MouseButtons.Left, centre.X + 20, centre.Y + 10);
 			p.Mouse("up", MouseButtons.Left, centre.X + 20, centre.Y + 10);
-			Point corner = Screen(p, 5, -3);
+			Point corner = ToPanel(p, 5, -3);
 			p.Mouse("down", MouseButtons.Left, corner.X, corner.Y);
 			p.Mouse("move", MouseButtons.Left, corner.X + 10, corner.Y);
 			p.Mouse("up", MouseButtons.Left, corner.X + 10, corner.Y);
