@@ -20,6 +20,7 @@ namespace RaltaLia.Examples
 				case "controls": return ControlsExample.Run();
 				case "settings": return SettingsExample.Run(args.Length > 1 ? args[1] : "");
 				case "graph": return GraphExample.Run();
+				case "drawing": return DrawingExample.Run();
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;
