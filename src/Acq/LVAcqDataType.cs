@@ -7,6 +7,11 @@ namespace RaltaLia.Acq
 	internal enum LVAcqDataType
 	{
 		Ems8540,
-		EmsSeriesCompensation
+		EmsSeriesCompensation,
+		EmsPhasor,
+		EmsMetering,
+		EmsHarmonic,
+		EmsDfig,
+		Ems8960
 	}
 }

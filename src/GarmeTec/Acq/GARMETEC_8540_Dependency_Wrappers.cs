@@ -1,8 +1,6 @@
 using System;
 using System.Text;
 using RaltaLia.GarmeTec.LVEmsCommon;
-using RaltaLia.GarmeTec.LVEmsCommon.Profile;
-using DMS.XmlUtils;
 
 namespace RaltaLia.GarmeTec.Acq
 {

@@ -72,6 +72,20 @@ namespace RaltaLia.GarmeTec.Acq
             return acq.GetFirmwareVersion();
         }
 
+        /// <summary>
+        /// The language, units and analog output scale the 8960 keeps; left as they are when the
+        /// module does not answer.
+        /// </summary>
+        public void Get8960LangAndUnits(ref byte language, ref byte units, ref byte nScale)
+        {
+            if (acq == null || !acq.GetModuleValid())
+                return;
+            acq.Read8960LangAndUnits((int)LVEms8960.HostCommand.GetLangUnit);
+            language = (byte)acq.GetLanguage();
+            units = (byte)acq.GetUnits();
+            nScale = (byte)acq.GetnScale();
+        }
+
         public override void GetModuleSerialNumber(ref string sn)
         {
             if (acq != null && acq.GetModuleValid())

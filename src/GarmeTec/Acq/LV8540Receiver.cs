@@ -188,7 +188,7 @@ namespace RaltaLia.GarmeTec.Acq
 
         public void InitModule8540()
         {
-            if (connectionMode == ModuleConnectionMode.Simulation)
+            if (connectionMode == ModuleConnectionMode.StandAlone)
             {
                 acq8540 = new GarmeTecPtsSimulator(module8540Index);
             }

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Timers;
 using RaltaLia.GarmeTec.LVEmsCommon;
 using static RaltaLia.GarmeTec.LVEmsCommon.LVEms8960;
-using RaltaLia.GarmeTec.LVEmsCommon.LVBridgeIpc;
 using RaltaLia.GarmeTec.MainWindow;
 using System.Management;
 using System.Diagnostics;
