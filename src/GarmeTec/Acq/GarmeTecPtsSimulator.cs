@@ -239,6 +239,10 @@ namespace RaltaLia.GarmeTec.Acq
                         int SampleRate = cmd.command[2] * 256 + cmd.command[3];
 
                         samplingFreq = 72000000d / (nbRepeat * SampleRate - 0.5);
+                        // In peak detect (bit 4 of command[23]) the timer runs command[29..30] / 2
+                        // times faster than the points sent.
+                        if ((cmd.command[23] & 0x10) != 0 && cmd.command[29] * 256 + cmd.command[30] != 0)
+                            samplingFreq = samplingFreq * 2 / (cmd.command[29] * 256 + cmd.command[30]);
                         nbInputs = cmd.command[5];
                         // command[4] holds the total cell count in units of 256, split evenly
                         // across the inputs. For example, 8 × 256 cells with 4 inputs gives 512
@@ -261,7 +265,9 @@ namespace RaltaLia.GarmeTec.Acq
                     }
                 case LVEmsGlobal.Commands.SetRelayOrEncoderTable:
                     {
-                        range = cmd.command[1];
+                        // command[0] = 1 is the encoder table, whose command[1] is the PPR code.
+                        if (cmd.command[0] == 0)
+                            range = cmd.command[1];
                         break;
                     }
                 case LVEmsGlobal.Commands.SetInitTableForPhasorRef:

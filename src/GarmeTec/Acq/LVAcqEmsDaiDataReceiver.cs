@@ -45,6 +45,8 @@ namespace RaltaLia.GarmeTec.Acq
         LVMeteringController meteringController;
         LVHarmonicController harmonicController;
         LVDfigController dfigController;
+        LVScopeController scopeController;
+        LVSeriesCompensationController seriesCompensationController;
 
 		GarmeTecPtsServer acq9063;
 
@@ -116,6 +118,16 @@ namespace RaltaLia.GarmeTec.Acq
         public void SetDfigController(LVDfigController dc)
         {
             dfigController = dc;
+        }
+
+        public void SetScopeController(LVScopeController sc)
+        {
+            scopeController = sc;
+        }
+
+        public void SetSeriesCompensationController(LVSeriesCompensationController sc)
+        {
+            seriesCompensationController = sc;
         }
 
         #endregion
@@ -258,9 +270,10 @@ namespace RaltaLia.GarmeTec.Acq
                 {
                     case LVEmsGlobal.Commands.AskScopeHardData:
                         {
-                            // The trace is read once the module tells the hardware trigger fired.
+                            // The trace is read once the module tells the hardware trigger fired, or the
+                            // scope is interrupted.
                             byte[] trig = new byte[1];
-                            while (acqOn && acq.ReadAcq(1, trig, (byte)CommandsFromModule9063.ExtScopeDataSuccess) && trig[0] == 0)
+                            while (acqOn && !(scopeController != null && scopeController.Interrupted) && acq.ReadAcq(1, trig, (byte)CommandsFromModule9063.ExtScopeDataSuccess) && trig[0] == 0)
                                 Thread.Sleep(10);
                             success = acq.ReadAcq(rep.Length, rep, (byte)CommandsFromModule9063.ScopeData);
                             break;
@@ -295,7 +308,9 @@ namespace RaltaLia.GarmeTec.Acq
             if ((name == LVEmsGlobal.Commands.AskPhasorRef || name == LVEmsGlobal.Commands.AskPhasorData) && phasorController == null
                 || name == LVEmsGlobal.Commands.AskMeteringData && meteringController == null
                 || (name == LVEmsGlobal.Commands.AskHarmonicData || name == LVEmsGlobal.Commands.AskHarmonicDataAutomatic) && harmonicController == null
-                || name == LVEmsGlobal.Commands.AskDfigData && dfigController == null)
+                || name == LVEmsGlobal.Commands.AskDfigData && dfigController == null
+                || (name == LVEmsGlobal.Commands.AskScopeData || name == LVEmsGlobal.Commands.AskScopeHardData) && scopeController == null
+                || name == LVEmsGlobal.Commands.AskSeriesCompensationData && seriesCompensationController == null)
                 return;
             switch (name)
             {
@@ -338,6 +353,21 @@ namespace RaltaLia.GarmeTec.Acq
                         // then asks for the real one.
                         float fundFreq = harmonicController.FindFundamentalFreq(ConvertSamples(rep, harmonicController), harmonicController.SampleFreq);
                         harmonicController.FinishAutomaticAcq(fundFreq);
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskScopeData:
+                case LVEmsGlobal.Commands.AskScopeHardData:
+                    {
+                        float[] scopeData = new float[LVScopeController.SCOPE_DATA_SIZE];
+                        if (scopeController.ConvertDataForScope(ConvertSamples(rep, scopeController), scopeData))
+                            Transfer(scopeData, LVAcqDataType.EmsScope);
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskSeriesCompensationData:
+                    {
+                        float[] scData = new float[METERING_DATA_SIZE];
+                        seriesCompensationController.ConvertData(ConvertSamples(rep, seriesCompensationController), scData);
+                        Transfer(scData, LVAcqDataType.EmsSeriesCompensation);
                         break;
                     }
                 case LVEmsGlobal.Commands.AskDfigData:

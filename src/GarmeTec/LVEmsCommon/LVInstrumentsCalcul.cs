@@ -258,7 +258,7 @@ namespace RaltaLia.GarmeTec.LVEmsCommon
         }
 
         /// <summary>
-        /// Returns a fractional index near the first rising crossing of avgValue. It returns 0 when
+        /// Returns the fractional index of the first rising crossing of avgValue. It returns 0 when
         /// there is no such crossing.
         /// </summary>
         public double CalculPhase(double avgValue)
@@ -270,7 +270,7 @@ namespace RaltaLia.GarmeTec.LVEmsCommon
                 double val2 = points[i+1] - avgValue;
                 if (val1 <= 0 && val2 > 0)
                 {
-                    retour = (i+(avgValue-val1)/(val2-val1));    
+                    retour = (i+(-val1)/(val2-val1));    
                     break;
                 }
             }
