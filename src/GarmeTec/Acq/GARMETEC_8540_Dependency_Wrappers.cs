@@ -733,7 +733,7 @@ namespace RaltaLia.GarmeTec.Acq
 
         private bool Ask8540data()
         {
-            byte[] Value = null;
+            byte[] Value = new byte[0];
 
             LVEmsCommand cmd = new LVEmsCommand();
             cmd.name = LVEmsGlobal.Commands.Ask8540Data;

@@ -52,6 +52,15 @@ namespace RaltaLia.GarmeTec.Acq
         private double phaseE4;
         private long tInit;
 
+        // 8540 prime mover: the mode, whether it runs, the set points and the readings.
+        private bool torqueMode8540;
+        private bool started8540;
+        private float speedSet8540;
+        private float torqueSet8540;
+        private float speed8540;
+        private float torque8540;
+        private byte[] reply8540;
+
         /// <summary>
         /// sn is the zero-based module index. The serial number is stored as its decimal text and
         /// shown one higher by GetModuleSerialNumber.
@@ -223,6 +232,18 @@ namespace RaltaLia.GarmeTec.Acq
                         break;
                 }
             }
+            return true;
+        }
+
+        /// <summary>
+        /// The 8540 reply of the last Ask8540Data; false when none waits.
+        /// </summary>
+        public override bool ReadAcq(byte[] data)
+        {
+            if (reply8540 == null)
+                return false;
+            Array.Copy(reply8540, data, Math.Min(data.Length, reply8540.Length));
+            reply8540 = null;
             return true;
         }
 
@@ -431,6 +452,41 @@ namespace RaltaLia.GarmeTec.Acq
                 case LVEmsGlobal.Commands.Ask8960Switch:
                     {
                         Generate8960Inputs();
+                        break;
+                    }
+
+                // The 8540 as the drive takes its commands: a mode change stops it, the set points
+                // come as big-endian words of whole rpm and N.m (Utils.ConvertFloatInTwoBytes).
+                case LVEmsGlobal.Commands.SetSpeedMode8540:
+                case LVEmsGlobal.Commands.SetTorqueMode8540:
+                    torqueMode8540 = cmd.name == LVEmsGlobal.Commands.SetTorqueMode8540;
+                    started8540 = false;
+                    break;
+                case LVEmsGlobal.Commands.StartSpeedForward8540:
+                case LVEmsGlobal.Commands.StartSpeedReverse8540:
+                case LVEmsGlobal.Commands.StartTorque8540:
+                    started8540 = true;
+                    break;
+                case LVEmsGlobal.Commands.StopSpeed8540:
+                case LVEmsGlobal.Commands.StopTorque8540:
+                    started8540 = false;
+                    break;
+                case LVEmsGlobal.Commands.Set8540Speed:
+                    speedSet8540 = (short)(cmd.command[0] * 256 + cmd.command[1]);
+                    break;
+                case LVEmsGlobal.Commands.Set8540Torque:
+                    torqueSet8540 = (short)(cmd.command[0] * 256 + cmd.command[1]);
+                    break;
+                case LVEmsGlobal.Commands.Ask8540Data:
+                    {
+                        // Each request moves the readings half way to the set point of the running
+                        // mode, or to rest when stopped. The reply is laid out as the drive's:
+                        // speed in rpm as a word, torque in hundredths (LV8540Controller.ConvertData).
+                        speed8540 += ((started8540 && !torqueMode8540 ? speedSet8540 : 0) - speed8540) / 2;
+                        torque8540 += ((started8540 && torqueMode8540 ? torqueSet8540 : 0) - torque8540) / 2;
+                        reply8540 = new byte[4];
+                        Utils.ConvertFloatInTwoBytes(speed8540, ref reply8540[0], ref reply8540[1]);
+                        Utils.ConvertFloatInTwoBytes(torque8540 * 100, ref reply8540[2], ref reply8540[3]);
                         break;
                     }
 

@@ -240,6 +240,15 @@ namespace RaltaLia.GarmeTec.Acq
                         SimBridge.Write(sig, 17);
                         break;
                     }
+                case LVEmsGlobal.Commands.SetInit8960:
+                case LVEmsGlobal.Commands.Ask8960Data:
+                    sourceLoadType = cmd.command[1];
+                    parameterType = cmd.command[2];
+                    GetVirtual8960Inputs();
+                    break;
+                case LVEmsGlobal.Commands.Ask8960Switch:
+                    GetVirtual8960Inputs();
+                    break;
                 default:
                     break;
             }
@@ -352,6 +361,30 @@ namespace RaltaLia.GarmeTec.Acq
                     signals.Add((byte)(value / 256));
                 }
             }
+        }
+
+        /// <summary>
+        /// The 15-byte 8960 reply, read back as the samples are: the source/load state, then the
+        /// generated values of the load or of the power supply, as the simulator lays them out.
+        /// </summary>
+        private void GetVirtual8960Inputs()
+        {
+            int[] values = new int[3];
+            if (sourceLoadState == 0)
+                GenerateLoadInputs(ref values);
+            else
+                GeneratePowerSupplyInputs(ref values);
+            byte[] data = new byte[15];
+            data[0] = (byte)sourceLoadState;
+            for (int i = 0; i < 4; i++)
+            {
+                data[4 - i] = (byte)(values[0] >> (8 * i));
+                data[8 - i] = (byte)(values[1] >> (8 * i));
+            }
+            data[9] = (byte)(values[2] >> 8);
+            data[10] = (byte)values[2];
+            signals.Clear();
+            signals.AddRange(data);
         }
 
         /// <summary>

@@ -157,7 +157,9 @@ namespace RaltaLia.GarmeTec.Acq
             set
             {
                 portCom8540 = value;
-                ((GarmeTecPtsAcq)acq8540).SetPortCom8540(value);
+                // Only the module itself has a serial port; InitModule8540 hands it the port.
+                if (acq8540 is GarmeTecPtsAcq)
+                    ((GarmeTecPtsAcq)acq8540).SetPortCom8540(value);
             }
         }
 
@@ -200,6 +202,7 @@ namespace RaltaLia.GarmeTec.Acq
             {
                 acq8540 = new GarmeTecPtsAcq(LVEmsGlobal.Module.Module8540, module8540Index);
             }
+            PortCom8540 = portCom8540;
         }
 
 		private void Process8540()
@@ -259,14 +262,15 @@ namespace RaltaLia.GarmeTec.Acq
                                                 // reply is still awaited.
                                                 acq8540.WriteAcq(cmd);
                                             }
-                                            // A command for another module is never removed. It
-                                            // stays at index 0, and the loop keeps reading it and
-                                            // never exits.
                                             commands8540.RemoveAt(cptCommands);
                                             break;
                                         }
                                     default:
                                         {
+                                            // A command for another module is dropped unsent,
+                                            // and no reply is awaited for it.
+                                            commands8540.RemoveAt(cptCommands);
+                                            waiting8540Bytes = 0;
                                             break;
                                         }
                                 }
