@@ -11,14 +11,17 @@ namespace RaltaLia.Tests
 {
 	public class Ems8540Tests
 	{
-		// The 8540 receiver in the no-module mode, its controller and an Ems8540 buffer, as the
-		// EMS controller joins them; the port is set before the module exists.
+		// The 8540 receiver asked to connect with no 8540 found, so in the no-module mode, its
+		// controller and an Ems8540 buffer, as the EMS controller joins them; the port is set
+		// before the module exists.
 		private static LV8540Controller Drive(out LV8540Receiver receiver, out LVAcqDataBuffer buffer)
 		{
 			receiver = new LV8540Receiver();
-			receiver.SetConnectionMode(ModuleConnectionMode.StandAlone);
+			receiver.SetConnectionMode(ModuleConnectionMode.Connect);
+			receiver.Module8540Index = -1;
 			receiver.PortCom8540 = 3;
 			receiver.InitModule8540();
+			Assert.Equal(ModuleConnectionMode.StandAlone, receiver.GetConnectionMode());
 			buffer = new LVAcqDataBuffer(typeof(LVEms8540Data), 64, true);
 			receiver.AddBuffer(buffer);
 			LV8540Controller drive = new LV8540Controller(null, receiver);

@@ -190,6 +190,12 @@ namespace RaltaLia.GarmeTec.Acq
 
         public void InitModule8540()
         {
+            // As the 9063 and 8960 receivers: asked to connect with no 8540 found (index -1), the
+            // receiver runs stand-alone.
+            if (connectionMode == ModuleConnectionMode.Connect && module8540Index == -1)
+            {
+                connectionMode = ModuleConnectionMode.StandAlone;
+            }
             if (connectionMode == ModuleConnectionMode.StandAlone)
             {
                 acq8540 = new GarmeTecPtsSimulator(module8540Index);
