@@ -365,7 +365,8 @@ namespace RaltaLia.GarmeTec.Acq
 
         /// <summary>
         /// The 15-byte 8960 reply, read back as the samples are: the source/load state, then the
-        /// generated values of the load or of the power supply, as the simulator lays them out.
+        /// generated values of the load or of the power supply as big-endian words (32, 32 and 16
+        /// bits).
         /// </summary>
         private void GetVirtual8960Inputs()
         {
