@@ -157,7 +157,9 @@ namespace RaltaLia.GarmeTec.Acq
             set
             {
                 portCom8540 = value;
-                ((GarmeTecPtsAcq)acq8540).SetPortCom8540(value);
+                // Only the module itself has a serial port; InitModule8540 hands it the port.
+                if (acq8540 is GarmeTecPtsAcq)
+                    ((GarmeTecPtsAcq)acq8540).SetPortCom8540(value);
             }
         }
 
@@ -188,6 +190,12 @@ namespace RaltaLia.GarmeTec.Acq
 
         public void InitModule8540()
         {
+            // As the 9063 and 8960 receivers: asked to connect with no 8540 found (index -1), the
+            // receiver runs stand-alone.
+            if (connectionMode == ModuleConnectionMode.Connect && module8540Index == -1)
+            {
+                connectionMode = ModuleConnectionMode.StandAlone;
+            }
             if (connectionMode == ModuleConnectionMode.StandAlone)
             {
                 acq8540 = new GarmeTecPtsSimulator(module8540Index);
@@ -200,6 +208,7 @@ namespace RaltaLia.GarmeTec.Acq
             {
                 acq8540 = new GarmeTecPtsAcq(LVEmsGlobal.Module.Module8540, module8540Index);
             }
+            PortCom8540 = portCom8540;
         }
 
 		private void Process8540()
@@ -259,14 +268,15 @@ namespace RaltaLia.GarmeTec.Acq
                                                 // reply is still awaited.
                                                 acq8540.WriteAcq(cmd);
                                             }
-                                            // A command for another module is never removed. It
-                                            // stays at index 0, and the loop keeps reading it and
-                                            // never exits.
                                             commands8540.RemoveAt(cptCommands);
                                             break;
                                         }
                                     default:
                                         {
+                                            // A command for another module is dropped unsent,
+                                            // and no reply is awaited for it.
+                                            commands8540.RemoveAt(cptCommands);
+                                            waiting8540Bytes = 0;
                                             break;
                                         }
                                 }
