@@ -140,8 +140,8 @@ namespace RaltaLia.Localization
 			Assembly lEntryAssembly = Assembly.GetEntryAssembly();
 			
 			// The base name is the namespace of the entry assembly's NAMESPACE type plus
-			// ".Resources.Translation.Strings". This is the only place mResourceManager is set, so
-			// SetLanguage passes null to listeners until this has run.
+			// ".Resources.Translation.Strings". SetLanguage runs this before it first raises
+			// Translate in a program, so listeners get the program's table as their fallback.
 			string lAssemblyNamespace = GetAssemblyNamespace(lEntryAssembly) + ".Resources.Translation.Strings";		
 			mResourceManager = new ResourceManager(lAssemblyNamespace, lEntryAssembly);
 		}
@@ -156,10 +156,14 @@ namespace RaltaLia.Localization
 			// Returns the namespace of the first type named NAMESPACE, whatever namespace it sits
 			// in. Without one the result is "", which makes the base name
 			// ".Resources.Translation.Strings".
-			Type[] tabType = aAssembly.GetTypes();
+			// Under Mono a type built on a missing DLL makes GetTypes throw: the types that did
+			// load are searched.
+			Type[] tabType;
+			try { tabType = aAssembly.GetTypes(); }
+			catch(ReflectionTypeLoadException e) { tabType = e.Types; }
 			for(int i=0;i<tabType.Length;i++)
 			{
-				if(tabType[i].Name == "NAMESPACE")
+				if(tabType[i] != null && tabType[i].Name == "NAMESPACE")
 				{
 					return tabType[i].Namespace;
 				}
@@ -191,6 +195,9 @@ namespace RaltaLia.Localization
 			{
 				if(mTranslateHandler != null)
 				{
+					// An add-in or test host has no entry assembly, hence no program table.
+					if(mResourceManager == null && Assembly.GetEntryAssembly() != null)
+						InitializeResourceManager();
 					// Listeners get a null sender and share the live provider table.
 					mTranslateHandler(null, new LVTranslateEventArgs(mResourceManager, mLanguagePropertyProviderHashtable));					
 				}
