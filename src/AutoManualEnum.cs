@@ -7,10 +7,10 @@ namespace RaltaLia
     /// </summary>
     internal enum AutoManualEnum
     {
-        [Description("LKEY_29")]
+        [Description("LKEY_ENUM_29")]
         Auto,
 
-        [Description("LKEY_30")]
+        [Description("LKEY_ENUM_30")]
         Manual
     }
 }

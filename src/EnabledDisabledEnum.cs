@@ -3,15 +3,14 @@ using System.ComponentModel;
 namespace RaltaLia
 {
     /// <summary>
-    /// Disabled is 0 and the default; LKEY_9 also labels ModuleConnectionMode.StandAlone, so both
-    /// show the same entry.
+    /// Disabled is 0 and the default.
     /// </summary>
     internal enum EnabledDisabledEnum
     {
         [Description("LKEY_8")]
         Disabled,
 
-        [Description("LKEY_9")]
+        [Description("LKEY_ENUM_9")]
         Enabled
     }
 }

@@ -8,25 +8,25 @@ namespace RaltaLia
     /// </summary>
     internal enum LVInstruments
     {
-        [Description( "LKEY_1")]
+        [Description( "LKEY_INST_1")]
         None = 0x0,
 
-        [Description( "LKEY_2")]
+        [Description( "LKEY_INST_2")]
         Oscilloscope = 0x1,
 
-        [Description( "LKEY_3")]
+        [Description( "LKEY_INST_3")]
         Spectrum = 0x2,
 
-        [Description( "LKEY_4")]
+        [Description( "LKEY_INST_4")]
         DataMonitor = 0x4,
 
-        [Description( "LKEY_5")]
+        [Description( "LKEY_INST_5")]
         RadarDisplay = 0x8,
 
-        [Description( "LKEY_6")]
+        [Description( "LKEY_INST_6")]
         TRMS = 0x10,
 
-        [Description( "LKEY_7")]
+        [Description( "LKEY_INST_7")]
         LogicAnalyser = 0x20
     }
 }

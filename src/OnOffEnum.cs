@@ -3,11 +3,11 @@ using System.ComponentModel;
 namespace RaltaLia
 {
     /// <summary>
-    /// Off is 0 and the default; LKEY_10 also labels ModuleConnectionMode.Connect.
+    /// Off is 0 and the default.
     /// </summary>
     internal enum OnOffEnum
     {
-        [Description("LKEY_10")]
+        [Description("LKEY_ENUM_10")]
         Off,
 
         [Description("LKEY_11")]

@@ -7,10 +7,10 @@ namespace RaltaLia
     /// </summary>
     internal enum OpenedClosedEnum
     {
-        [Description("LKEY_28")]
+        [Description("LKEY_ENUM_28")]
         Closed,
     
-        [Description("LKEY_27")]
+        [Description("LKEY_ENUM_27")]
         Opened
     }
 }

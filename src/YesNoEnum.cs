@@ -3,14 +3,14 @@ using System.ComponentModel;
 namespace RaltaLia
 {
     /// <summary>
-    /// No is 0 and the default; LKEY_6 and LKEY_7 also label TRMS and LogicAnalyser.
+    /// No is 0 and the default.
     /// </summary>
     internal enum YesNoEnum
     {
-        [Description("LKEY_6")]
+        [Description("LKEY_ENUM_6")]
         No,
 
-        [Description("LKEY_7")]
+        [Description("LKEY_ENUM_7")]
         Yes
     }
 }

@@ -82,7 +82,7 @@ namespace RaltaLia.Windows.Forms
 			this.mOkButton.Size = new System.Drawing.Size(75, 23);
 			this.mOkButton.TabIndex = 6;
 			this.mOkButton.Text = "OK";
-			this.mLanguageProvider.SetTranslationID(this.mOkButton, "LKEY_3");
+			this.mLanguageProvider.SetTranslationID(this.mOkButton, "LKEY_ABOUT_3");
 			this.mOkButton.Click += new System.EventHandler(this.mOkButton_Click);
 			this.mLink.Location = new System.Drawing.Point(128, 144);
 			this.mLink.Name = "mLink";

@@ -2867,7 +2867,7 @@ namespace RaltaLia.Windows.GuiComponents
                 }
                 else
                 {
-                    selectedNames = new string[] { LVLanguage.GetText( "LKEY_1" , Assembly.GetExecutingAssembly() ) };
+                    selectedNames = new string[] { LVLanguage.GetText( "LKEY_PANEL_1" , Assembly.GetExecutingAssembly() ) };
                 }
 
                 int indice;

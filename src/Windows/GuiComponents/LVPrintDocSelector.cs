@@ -241,7 +241,7 @@ namespace RaltaLia.Windows.GuiComponents
 			this.mGroupBox.TabIndex = 0;
 			this.mGroupBox.TabStop = false;
 			this.mGroupBox.Text = "Documents to print";
-			this.mLanguageProvider.SetTranslationID(this.mGroupBox, "LKEY_27");
+			this.mLanguageProvider.SetTranslationID(this.mGroupBox, "LKEY_PRINT_27");
 			// 
 			// mOkButton
 			// 
@@ -250,7 +250,7 @@ namespace RaltaLia.Windows.GuiComponents
 			this.mOkButton.Name = "mOkButton";
 			this.mOkButton.TabIndex = 1;
 			this.mOkButton.Text = "OK";
-			this.mLanguageProvider.SetTranslationID(this.mOkButton, "LKEY_24");
+			this.mLanguageProvider.SetTranslationID(this.mOkButton, "LKEY_PRINT_24");
 			this.mOkButton.Click += new System.EventHandler(this.mOkButton_Click);
 			// 
 			// mCancelButton
@@ -261,7 +261,7 @@ namespace RaltaLia.Windows.GuiComponents
 			this.mCancelButton.Name = "mCancelButton";
 			this.mCancelButton.TabIndex = 2;
 			this.mCancelButton.Text = "Cancel";
-			this.mLanguageProvider.SetTranslationID(this.mCancelButton, "LKEY_25");
+			this.mLanguageProvider.SetTranslationID(this.mCancelButton, "LKEY_PRINT_25");
 			this.mCancelButton.Click += new System.EventHandler(this.mCancelButton_Click);
 			// 
 			// LVPrintDocSelector
@@ -276,7 +276,7 @@ namespace RaltaLia.Windows.GuiComponents
 			this.Name = "LVPrintDocSelector";
 			this.mHelpProvider.SetShowHelp(this, true);
 			this.Text = "Print Document Selector";
-			this.mLanguageProvider.SetTranslationID(this, "LKEY_26");
+			this.mLanguageProvider.SetTranslationID(this, "LKEY_PRINT_26");
 			this.Closing += new System.ComponentModel.CancelEventHandler(this.OnClosing);
 			this.ResumeLayout(false);
 
