@@ -71,7 +71,7 @@ namespace RaltaLia
             this.button1.Name = "button1";
             this.button1.TabIndex = 1;
             this.button1.Text = "OK";
-            this.lvLanguagePropertyProvider1.SetTranslationID(this.button1, "LKEY_ERR_4");
+            this.lvLanguagePropertyProvider1.SetTranslationID(this.button1, "LKEY_4");
             this.button1.Click += new System.EventHandler(this.button1_Click);
             // 
             // ErrorDisplayZone
@@ -93,7 +93,7 @@ namespace RaltaLia
             this.Name = "LVErrorMessageBox";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "Invalid Parameter";
-            this.lvLanguagePropertyProvider1.SetTranslationID(this, "LKEY_ERR_5");
+            this.lvLanguagePropertyProvider1.SetTranslationID(this, "LKEY_5");
             this.Load += new System.EventHandler(this.LVErrorMessageBox_Load);
             this.ResumeLayout(false);
 

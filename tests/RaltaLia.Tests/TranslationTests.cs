@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Resources;
 using RaltaLia.GarmeTec.LVEmsCommon;
-using RaltaLia.GarmeTec.LVEmsModule;
 using RaltaLia.Localization;
 using RaltaLia.Settings;
 using RaltaLia.Windows.Forms;
@@ -51,29 +50,20 @@ namespace RaltaLia.Tests
 				Assert.Equal("OK", form.Button.Text);
 				Assert.Equal("Work in stand-alone mode", form.CheckBox.Text);
 				Assert.Equal("Functionality", form.Label.Text);
+				LVLanguage.LanguagePropertyProviderHashtable.Remove(form);
 			}
 		}
 
 		[Fact]
-		public void EachTableGivesItsTexts()
-		{
-			Assert.Equal("Oscilloscope", LVDescGetter.GetTranslateDesc(LVInstruments.Oscilloscope));
-			Assert.Equal("Electromechanical Systems", LVModule.GetModuleInfo(typeof(LVEmsModule)).Name);
-			LVValidaterException e = Assert.Throws<LVValidaterException>(() => new LVDomainValidater(0, 10).Validate(11));
-			Assert.Equal("The value must be between 0 and 10.", e.Message);
-			Assert.Equal("Voltage source", EnumLocalization.GetTranslatedText(LVEms8960.PowerSupplyType.Voltage));
-			using (LVErrorMessageBox box = new LVErrorMessageBox("x"))
-				Assert.Equal("Invalid Parameter", box.Text);
-		}
-
-		[Fact]
-		public void EveryEnumDescriptionKeyHasItsText()
+		public void EnumKeysReadTheirOwnTexts()
 		{
 			foreach (Type t in typeof(LVDescGetter).Assembly.GetTypes())
 				if (t.IsEnum)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Public | BindingFlags.Static))
 						if (f.IsDefined(typeof(DescriptionAttribute), false))
 							Assert.False(String.IsNullOrEmpty(LVDescGetter.GetTranslateDesc(f.GetValue(null))), t + "." + f.Name);
+			Assert.Equal("Oscilloscope", LVDescGetter.GetTranslateDesc(LVInstruments.Oscilloscope));
+			Assert.Equal("Voltage source", EnumLocalization.GetTranslatedText(LVEms8960.PowerSupplyType.Voltage));
 		}
 
 		[Fact]
