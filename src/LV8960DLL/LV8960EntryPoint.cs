@@ -1,8 +1,6 @@
 using System;
-using System.IO.Ports;
 using System.Threading;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 using RaltaLia.GarmeTec.LVEmsCommon;
 using RaltaLia.GarmeTec.Common;

@@ -34,7 +34,7 @@ namespace RaltaLia.GarmeTec.Acq
         private int parameterType;
         private float voltage;
         private float current;
-        float temperature;
+        float temperature = 20;
         private float speed;
         private float torque;
         private long lastTime;
@@ -48,6 +48,14 @@ namespace RaltaLia.GarmeTec.Acq
         private int functionNo = -1;
 
         private bool started;
+        private bool running8960;
+        private byte[] solarCurve;
+        /// <summary>
+        /// The bench the 8960 drives: a resistive load on the power supply (150 V gives 5 A) and a
+        /// viscous load on the dynamometer shaft (2500 rpm gives 3 N·m).
+        /// </summary>
+        private const float LOAD_RESISTANCE = 30f;
+        private const float LOAD_VISCOSITY = 0.0012f;
         private double phaseE3;
         private double phaseE4;
         private long tInit;
@@ -329,12 +337,21 @@ namespace RaltaLia.GarmeTec.Acq
                     {
                         sourceLoadType = cmd.command[1];
                         parameterType = cmd.command[2];
-                        // Parameter types 0 and 1 set a voltage or a current on the sources (10 to
-                        // 16). Other types set speed (9) or torque (10).
-                        if (parameterType == 0 || parameterType == 1)
+                        // command[3] is the power command: Stop (0), Start (1) or NoChange (2).
+                        // While stopped every set point reads as 0.
+                        if (cmd.command[3] != (byte)LVEms8960.Power.NoChange)
+                        {
+                            running8960 = cmd.command[3] == (byte)LVEms8960.Power.Start;
+                        }
+                        float run = running8960 ? 1 : 0;
+                        // Source/load state 0 is the dynamometer, which takes a speed or a torque;
+                        // the power supply takes a voltage or a current (types 10 to 16 are
+                        // batteries that drift between set points).
+                        if (sourceLoadState != 0)
                         {
                             switch (sourceLoadType)
                             {
+                                default:
                                 case 10:
                                 case 11:
                                 case 12:
@@ -347,8 +364,8 @@ namespace RaltaLia.GarmeTec.Acq
 
                                     // The elapsed seconds since the previous call drive the
                                     // simulated drift. A change of source type resets the state to
-                                    // 20 degrees and zero current. Because only types 10 to 16
-                                    // reach this branch, the voltage always resets to zero here.
+                                    // 20 degrees, zero current and zero volts (-50 V for type 8,
+                                    // which its AC set point then replaces).
                                     if (sourceLoadType == lastSourceLoadType)
                                     {
                                         delay = temp - lastTime;
@@ -373,48 +390,47 @@ namespace RaltaLia.GarmeTec.Acq
                                         temperature = 20;
                                     }
                                     lastTime = temp;
-                                    // command[3] flags that a new setpoint is present. The raw
-                                    // 12-bit value is scaled linearly, so 0 gives about -154.7 V
-                                    // and 4095 gives about +154.6 V, or about -8.6 A to +8.6 A for
-                                    // current.
-                                    if (cmd.command[3] != 0)
+                                    // The set point is a 12-bit count scaled linearly as the
+                                    // controller packs it: 0 gives -154.7 V and 4096 +154.6 V, or
+                                    // -8.6 A to +8.6 A for current; an AC amplitude is 2596
+                                    // counts per 140 V around 2048.
+                                    if (parameterType == 0)
                                     {
-                                        if (parameterType == 0)
-                                        {
-                                            voltage = cmd.command[4] * 256 + cmd.command[5];
-                                            voltage = voltage / 4095 * 309.3363f - 154.70592f;
-                                        }
-                                        else
-                                        {
-                                            current = cmd.command[6] * 256 + cmd.command[7];
-                                            current = current / 4095 * 17.2f - 8.6021f;
-                                        }
+                                        voltage = cmd.command[4] * 256 + cmd.command[5];
+                                        voltage = run * (voltage / 4096 * 309.3363f - 154.70592f);
+                                    }
+                                    else if (parameterType == 1)
+                                    {
+                                        current = cmd.command[6] * 256 + cmd.command[7];
+                                        current = run * (current / 4096 * 17.2f - 8.6021f);
+                                    }
+                                    else if (parameterType == 2)
+                                    {
+                                        voltage = cmd.command[4] * 256 + cmd.command[5];
+                                        voltage = run * (voltage - 2048) * 140 / 2596;
                                     }
                                     break;
                             }
                         }
                         else
                         {
-                            switch (sourceLoadType)
+                            // Speed (parameter type 4) or torque (3) on the module's side of the
+                            // pulley; the emulated loads (8, 11 to 13) take theirs from
+                            // Ask8960Speed.
+                            switch (sourceLoadType == 8 || sourceLoadType > 10 ? -1 : parameterType)
                             {
-                                case 9:
+                                case 4:
                                     {
-                                        if (cmd.command[3] != 0)
-                                        {
-                                            speed = cmd.command[4] * 256 + cmd.command[5];
-                                            // 0 to 4095 maps to -2500 to +2500 for speed and -3 to
-                                            // +3 for torque.
-                                            speed = speed / 4095 * 5000 - 2500;
-                                        }
+                                        speed = cmd.command[4] * 256 + cmd.command[5];
+                                        // 0 to 4096 maps to -2500 to +2500 for speed and -3 to
+                                        // +3 for torque.
+                                        speed = run * (speed / 4096 * 5000 - 2500);
                                         break;
                                     }
-                                case 10:
+                                case 3:
                                     {
-                                        if (cmd.command[3] != 0)
-                                        {
-                                            torque = cmd.command[6] * 256 + cmd.command[7];
-                                            torque = torque / 4095 * 6 - 3;
-                                        }
+                                        torque = cmd.command[6] * 256 + cmd.command[7];
+                                        torque = run * (torque / 4096 * 6 - 3);
                                         break;
                                     }
 
@@ -431,6 +447,27 @@ namespace RaltaLia.GarmeTec.Acq
                 case LVEmsGlobal.Commands.Ask8960Switch:
                     {
                         Generate8960Inputs();
+                        break;
+                    }
+
+                case LVEmsGlobal.Commands.Ask8960Speed:
+                    {
+                        // The speed an emulated load commands (rpm). The reply: that speed, the
+                        // torque of the load on the shaft (0 to 4095 over -3 to +3 N·m) and the
+                        // analog input (0).
+                        speed = (short)(cmd.command[0] * 256 + cmd.command[1]);
+                        torque = speed * LOAD_VISCOSITY;
+                        int count = (int)((torque + 3) / 6 * 4095 + 0.5);
+                        signals.Clear();
+                        signals.AddRange(new byte[] { cmd.command[0], cmd.command[1], (byte)(count >> 8), (byte)count, 0, 0 });
+                        break;
+                    }
+
+                case LVEmsGlobal.Commands.SetLookup8960:
+                    {
+                        // 2048 bytes are the solar panel curve: 512 voltages, then 512 currents.
+                        if (cmd.command.Length == 2048)
+                            solarCurve = cmd.command;
                         break;
                     }
 
@@ -552,18 +589,20 @@ namespace RaltaLia.GarmeTec.Acq
             }
           
             data[0] = (byte)sourceLoadState;
-            // The first two values go out as 32-bit big-endian and the third as 16-bit. Only the
-            // first 11 of the 15 bytes are filled, and the last 4 stay zero.
-            data[1] = (byte)(moduleDAC[0] / 16777216);
-            data[2] = (byte)((moduleDAC[0] / 65536) & 0xff);
-            data[3] = (byte)((moduleDAC[0] / 256) & 0xff);
-            data[4] = (byte)(moduleDAC[0] % 256);
-            data[5] = (byte)(moduleDAC[1] / 16777216);
-            data[6] = (byte)((moduleDAC[1] / 65536) & 0xff);
-            data[7] = (byte)((moduleDAC[1] / 256) & 0xff);
-            data[8] = (byte)(moduleDAC[1] % 256);
+            // The first two values go out as 32-bit big-endian (float bits, or the speed as a
+            // signed word in bytes 3 and 4) and the thermistor count as 16-bit; byte 11 tells
+            // whether the module runs, and the fault and saturation bytes stay zero.
+            data[1] = (byte)(moduleDAC[0] >> 24);
+            data[2] = (byte)(moduleDAC[0] >> 16);
+            data[3] = (byte)(moduleDAC[0] >> 8);
+            data[4] = (byte)(moduleDAC[0]);
+            data[5] = (byte)(moduleDAC[1] >> 24);
+            data[6] = (byte)(moduleDAC[1] >> 16);
+            data[7] = (byte)(moduleDAC[1] >> 8);
+            data[8] = (byte)(moduleDAC[1]);
             data[9] = (byte)(moduleDAC[2] / 256);
             data[10] = (byte)(moduleDAC[2] % 256);
+            data[11] = (byte)(running8960 ? 1 : 0);
 
             for (int i = 0; i < data.GetLength(0); i++)
             {
@@ -573,40 +612,39 @@ namespace RaltaLia.GarmeTec.Acq
 
         private void GeneratePowerSupplyInputs(ref int[] data)
         {
-            Random rand = new Random();
             switch (sourceLoadType)
             {
-                case 0:
-                case 3:
-                    data[0] = rand.Next(8386560);
-                    data[1] = rand.Next(8386560);
-                    data[2] = rand.Next(4095);
+                default:
+                    // The resistive load: the voltage set point gives the current, the current set
+                    // point the voltage.
+                    if (parameterType == 1) voltage = current * LOAD_RESISTANCE;
+                    else current = voltage / LOAD_RESISTANCE;
+                    break;
+                case 17:
+                    // The solar panel's curve as the controller sent it, from short circuit up:
+                    // the point where it meets the resistive load.
+                    voltage = current = 0;
+                    for (int i = 0; running8960 && solarCurve != null && voltage < current * LOAD_RESISTANCE + 0.001f; i++)
+                    {
+                        voltage = ((short)(solarCurve[i * 2] * 256 + solarCurve[i * 2 + 1]) + 2048) / 4095f * 309.3363f - 154.70592f;
+                        current = ((short)(solarCurve[1024 + i * 2] * 256 + solarCurve[1024 + i * 2 + 1]) + 2048) / 4095f * 17.2f - 8.6021f;
+                        if (i == 511) break;
+                    }
                     break;
                 case 10:
                     // Each type advances the simulated voltage, current and temperature by the
-                    // elapsed delay. The values are then re-encoded on the same linear scales as
-                    // WriteAcq: 23-bit-sized counts for voltage and current, and 12 bits over -100
-                    // to 100 for temperature.
+                    // elapsed delay.
                     if (parameterType == 0) current = (float)(current - current * (1 - Math.Pow(0.9, delay)));
                     else voltage = (float)(voltage + delay / 5);
                     temperature = (float)(temperature + current / 50);
-                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
-                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
-                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
                     break;
                 case 11:
                     voltage = (float)(voltage + (delay / 5) * current / 3.21);
                     temperature = (float)(temperature + current / 50);
-                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
-                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
-                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
                     break;
                 case 12:
                     voltage = (float)(voltage + (delay / 5) * current / 3.21);
                     temperature = (float)(temperature + current / 50);
-                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
-                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
-                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
                     break;
                 case 13:
                     if (voltage < 15)
@@ -614,42 +652,31 @@ namespace RaltaLia.GarmeTec.Acq
                     else
                         voltage = (float)(voltage - (delay / 5) * current / 3.21);
                     temperature = (float)(temperature + current / 50);
-                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
-                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
-                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
                     break;
                 case 14:
                     voltage = (float)(voltage + (delay / 5) * current / 3.21);
                     temperature = (float)(temperature + current * voltage / 150);
-                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
-                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
-                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
                     break;
                 case 15:
                     voltage = (float)(voltage + (delay / 5) * current / 3.21);
                     temperature = (float)(temperature + current * voltage / 150);
-                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
-                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
-                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
                     break;
                 case 16:
                     voltage = (float)(voltage - (delay / 5) * current / 3.21);
                     temperature = (float)(temperature + current * voltage / 150);
-                    data[0] = (int)(((voltage - (-154.70592)) / 309.3363) * 8386560);
-                    data[1] = (int)(((current - (-8.6021)) / 17.2) * 8386560);
-                    data[2] = (int)(((temperature - (-100)) / 200) * 4095);
                     break;
             }
-            data[0] = 0;
-            data[1] = 0;
-            data[2] = 0;
+            data[0] = FloatBits(voltage);
+            data[1] = FloatBits(current);
+            data[2] = ThermistorCount(temperature);
         }
 
         private void GenerateLoadInputs(ref int[] data)
         {
-            Random rand = new Random();
             switch (sourceLoadType)
             {
+                // The viscous load: the speed set point gives the torque, the torque set point the
+                // speed. The emulated loads keep what Ask8960Speed set.
                 case 0:
                 case 1:
                 case 2:
@@ -658,26 +685,37 @@ namespace RaltaLia.GarmeTec.Acq
                 case 5:
                 case 6:
                 case 7:
-                    data[0] = rand.Next(8386560);
-                    data[1] = rand.Next(8386560);
-                    data[2] = rand.Next(4095);
-                    break;
                 case 9:
-                    data[0] = (int)((speed - (-2500)) / 5000 * 8386560 + 0.5);
-                    break;
                 case 10:
-                    data[1] = (int)((torque - (-3)) / 6 * 8386560 + 0.5);
+                    if (parameterType == 4) torque = speed * LOAD_VISCOSITY;
+                    else speed = torque / LOAD_VISCOSITY;
                     break;
+                case 8:
                 case 11:
-                    break;
                 case 12:
-                    break;
                 case 13:
                     break;
             }
-            data[0] = 0;
-            data[1] = 0;
-            data[2] = 0;
+            data[0] = (int)Math.Round(speed);
+            data[1] = FloatBits(torque);
+            data[2] = ThermistorCount(temperature);
+        }
+
+        private static int FloatBits(float value)
+        {
+            return BitConverter.ToInt32(BitConverter.GetBytes(value), 0);
+        }
+
+        /// <summary>
+        /// The thermistor's raw count: 16 per entry of the T1 table, at the first entry the
+        /// controller reads back as the temperature or below.
+        /// </summary>
+        private static int ThermistorCount(float temperature)
+        {
+            int i = 0;
+            while (i < 255 && LVEms8960.lutT1[i] / 16 > temperature)
+                i++;
+            return i * 16;
         }
 
 
