@@ -21,6 +21,7 @@ namespace RaltaLia.Examples
 				case "settings": return SettingsExample.Run(args.Length > 1 ? args[1] : "");
 				case "graph": return GraphExample.Run();
 				case "drawing": return DrawingExample.Run();
+				case "lv8960": return LV8960Example.Run();
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;
