@@ -57,6 +57,7 @@ namespace RaltaLia.Examples
 				Math.Sqrt(sum / 1024), max, min);
 			EmsMeasurementExample.Run();
 			Ems8540Example.Run();
+			Ems8960Example.Run();
 			return 0;
 		}
 	}
