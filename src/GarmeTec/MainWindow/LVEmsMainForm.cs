@@ -59,10 +59,19 @@ namespace RaltaLia.GarmeTec.MainWindow
 				case "Import": ImportFile(mFileManager); break;
 				case "Export": ExportFile(mFileManager); break;
 				case "Exit": Close(); return;
-				case "RaltaLia": new LVAboutForm().ShowDialog(this); return;
+				case "RaltaLia": ShowAbout(); return;
 				default: return;
 			}
 			UpdateDocuments();
+		}
+
+		private void ShowAbout()
+		{
+			LVAboutForm about = new LVAboutForm();
+			about.SoftName = "RaltaLia";
+			about.Version = Application.ProductVersion;
+			about.Year = DateTime.Now.Year.ToString();
+			about.ShowDialog(this);
 		}
 
 		protected override int OpenRecentFile(LVFileManager aFileMgr, string aRecentFileName)
