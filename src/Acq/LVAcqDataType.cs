@@ -12,6 +12,7 @@ namespace RaltaLia.Acq
 		EmsMetering,
 		EmsHarmonic,
 		EmsDfig,
-		Ems8960
+		Ems8960,
+		EmsSynchroscope
 	}
 }

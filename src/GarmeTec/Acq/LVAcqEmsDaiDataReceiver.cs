@@ -23,6 +23,7 @@ namespace RaltaLia.GarmeTec.Acq
         public const int PHASOR_DATA_SIZE = 8 * 3;
         public const int HARMONIC_DATA_SIZE = 43;
         public const int DFIG_DATA_SIZE = 7;
+        public const int SYNCHROSCOPE_DATA_SIZE = 3;
 
         /// <summary>
         /// Rate of the phasor reference table (LVPhasorController.SetInitTableForPhasorRef).
@@ -45,6 +46,7 @@ namespace RaltaLia.GarmeTec.Acq
         LVMeteringController meteringController;
         LVHarmonicController harmonicController;
         LVDfigController dfigController;
+        LVSynchroscopeController synchroscopeController;
 
 		GarmeTecPtsServer acq9063;
 
@@ -116,6 +118,11 @@ namespace RaltaLia.GarmeTec.Acq
         public void SetDfigController(LVDfigController dc)
         {
             dfigController = dc;
+        }
+
+        public void SetSynchroscopeController(LVSynchroscopeController sc)
+        {
+            synchroscopeController = sc;
         }
 
         #endregion
@@ -295,7 +302,8 @@ namespace RaltaLia.GarmeTec.Acq
             if ((name == LVEmsGlobal.Commands.AskPhasorRef || name == LVEmsGlobal.Commands.AskPhasorData) && phasorController == null
                 || name == LVEmsGlobal.Commands.AskMeteringData && meteringController == null
                 || (name == LVEmsGlobal.Commands.AskHarmonicData || name == LVEmsGlobal.Commands.AskHarmonicDataAutomatic) && harmonicController == null
-                || name == LVEmsGlobal.Commands.AskDfigData && dfigController == null)
+                || name == LVEmsGlobal.Commands.AskDfigData && dfigController == null
+                || name == LVEmsGlobal.Commands.AskSynchroscopeData && synchroscopeController == null)
                 return;
             switch (name)
             {
@@ -345,6 +353,13 @@ namespace RaltaLia.GarmeTec.Acq
                         float[] dfigData = new float[DFIG_DATA_SIZE];
                         dfigController.ConvertData(rep, dfigData);
                         Transfer(dfigData, LVAcqDataType.EmsDfig);
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskSynchroscopeData:
+                    {
+                        float[] synchroscopeData = new float[SYNCHROSCOPE_DATA_SIZE];
+                        synchroscopeController.ConvertData(rep, synchroscopeData);
+                        Transfer(synchroscopeData, LVAcqDataType.EmsSynchroscope);
                         break;
                     }
             }
