@@ -55,6 +55,7 @@ namespace RaltaLia.Examples
 			Console.WriteLine();
 			Console.WriteLine("E1 programmed 100 V rms 60 Hz sine: rms {0:F1} V, peak {1:F1} / {2:F1} V",
 				Math.Sqrt(sum / 1024), max, min);
+			EmsFunctionsExample.Run();
 			return 0;
 		}
 	}

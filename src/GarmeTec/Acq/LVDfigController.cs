@@ -303,7 +303,7 @@ namespace RaltaLia.GarmeTec.Acq
 
             LVEmsCommand cmd = new LVEmsCommand();            
             cmd.name = LVEmsGlobal.Commands.SetInitControl;
-            cmd.command = initCtrl;
+            cmd.command = (byte[])initCtrl.Clone();
             cmd.length = 0;
             cmd.module = LVEmsGlobal.Module.Module9063;
             // The first packet's result is ignored. Only the second packet's queue result is
@@ -338,7 +338,7 @@ namespace RaltaLia.GarmeTec.Acq
 
             cmd = new LVEmsCommand();
             cmd.name = LVEmsGlobal.Commands.SetInitControl;
-            cmd.command = initCtrlPkt2;
+            cmd.command = (byte[])initCtrlPkt2.Clone();
             cmd.length = 0;
             cmd.module = LVEmsGlobal.Module.Module9063;
             return dataReceiver.AddCommand9063(cmd, LVEmsGlobal.PoolAdding.Always);

@@ -950,7 +950,7 @@ namespace RaltaLia.GarmeTec.Acq
         /// <summary>
         /// Starts metering acquisition after checking the metering inputs of each powered module
         /// and the sample buffer size. Modules are checked in a fixed order: chopper, PMSM,
-        /// thyristor, PWM rectifier, synchroscope, home energy, STATCOM, SVC, generator. The first
+        /// thyristor, PWM rectifier, synchroscope, home energy, STATCOM, SVC, generator, DFIG. The first
         /// error is returned at once. In that case the later modules and the buffer size are not
         /// checked and nothing is started. With validation false the module checks are skipped, but
         /// the buffer rule still applies. NO_ERROR is returned only when acquisition was started.
@@ -1060,6 +1060,17 @@ namespace RaltaLia.GarmeTec.Acq
                 if (validation == true)
                 {
                     error = ValidateMeteringInputForGenerator();
+                    if (error != LVEmsGlobal.ErrorType.NO_ERROR)
+                    {
+                        return error;
+                    }
+                }
+            }
+            if (dfigController.GetDfigPower())
+            {
+                if (validation == true)
+                {
+                    error = ValidateMeteringInputForDfig();
                     if (error != LVEmsGlobal.ErrorType.NO_ERROR)
                     {
                         return error;
@@ -1253,6 +1264,14 @@ namespace RaltaLia.GarmeTec.Acq
             if (generatorController.GeneratorCtrlOpened)
             {
                 error = ValidateHarmonicInputForGenerator();
+                if (error != LVEmsGlobal.ErrorType.NO_ERROR)
+                {
+                    return error;
+                }
+            }
+            if (dfigController.GetDfigPower())
+            {
+                error = ValidateHarmonicInputForDfig();
                 if (error != LVEmsGlobal.ErrorType.NO_ERROR)
                 {
                     return error;
@@ -2092,9 +2111,21 @@ namespace RaltaLia.GarmeTec.Acq
         /// <param name="power">Specify the power state</param>
         public LVEmsGlobal.ErrorType SetSynchroscopePower(bool power)
         {
-            // error is never reassigned, so this method always returns NO_ERROR whatever the
-            // controller does with the power request.
+            // Switching on is refused with the first conflict of E3 or E4 with the metering,
+            // scope, phasor and harmonic inputs, the checks the acquisition starts make.
             LVEmsGlobal.ErrorType error = LVEmsGlobal.ErrorType.NO_ERROR;
+            if (power)
+            {
+                error = ValidateMeteringInputForSynchroscope();
+                if (error == LVEmsGlobal.ErrorType.NO_ERROR)
+                    error = ValidateScopeInputForSynchroscope();
+                if (error == LVEmsGlobal.ErrorType.NO_ERROR)
+                    error = ValidatePhasorInputForSynchroscope();
+                if (error == LVEmsGlobal.ErrorType.NO_ERROR)
+                    error = ValidateHarmonicInputForSynchroscope();
+                if (error != LVEmsGlobal.ErrorType.NO_ERROR)
+                    return error;
+            }
 
             // The power flag set here is what the metering and harmonic start methods test before
             // validating synchroscope inputs.

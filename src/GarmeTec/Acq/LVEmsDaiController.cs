@@ -366,6 +366,12 @@ namespace RaltaLia.GarmeTec.Acq
 				if (errorCode != LVEmsGlobal.ErrorType.NO_ERROR)
 					return errorCode;
 			}
+			if (this.dfigController.GetDfigPower())
+			{
+				errorCode = this.ValidateScopeInputForDfig();
+				if (errorCode != LVEmsGlobal.ErrorType.NO_ERROR)
+					return errorCode;
+			}
 
 			// This is reached only when every active check returned NO_ERROR. The caller then sees
 			// the scope controller's own code in place of errorCode.
@@ -542,6 +548,12 @@ namespace RaltaLia.GarmeTec.Acq
 			if (this.generatorController.GeneratorCtrlOpened)
 			{
 				errorCode = this.ValidatePhasorInputForGenerator();
+				if (errorCode != LVEmsGlobal.ErrorType.NO_ERROR)
+					return errorCode;
+			}
+			if (this.dfigController.GetDfigPower())
+			{
+				errorCode = this.ValidatePhasorInputForDfig();
 				if (errorCode != LVEmsGlobal.ErrorType.NO_ERROR)
 					return errorCode;
 			}
@@ -2152,9 +2164,21 @@ namespace RaltaLia.GarmeTec.Acq
 		/// <returns>Returns an error code.</returns>
 		public LVEmsGlobal.ErrorType SetPwmRectifierPower(bool power)
 		{
-			// The result is always NO_ERROR. Nothing from the controller call feeds it, so callers
-			// get no failure information from this return value.
+			// Switching on is refused with the first conflict of the rectifier's inputs with the
+			// metering, scope, phasor and harmonic inputs, the checks the acquisition starts make.
 			LVEmsGlobal.ErrorType errorCode = LVEmsGlobal.ErrorType.NO_ERROR;
+			if (power)
+			{
+				errorCode = this.ValidateMeteringInputForPwmRectifier();
+				if (errorCode == LVEmsGlobal.ErrorType.NO_ERROR)
+					errorCode = this.ValidateScopeInputForPwmRectifier();
+				if (errorCode == LVEmsGlobal.ErrorType.NO_ERROR)
+					errorCode = this.ValidatePhasorInputForPwmRectifier();
+				if (errorCode == LVEmsGlobal.ErrorType.NO_ERROR)
+					errorCode = this.ValidateHarmonicInputForPwmRectifier();
+				if (errorCode != LVEmsGlobal.ErrorType.NO_ERROR)
+					return errorCode;
+			}
 			this.pwmRectifierController.SetPwmRectifierPower(power);
 			
 			return errorCode;
