@@ -2112,14 +2112,15 @@ namespace RaltaLia.GarmeTec.Acq
         public LVEmsGlobal.ErrorType SetSynchroscopePower(bool power)
         {
             // Switching on is refused with the first conflict of E3 or E4 with the metering,
-            // scope, phasor and harmonic inputs, the checks the acquisition starts make.
+            // scope, phasor and harmonic inputs, the checks the acquisition starts make. The
+            // phasor's reference counts only while the phasor has inputs to measure.
             LVEmsGlobal.ErrorType error = LVEmsGlobal.ErrorType.NO_ERROR;
             if (power)
             {
                 error = ValidateMeteringInputForSynchroscope();
                 if (error == LVEmsGlobal.ErrorType.NO_ERROR)
                     error = ValidateScopeInputForSynchroscope();
-                if (error == LVEmsGlobal.ErrorType.NO_ERROR)
+                if (error == LVEmsGlobal.ErrorType.NO_ERROR && phasorController.NbInput != 0)
                     error = ValidatePhasorInputForSynchroscope();
                 if (error == LVEmsGlobal.ErrorType.NO_ERROR)
                     error = ValidateHarmonicInputForSynchroscope();

@@ -2166,13 +2166,14 @@ namespace RaltaLia.GarmeTec.Acq
 		{
 			// Switching on is refused with the first conflict of the rectifier's inputs with the
 			// metering, scope, phasor and harmonic inputs, the checks the acquisition starts make.
+			// The phasor's reference counts only while the phasor has inputs to measure.
 			LVEmsGlobal.ErrorType errorCode = LVEmsGlobal.ErrorType.NO_ERROR;
 			if (power)
 			{
 				errorCode = this.ValidateMeteringInputForPwmRectifier();
 				if (errorCode == LVEmsGlobal.ErrorType.NO_ERROR)
 					errorCode = this.ValidateScopeInputForPwmRectifier();
-				if (errorCode == LVEmsGlobal.ErrorType.NO_ERROR)
+				if (errorCode == LVEmsGlobal.ErrorType.NO_ERROR && this.phasorController.NbInput != 0)
 					errorCode = this.ValidatePhasorInputForPwmRectifier();
 				if (errorCode == LVEmsGlobal.ErrorType.NO_ERROR)
 					errorCode = this.ValidateHarmonicInputForPwmRectifier();
