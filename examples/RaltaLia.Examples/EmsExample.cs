@@ -58,6 +58,7 @@ namespace RaltaLia.Examples
 			EmsMeasurementExample.Run();
 			Ems8540Example.Run();
 			Ems8960Example.Run();
+			EmsFunctionsExample.Run();
 			return 0;
 		}
 	}

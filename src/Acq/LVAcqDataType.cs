@@ -13,6 +13,7 @@ namespace RaltaLia.Acq
 		EmsHarmonic,
 		EmsDfig,
 		Ems8960,
-		EmsScope
+		EmsScope,
+		EmsSynchroscope
 	}
 }

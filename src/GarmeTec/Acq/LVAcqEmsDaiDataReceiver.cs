@@ -23,6 +23,7 @@ namespace RaltaLia.GarmeTec.Acq
         public const int PHASOR_DATA_SIZE = 8 * 3;
         public const int HARMONIC_DATA_SIZE = 43;
         public const int DFIG_DATA_SIZE = 7;
+        public const int SYNCHROSCOPE_DATA_SIZE = 3;
 
         /// <summary>
         /// Rate of the phasor reference table (LVPhasorController.SetInitTableForPhasorRef).
@@ -47,6 +48,7 @@ namespace RaltaLia.GarmeTec.Acq
         LVDfigController dfigController;
         LVScopeController scopeController;
         LVSeriesCompensationController seriesCompensationController;
+        LVSynchroscopeController synchroscopeController;
 
 		GarmeTecPtsServer acq9063;
 
@@ -128,6 +130,11 @@ namespace RaltaLia.GarmeTec.Acq
         public void SetSeriesCompensationController(LVSeriesCompensationController sc)
         {
             seriesCompensationController = sc;
+        }
+
+        public void SetSynchroscopeController(LVSynchroscopeController sc)
+        {
+            synchroscopeController = sc;
         }
 
         #endregion
@@ -310,7 +317,8 @@ namespace RaltaLia.GarmeTec.Acq
                 || (name == LVEmsGlobal.Commands.AskHarmonicData || name == LVEmsGlobal.Commands.AskHarmonicDataAutomatic) && harmonicController == null
                 || name == LVEmsGlobal.Commands.AskDfigData && dfigController == null
                 || (name == LVEmsGlobal.Commands.AskScopeData || name == LVEmsGlobal.Commands.AskScopeHardData) && scopeController == null
-                || name == LVEmsGlobal.Commands.AskSeriesCompensationData && seriesCompensationController == null)
+                || name == LVEmsGlobal.Commands.AskSeriesCompensationData && seriesCompensationController == null
+                || name == LVEmsGlobal.Commands.AskSynchroscopeData && synchroscopeController == null)
                 return;
             switch (name)
             {
@@ -375,6 +383,13 @@ namespace RaltaLia.GarmeTec.Acq
                         float[] dfigData = new float[DFIG_DATA_SIZE];
                         dfigController.ConvertData(rep, dfigData);
                         Transfer(dfigData, LVAcqDataType.EmsDfig);
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskSynchroscopeData:
+                    {
+                        float[] synchroscopeData = new float[SYNCHROSCOPE_DATA_SIZE];
+                        synchroscopeController.ConvertData(rep, synchroscopeData);
+                        Transfer(synchroscopeData, LVAcqDataType.EmsSynchroscope);
                         break;
                     }
             }
