@@ -69,7 +69,7 @@ namespace RaltaLia.GarmeTec.MainWindow
 		{
 			LVAboutForm about = new LVAboutForm();
 			about.SoftName = "RaltaLia";
-			about.Version = Application.ProductVersion;
+			about.Version = GetType().Assembly.GetName().Version.ToString();
 			about.Year = DateTime.Now.Year.ToString();
 			about.ShowDialog(this);
 		}
