@@ -3,6 +3,7 @@ namespace RaltaLia.Acq
     /// <summary>
     /// Description résumée de LVEmsSignal.
     /// </summary>
+    [System.Serializable]
     internal class LVEmsSignal
     {
         /// <summary>

@@ -5,9 +5,10 @@ using System.Runtime.InteropServices;
 namespace RaltaLia.Collections
 {
 	/// <summary>
-	/// Provides read/write to a fixed size array where r/w pointers wraps around.
+	/// Provides read/write to a fixed size array where r/w pointers wraps around. A buffer handed
+	/// to a driver in another domain stays here: the driver writes through a proxy.
 	/// </summary>
-	internal class LVRingBuffer
+	internal class LVRingBuffer : MarshalByRefObject
 	{
 		#region Data Members
 
@@ -67,6 +68,14 @@ namespace RaltaLia.Collections
 
 		#endregion
 		#region Methods
+
+		/// <summary>
+		/// No lease: the driver holding the buffer reaches it as long as it is registered.
+		/// </summary>
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
 
 		/// <returns> Boolean <c>true</c> if the buffer holds no element </returns>
 		[ComVisible(true)]

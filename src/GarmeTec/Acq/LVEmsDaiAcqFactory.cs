@@ -44,8 +44,8 @@ namespace RaltaLia.GarmeTec.Acq
             {            
                 try
                 {
-		    //Channel useing port
-                    System.Runtime.Remoting.Channels.IChannel channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(port);                    
+		    //Channel using port, reached from this machine only
+                    System.Runtime.Remoting.Channels.IChannel channel = new System.Runtime.Remoting.Channels.Tcp.TcpChannel(new System.Collections.Hashtable { { "port", port }, { "bindTo", "127.0.0.1" } }, null, null);
                     ChannelServices.RegisterChannel(channel,false);
 		    
 		    //Register the factory as a well-known singleton service
@@ -130,7 +130,7 @@ namespace RaltaLia.GarmeTec.Acq
             {
                 foreach (Type type in types)
                 {
-                    if (interfaceType.IsAssignableFrom(type))
+                    if (interfaceType.IsAssignableFrom(type) && !type.IsInterface)
                     {
                         typeName = type.FullName;
                         break;
@@ -186,7 +186,7 @@ namespace RaltaLia.GarmeTec.Acq
                     Type[] iflist=typeName.GetType().GetInterfaces();
                     
                     remoteObjects.Add(typeof(IBufferController).ToString() + index.ToString(), oh);
-                    remoteObjects.Add(typeof(IIo).ToString() + index.ToString(), oh);
+                    remoteObjects.Add(typeName + index.ToString(), oh);
                     remoteObjects.Add(typeof(GarmeTec.LVEmsCommon.IEmsDaiController).ToString() + index.ToString(), oh);
                     remoteObjects.Add(typeof(IController).ToString() + index.ToString(), oh);
                 }

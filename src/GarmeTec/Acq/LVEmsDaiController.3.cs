@@ -102,9 +102,24 @@ namespace RaltaLia.GarmeTec.Acq
         // End Dfig 8960 controls
         //
 
+        /// <summary>
+        /// Set by Connect, cleared by Disconnect.
+        /// </summary>
+        private bool connected;
+
+        /// <summary>
+        /// Takes the first module of each kind, -1 when it is absent (its receiver then runs
+        /// stand-alone at InitModules), and starts the three acquisition threads.
+        /// </summary>
         public void Connect()
         {
-            // empty
+            SetModule9063Index(IsModuleValid((int)LVEmsCommon.LVEmsGlobal.Module.Module9063, 0) ? 0 : -1);
+            SetModule8960Index(IsModuleValid((int)LVEmsCommon.LVEmsGlobal.Module.Module8960, 0) ? 0 : -1);
+            SetModule8540Index(IsModuleValid((int)LVEmsCommon.LVEmsGlobal.Module.Module8540, 0) ? 0 : -1);
+            StartThread9063();
+            StartThread8960();
+            StartThread8540();
+            connected = true;
         }
 
         /// <summary>
@@ -115,11 +130,12 @@ namespace RaltaLia.GarmeTec.Acq
             dataReceiver.Stop();
             data8960Receiver.Stop();
             data8540Receiver.Stop();
+            connected = false;
         }
 
         public bool IsConnected()
         {
-            return false;
+            return connected;
         }
 
         /// <summary>
@@ -524,7 +540,9 @@ namespace RaltaLia.GarmeTec.Acq
 
         public void RemoveBuffer(RaltaLia.Acq.LVAcqDataBuffer buffer)
         {
-
+            dataReceiver.RemoveBuffer(buffer);
+            data8960Receiver.RemoveBuffer(buffer);
+            data8540Receiver.RemoveBuffer(buffer);
         }
 
 

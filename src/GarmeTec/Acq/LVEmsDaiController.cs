@@ -180,6 +180,14 @@ namespace RaltaLia.GarmeTec.Acq
 			this.dataReceiver.SetOutputController(this.outputController);
 		}
 
+		/// <summary>
+		/// Keeps the remoted controller alive as long as its driver runs, as the factory does.
+		/// </summary>
+		public override object InitializeLifetimeService()
+		{
+			return null;
+		}
+
 		#endregion
 
 

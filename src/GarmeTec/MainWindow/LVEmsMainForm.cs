@@ -17,6 +17,8 @@ namespace RaltaLia.GarmeTec.MainWindow
 		private LVModuleMenu mMenu;
 		/// <summary>The document of each open file, by file id.</summary>
 		private Hashtable mDocuments = new Hashtable();
+		/// <summary>How the modules are reached and their serial numbers.</summary>
+		private StatusBar mStatusBar = new StatusBar();
 
 		public LVEmsMainForm(LVFileManager aFileManager)
 		{
@@ -41,7 +43,16 @@ namespace RaltaLia.GarmeTec.MainWindow
 			mMenu.AddItem(file, "Exit", "E&xit");
 			mMenu.AddItem(mMenu, "RaltaLia", "RaltaLia").OwnerDraw = true;
 			this.Menu = mMenu;
+			this.Controls.Add(mStatusBar);
 			Initialize();
+		}
+
+		/// <summary>
+		/// Shows the connection mode and the serial numbers of the 9063 and the 8960.
+		/// </summary>
+		public void ShowModules(ModuleConnectionMode mode, string serialNumber9063, string serialNumber8960)
+		{
+			mStatusBar.Text = String.Format("{0}    9063: {1}    8960: {2}", mode, serialNumber9063, serialNumber8960);
 		}
 
 		protected override void OnMenuItemClick(object sender, EventArgs e)
