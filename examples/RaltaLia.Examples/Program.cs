@@ -17,6 +17,11 @@ namespace RaltaLia.Examples
 				case "core": return CoreExample.Run();
 				case "acquisition": return AcquisitionExample.Run();
 				case "ems": return EmsExample.Run();
+				case "controls": return ControlsExample.Run();
+				case "settings": return SettingsExample.Run(args.Length > 1 ? args[1] : "");
+				case "graph": return GraphExample.Run();
+				case "drawing": return DrawingExample.Run();
+				case "lv8960": return LV8960Example.Run();
 				default:
 					Console.WriteLine("usage: RaltaLia.Examples.exe <part>");
 					return 1;

@@ -23,6 +23,7 @@ namespace RaltaLia.GarmeTec.Acq
         public const int PHASOR_DATA_SIZE = 8 * 3;
         public const int HARMONIC_DATA_SIZE = 43;
         public const int DFIG_DATA_SIZE = 7;
+        public const int SYNCHROSCOPE_DATA_SIZE = 3;
 
         /// <summary>
         /// Rate of the phasor reference table (LVPhasorController.SetInitTableForPhasorRef).
@@ -45,6 +46,9 @@ namespace RaltaLia.GarmeTec.Acq
         LVMeteringController meteringController;
         LVHarmonicController harmonicController;
         LVDfigController dfigController;
+        LVScopeController scopeController;
+        LVSeriesCompensationController seriesCompensationController;
+        LVSynchroscopeController synchroscopeController;
 
 		GarmeTecPtsServer acq9063;
 
@@ -116,6 +120,21 @@ namespace RaltaLia.GarmeTec.Acq
         public void SetDfigController(LVDfigController dc)
         {
             dfigController = dc;
+        }
+
+        public void SetScopeController(LVScopeController sc)
+        {
+            scopeController = sc;
+        }
+
+        public void SetSeriesCompensationController(LVSeriesCompensationController sc)
+        {
+            seriesCompensationController = sc;
+        }
+
+        public void SetSynchroscopeController(LVSynchroscopeController sc)
+        {
+            synchroscopeController = sc;
         }
 
         #endregion
@@ -258,9 +277,10 @@ namespace RaltaLia.GarmeTec.Acq
                 {
                     case LVEmsGlobal.Commands.AskScopeHardData:
                         {
-                            // The trace is read once the module tells the hardware trigger fired.
+                            // The trace is read once the module tells the hardware trigger fired, or the
+                            // scope is interrupted.
                             byte[] trig = new byte[1];
-                            while (acqOn && acq.ReadAcq(1, trig, (byte)CommandsFromModule9063.ExtScopeDataSuccess) && trig[0] == 0)
+                            while (acqOn && !(scopeController != null && scopeController.Interrupted) && acq.ReadAcq(1, trig, (byte)CommandsFromModule9063.ExtScopeDataSuccess) && trig[0] == 0)
                                 Thread.Sleep(10);
                             success = acq.ReadAcq(rep.Length, rep, (byte)CommandsFromModule9063.ScopeData);
                             break;
@@ -295,7 +315,10 @@ namespace RaltaLia.GarmeTec.Acq
             if ((name == LVEmsGlobal.Commands.AskPhasorRef || name == LVEmsGlobal.Commands.AskPhasorData) && phasorController == null
                 || name == LVEmsGlobal.Commands.AskMeteringData && meteringController == null
                 || (name == LVEmsGlobal.Commands.AskHarmonicData || name == LVEmsGlobal.Commands.AskHarmonicDataAutomatic) && harmonicController == null
-                || name == LVEmsGlobal.Commands.AskDfigData && dfigController == null)
+                || name == LVEmsGlobal.Commands.AskDfigData && dfigController == null
+                || (name == LVEmsGlobal.Commands.AskScopeData || name == LVEmsGlobal.Commands.AskScopeHardData) && scopeController == null
+                || name == LVEmsGlobal.Commands.AskSeriesCompensationData && seriesCompensationController == null
+                || name == LVEmsGlobal.Commands.AskSynchroscopeData && synchroscopeController == null)
                 return;
             switch (name)
             {
@@ -340,11 +363,33 @@ namespace RaltaLia.GarmeTec.Acq
                         harmonicController.FinishAutomaticAcq(fundFreq);
                         break;
                     }
+                case LVEmsGlobal.Commands.AskScopeData:
+                case LVEmsGlobal.Commands.AskScopeHardData:
+                    {
+                        float[] scopeData = new float[LVScopeController.SCOPE_DATA_SIZE];
+                        if (scopeController.ConvertDataForScope(ConvertSamples(rep, scopeController), scopeData))
+                            Transfer(scopeData, LVAcqDataType.EmsScope);
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskSeriesCompensationData:
+                    {
+                        float[] scData = new float[METERING_DATA_SIZE];
+                        seriesCompensationController.ConvertData(ConvertSamples(rep, seriesCompensationController), scData);
+                        Transfer(scData, LVAcqDataType.EmsSeriesCompensation);
+                        break;
+                    }
                 case LVEmsGlobal.Commands.AskDfigData:
                     {
                         float[] dfigData = new float[DFIG_DATA_SIZE];
                         dfigController.ConvertData(rep, dfigData);
                         Transfer(dfigData, LVAcqDataType.EmsDfig);
+                        break;
+                    }
+                case LVEmsGlobal.Commands.AskSynchroscopeData:
+                    {
+                        float[] synchroscopeData = new float[SYNCHROSCOPE_DATA_SIZE];
+                        synchroscopeController.ConvertData(rep, synchroscopeData);
+                        Transfer(synchroscopeData, LVAcqDataType.EmsSynchroscope);
                         break;
                     }
             }

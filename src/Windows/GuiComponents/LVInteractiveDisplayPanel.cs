@@ -7,13 +7,10 @@ using System.Drawing.Drawing2D;
 using System.Timers;
 using System.Reflection;
 using System.Runtime.InteropServices;
-using RaltaLia.CscOpenGl;
 using RaltaLia.Localization;
 using RaltaLia.Windows.Forms;
 using RaltaLia.Drawing;
 
-using RaltaLia.Windows.Controls;
-using RaltaLia.SourceMeters;
 
 namespace RaltaLia.Windows.GuiComponents
 {
@@ -207,7 +204,7 @@ namespace RaltaLia.Windows.GuiComponents
                 }
             }
             [ComVisible(true)]
-            public RaltaLia.SourceMeters.LVInstruments Instrument{
+            public RaltaLia.LVInstruments Instrument{
                 [ComVisible(true)]
                 get{
                     return mInstrument;
@@ -2867,7 +2864,7 @@ namespace RaltaLia.Windows.GuiComponents
                 }
                 else
                 {
-                    selectedNames = new string[] { LVLanguage.GetText( "LKEY_1" , Assembly.GetExecutingAssembly() ) };
+                    selectedNames = new string[] { LVLanguage.GetText( "LKEY_PANEL_1" , Assembly.GetExecutingAssembly() ) };
                 }
 
                 int indice;
