@@ -2,12 +2,14 @@ using System;
 using RaltaLia.Acq;
 using RaltaLia.GarmeTec.Acq;
 using RaltaLia.GarmeTec.LVEmsCommon;
+using RaltaLia.GarmeTec.LVEmsModule;
 
 namespace RaltaLia.Examples
 {
 	/// <summary>
 	/// The simulator answering as the 9063 with no module attached: a receiver's init table and
-	/// scope request, then the trace read back on the scope endpoint.
+	/// scope request, then the trace read back on the scope endpoint. Then an instrument's part:
+	/// the controller taken from the driver the module brought up.
 	/// </summary>
 	static class EmsExample
 	{
@@ -59,7 +61,46 @@ namespace RaltaLia.Examples
 			Ems8540Example.Run();
 			Ems8960Example.Run();
 			EmsFunctionsExample.Run();
-			return 0;
+			return Driver();
+		}
+
+		/// <summary>
+		/// The module brings up the driver; the instrument takes the controller from it, programs
+		/// the simulator's waveforms on E1 and I1 and reads their phasors from its buffer.
+		/// </summary>
+		static int Driver()
+		{
+			LVEmsModule module = new LVEmsModule();
+			((IInitializable)module).Initialize();
+			IEmsDaiController controller = (IEmsDaiController)module.AcqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), 0);
+			Console.WriteLine("driver '{0}': connected {1}, mode {2}, 9063 '{3}', 8960 '{4}'", module.AcqFactory.ComponentName,
+				controller.IsConnected(), controller.GetConnectionMode(), controller.GetModuleSerialNumber(), controller.GetModule8960SerialNumber());
+
+			LVEmsSignal e1 = new LVEmsSignal(), i1 = new LVEmsSignal();
+			e1.amplitude = 120;
+			e1.frequency = i1.frequency = 60;
+			i1.amplitude = 2;
+			i1.phase = -Math.PI / 6;
+			controller.SetSimulationParameter(0, e1);
+			controller.SetSimulationParameter(4, i1);
+			LVAcqDataBuffer buffer = new LVAcqDataBuffer(typeof(LVEmsPhasorData), 4, true);
+			IBufferController buffers = (IBufferController)module.AcqFactory.GetMultiInstanceOf(typeof(IBufferController), 0);
+			buffers.AddBuffer(buffer);
+			controller.SetPhasorInput(0, OnOffEnumFullText.On);
+			controller.SetPhasorInput(4, OnOffEnumFullText.On);
+			controller.SetPhasorRef(0);
+			controller.SetStartPhasorAcq(true);
+			LVEmsPhasorData data = (LVEmsPhasorData)buffer.Read(5000);
+			buffers.RemoveBuffer(buffer);
+			if (data != null)
+			{
+				Console.WriteLine("programmed E1 120 V rms, I1 2 A rms 30 deg behind, 60 Hz");
+				Console.WriteLine("E1 {0:F1} V {1:F1} Hz, I1 {2:F2} A {3:F1} Hz, I1 - E1 {4:F1} deg",
+					data[0], data[2], data[12], data[14], data[13] - data[1]);
+			}
+			module.ModuleForm.Dispose();
+			module.Dispose();
+			return data != null ? 0 : 1;
 		}
 	}
 }

@@ -1,11 +1,14 @@
 using System;
 using System.Collections;
 using System.Reflection;
+using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 using RaltaLia.Acq;
 using RaltaLia.GarmeTec.Acq;
 using RaltaLia.GarmeTec.LVEmsCommon;
+using RaltaLia.GarmeTec.LVEmsModule;
 
 namespace RaltaLia.Tests
 {
@@ -54,6 +57,64 @@ namespace RaltaLia.Tests
 			receiver.Dispose();
 			Assert.InRange(data[0], 99, 101);
 			Assert.InRange(data[2], 59.5, 60.5);
+		}
+
+		// The program's way: the module loads the driver, which brings up the modules in the
+		// no-module mode; an instrument takes the controller and the buffer controller from it.
+		[Fact]
+		public void InstrumentTakesTheControllerFromTheDriverTheModuleBroughtUp()
+		{
+			LVEmsModule module = new LVEmsModule();
+			((IInitializable)module).Initialize();
+			IEmsDaiController controller = (IEmsDaiController)module.AcqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), 0);
+			IBufferController buffers = (IBufferController)module.AcqFactory.GetMultiInstanceOf(typeof(IBufferController), 0);
+			Assert.True(controller.IsConnected());
+			Assert.Equal(ModuleConnectionMode.StandAlone, controller.GetConnectionMode());
+			Assert.Equal("1st simulated module", controller.GetModuleSerialNumber());
+			Assert.Equal("1st simulated module", controller.GetModule8960SerialNumber());
+			Assert.Equal("StandAlone    9063: 1st simulated module    8960: 1st simulated module",
+				module.ModuleForm.Controls.OfType<StatusBar>().Single().Text);
+
+			LVEmsSignal e1 = new LVEmsSignal();
+			e1.amplitude = 50;
+			e1.frequency = 50;
+			controller.SetSimulationParameter(0, e1);
+			LVAcqDataBuffer buffer = new LVAcqDataBuffer(typeof(LVEmsPhasorData), 4, true);
+			buffers.AddBuffer(buffer);
+			controller.SetPhasorInput(0, OnOffEnumFullText.On);
+			controller.SetPhasorRef(0);
+			Assert.Equal(LVEmsGlobal.ErrorType.NO_ERROR, controller.SetStartPhasorAcq(true));
+			Assert.InRange(((LVEmsPhasorData)buffer.Read(5000))[0], 49, 51);
+			buffers.RemoveBuffer(buffer);
+			controller.SetStartPhasorAcq(true);
+			Assert.Null(buffer.Read(500));
+
+			module.ModuleForm.Dispose();
+			module.Dispose();
+			Assert.False(controller.IsConnected());
+		}
+
+		// The buffer rule of metering and series compensation: at most 16384 samples, and 2048 per
+		// input while twice the total would still fit.
+		[Fact]
+		public void SampleCountsGateMeteringAndSeriesCompensation()
+		{
+			LVEmsDaiController c = new LVEmsDaiController();
+			c.SetNbCycles(4);
+			c.SetSCNbCycles(4);
+			ArrayList nine = new ArrayList { 0, 1, 2, 3, 4, 5, 6, 7, 8 };
+			c.SetMeteringInputs(0, nine);
+			Assert.Equal(LVEmsGlobal.ErrorType.METERING_TOO_MANY_INPUTS, c.SetStartMeteringAcq(true));
+			c.SetNbSamplePerInput(1024);
+			Assert.Equal(LVEmsGlobal.ErrorType.NO_ERROR, c.SetStartMeteringAcq(true));
+			c.SetMeteringInputs(0, new ArrayList { 0, 4 });
+			Assert.Equal(LVEmsGlobal.ErrorType.METERING_NOT_ENOUGH_SAMPLE, c.SetStartMeteringAcq(true));
+			c.SetSCInputs(0, nine);
+			c.SetSCNbSamplePerInput(2048);
+			Assert.Equal(LVEmsGlobal.ErrorType.METERING_TOO_MANY_INPUTS, c.SetStartSCAcq(true));
+			c.SetSCInputs(0, new ArrayList { 0, 4 });
+			c.SetSCNbSamplePerInput(1024);
+			Assert.Equal(LVEmsGlobal.ErrorType.METERING_NOT_ENOUGH_SAMPLE, c.SetStartSCAcq(true));
 		}
 
 		[Fact]

@@ -49,6 +49,7 @@ namespace RaltaLia.GarmeTec.Acq
         LVScopeController scopeController;
         LVSeriesCompensationController seriesCompensationController;
         LVSynchroscopeController synchroscopeController;
+        LVOutputController outputController;
 
 		GarmeTecPtsServer acq9063;
 
@@ -135,6 +136,15 @@ namespace RaltaLia.GarmeTec.Acq
         public void SetSynchroscopeController(LVSynchroscopeController sc)
         {
             synchroscopeController = sc;
+        }
+
+        /// <summary>
+        /// The output controller gives a module just initialised the relays, the encoder and the
+        /// analog outputs in force.
+        /// </summary>
+        public void SetOutputController(LVOutputController oc)
+        {
+            outputController = oc;
         }
 
         #endregion
@@ -540,6 +550,12 @@ namespace RaltaLia.GarmeTec.Acq
             for (int i = 0; i < 8; i++)
                 acq9063.SetAIInputRange(i, inputAIMin[i], inputAIMax[i]);
             connected9063 = true;
+            if (outputController != null)
+            {
+                outputController.UpdateRange();
+                outputController.UpdateEncoderPPR(encoderPPR);
+                outputController.UpdateAnalogOutputs();
+            }
             return true;
         }
 

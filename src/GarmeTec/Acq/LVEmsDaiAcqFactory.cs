@@ -1,7 +1,6 @@
 using System;
 using System.Runtime.Remoting;
 using System.Runtime.Remoting.Channels;
-using System.Runtime.Remoting.Channels.Tcp;
 using System.Reflection;
 using RaltaLia.Acq;
 using RaltaLia.AcqInterfaces;

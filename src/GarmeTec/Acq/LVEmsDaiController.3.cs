@@ -533,6 +533,7 @@ namespace RaltaLia.GarmeTec.Acq
             dataReceiver.Stop();
             data8960Receiver.Stop();
             data8540Receiver.Stop();
+            connected = false;
             dataReceiver.Dispose();
             data8960Receiver.Dispose();
             data8540Receiver.Dispose();

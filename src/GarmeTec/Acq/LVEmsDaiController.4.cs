@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 using RaltaLia.GarmeTec.LVEmsCommon;
 using RaltaLia.Acq;
 namespace RaltaLia.GarmeTec.Acq

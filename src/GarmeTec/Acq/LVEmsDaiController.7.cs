@@ -1,5 +1,4 @@
 using System;
-using RaltaLia;
 using RaltaLia.Acq;
 using RaltaLia.GarmeTec.LVEmsCommon;
 

@@ -1,9 +1,5 @@
 using System;
 
-using System.Resources;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Lifetime;
-
 using RaltaLia.GarmeTec.LVEmsCommon;
 using RaltaLia.Instruments;
 using RaltaLia.Acq;

@@ -4,6 +4,9 @@ using System.Windows.Forms;
 using RaltaLia.Instruments;
 using RaltaLia.Windows.GuiComponents;
 using RaltaLia.GarmeTec.MainWindow;
+using RaltaLia.GarmeTec.Acq;
+using RaltaLia.GarmeTec.LVEmsCommon;
+using RaltaLia.AcqInterfaces;
 
 namespace RaltaLia.GarmeTec.LVEmsModule
 {
@@ -13,6 +16,12 @@ namespace RaltaLia.GarmeTec.LVEmsModule
 	/// </summary>
 	internal class LVEmsModule : LVFileModule, IInitializable
 	{
+		private LVEmsMainForm mMainForm;
+		/// <summary>
+		/// The controller of the first lab interface, living in the driver's domain.
+		/// </summary>
+		private IEmsDaiController mController;
+
 		public LVEmsModule()
 		{
 		}
@@ -23,7 +32,8 @@ namespace RaltaLia.GarmeTec.LVEmsModule
 		[ComVisible(true)]
 		public override int Initialize()
 		{
-			this.Controls.Add(new LVEmsMainForm(this.FileManager));
+			mMainForm = new LVEmsMainForm(this.FileManager);
+			this.Controls.Add(mMainForm);
 			this.InitializeAcq();
 			return base.Initialize();
 		}
@@ -39,8 +49,37 @@ namespace RaltaLia.GarmeTec.LVEmsModule
 			form.Show();
 		}
 
+		/// <summary>
+		/// Loads the lab interface driver (this library) in a domain of its own, takes its
+		/// controller and brings up the modules in the chosen connection mode: a module that is
+		/// not found, or does not answer, is stood in for by the simulator. The main window shows
+		/// the resulting mode and the modules' serial numbers.
+		/// </summary>
 		protected override void InitializeAcq()
 		{
+			this.mAcqFactory = LVAcqFactory.CreateInstance(typeof(LVEmsDaiAcqFactory).Assembly.Location);
+			mController = (IEmsDaiController)this.mAcqFactory.CreateMultiInstance(typeof(IEmsDaiController), 0, null);
+			mController.SetConnectionMode(this.ConnectionMode);
+			mController.Connect();
+			if (!mController.InitModules())
+			{
+				mController.SetConnectionMode(ModuleConnectionMode.StandAlone);
+				mController.InitModules();
+			}
+			mMainForm.ShowModules(mController.GetConnectionMode(), mController.GetModuleSerialNumber(), mController.GetModule8960SerialNumber());
+		}
+
+		/// <summary>
+		/// Ends the receivers' threads that InitializeAcq started.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (mController != null)
+			{
+				mController.Dispose();
+				mController = null;
+			}
+			base.Dispose(disposing);
 		}
 
 		/// <summary>
