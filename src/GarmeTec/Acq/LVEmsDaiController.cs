@@ -1,9 +1,5 @@
 using System;
 
-using System.Resources;
-using System.Runtime.Remoting;
-using System.Runtime.Remoting.Lifetime;
-
 using RaltaLia.GarmeTec.LVEmsCommon;
 using RaltaLia.Instruments;
 using RaltaLia.Acq;
@@ -178,6 +174,14 @@ namespace RaltaLia.GarmeTec.Acq
 			// The receiver and the output controller refer to each other. The back link is set
 			// last because the output controller can only be built once the receiver exists.
 			this.dataReceiver.SetOutputController(this.outputController);
+		}
+
+		/// <summary>
+		/// Keeps the remoted controller alive as long as its driver runs, as the factory does.
+		/// </summary>
+		public override object InitializeLifetimeService()
+		{
+			return null;
 		}
 
 		#endregion
