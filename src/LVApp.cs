@@ -377,9 +377,9 @@ namespace RaltaLia
 			// Find the file.
 			string fname = System.Environment.GetFolderPath( 
 						Environment.SpecialFolder.ApplicationData );
-			// The file is %APPDATA%/RaltaLia/<appName>/Settings.xml ("/" serves Windows and Mono
-			// alike), and any read failure returns null.
-			fname = fname + "/RaltaLia/" + appName + "/Settings.xml";
+			// The file is %APPDATA%\RaltaLia\<appName>\Settings.xml, and any read failure returns
+			// null.
+			fname = fname + @"\RaltaLia\" + appName + @"\Settings.xml";
 
 			try {
 				s = LVXmlFileSettings.GetAttribute(fname, 
@@ -399,22 +399,22 @@ namespace RaltaLia
 			// Find the file.
 			string fname = System.Environment.GetFolderPath( 
 						Environment.SpecialFolder.ApplicationData );
-			fname = fname + "/RaltaLia/" + appName + "/Settings.xml";
+			fname = fname + @"\RaltaLia\" + appName + @"\Settings.xml";
 			
 			// If the file doesn't exist, create it
 			if (File.Exists(fname) != true) {
 				// Create the directory structure first...
 				if (Directory.Exists(Environment.GetFolderPath(
-						Environment.SpecialFolder.ApplicationData) + "/RaltaLia") != true)
+						Environment.SpecialFolder.ApplicationData) + @"\RaltaLia") != true)
 					Directory.CreateDirectory(Environment.GetFolderPath(
-						Environment.SpecialFolder.ApplicationData) + "/RaltaLia");
+						Environment.SpecialFolder.ApplicationData) + @"\RaltaLia");
 				// Both folder levels must exist before the XML file can be created.
 				if (Directory.Exists(Environment.GetFolderPath(
-						Environment.SpecialFolder.ApplicationData) + "/RaltaLia/" 
+						Environment.SpecialFolder.ApplicationData) + @"\RaltaLia\" 
 						+ appName) != true)
 					Directory.CreateDirectory(Environment.GetFolderPath(
 						Environment.SpecialFolder.ApplicationData) 
-						+ "/RaltaLia/" + appName);
+						+ @"\RaltaLia\" + appName);
 				// Create the blank file/structure
 				LVXmlFileSettings.CreateNode(fname, "", 
 					"LanguageSettings", null);
