@@ -65,6 +65,15 @@ namespace RaltaLia.Tests
 		}
 
 		[Fact]
+		public void StatComInputsGateTheHarmonicStart()
+		{
+			LVEmsDaiController c = new LVEmsDaiController();
+			c.SetStatComPower(true);
+			c.SetHarmonicInput(5);
+			Assert.Equal(LVEmsGlobal.ErrorType.STATCOM_I1, c.SetStartHarmonicAcq(true));
+		}
+
+		[Fact]
 		public void RectifierAndSynchroscopeStayOffWhenAMeasurementUsesTheirInputs()
 		{
 			LVEmsDaiController c = new LVEmsDaiController();

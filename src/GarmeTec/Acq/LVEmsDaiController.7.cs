@@ -384,10 +384,8 @@ namespace RaltaLia.GarmeTec.Acq
         {
             LVEmsGlobal.ErrorType errorType = LVEmsGlobal.ErrorType.NO_ERROR;
 
-            // This check is keyed on the PWM rectifier controller's type, not on a StatCom
-            // controller. Only ThreePhasePWMRectifier rejects codes 1 to 8; every other type
-            // returns NO_ERROR.
-            if (pwmRectifierController.GetPwmRectifierType() == LVEmsPwmRectifier.FunctionType.ThreePhasePWMRectifier)
+            // Only the StatCom type rejects codes 1 to 8; every other type returns NO_ERROR.
+            if (statComController.GetStatComType() == LVEmsStatCom.FunctionType.StatCom)
             {
                 if (harmonicController.GetHarmonicInput() == 5)
                 {
