@@ -68,6 +68,7 @@ namespace RaltaLia.Tests
 		public void StatComInputsGateTheHarmonicStart()
 		{
 			LVEmsDaiController c = new LVEmsDaiController();
+			c.SetPwmRectifierType(LVEmsPwmRectifier.FunctionType.PWMWithBuckBoost);
 			c.SetStatComPower(true);
 			c.SetHarmonicInput(5);
 			Assert.Equal(LVEmsGlobal.ErrorType.STATCOM_I1, c.SetStartHarmonicAcq(true));
