@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace RaltaLia.Acq
 {
@@ -8,29 +7,11 @@ namespace RaltaLia.Acq
 	/// LV8540Receiver writes them into the Ems8540 buffers.
 	/// </summary>
 	[Serializable]
-	internal class LVEms8540Data : LVAcqData
+	internal class LVEms8540Data : LVEmsFloatData
 	{
 		public LVEms8540Data()
-			: base(LVAcqDataType.Ems8540, 2 * sizeof(float))
+			: base(LVAcqDataType.Ems8540, 2)
 		{
-		}
-
-		/// <summary>
-		/// Value 0 or 1 of the record.
-		/// </summary>
-		[ComVisible(true)]
-		public float this[int index]
-		{
-			[ComVisible(true)]
-			get { return BitConverter.ToSingle(mData, index * sizeof(float)); }
-		}
-
-		[ComVisible(true)]
-		public override object Clone()
-		{
-			LVEms8540Data copy = new LVEms8540Data();
-			copy.Assign(mData);
-			return copy;
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace RaltaLia.Acq
 {
@@ -10,29 +9,11 @@ namespace RaltaLia.Acq
 	/// them into the Ems8960 buffers.
 	/// </summary>
 	[Serializable]
-	internal class LVEms8960Data : LVAcqData
+	internal class LVEms8960Data : LVEmsFloatData
 	{
 		public LVEms8960Data()
-			: base(LVAcqDataType.Ems8960, 8 * sizeof(float))
+			: base(LVAcqDataType.Ems8960, 8)
 		{
-		}
-
-		/// <summary>
-		/// Value 0 to 7 of the record.
-		/// </summary>
-		[ComVisible(true)]
-		public float this[int index]
-		{
-			[ComVisible(true)]
-			get { return BitConverter.ToSingle(mData, index * sizeof(float)); }
-		}
-
-		[ComVisible(true)]
-		public override object Clone()
-		{
-			LVEms8960Data copy = new LVEms8960Data();
-			copy.Assign(mData);
-			return copy;
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 
 namespace RaltaLia.Acq
 {
@@ -9,29 +8,11 @@ namespace RaltaLia.Acq
 	/// LVAcqEmsDaiDataReceiver writes them into the EmsSynchroscope buffers.
 	/// </summary>
 	[Serializable]
-	internal class LVEmsSynchroscopeData : LVAcqData
+	internal class LVEmsSynchroscopeData : LVEmsFloatData
 	{
 		public LVEmsSynchroscopeData()
-			: base(LVAcqDataType.EmsSynchroscope, 3 * sizeof(float))
+			: base(LVAcqDataType.EmsSynchroscope, 3)
 		{
-		}
-
-		/// <summary>
-		/// Value 0 (phase), 1 (voltage difference) or 2 (frequency difference) of the record.
-		/// </summary>
-		[ComVisible(true)]
-		public float this[int index]
-		{
-			[ComVisible(true)]
-			get { return BitConverter.ToSingle(mData, index * sizeof(float)); }
-		}
-
-		[ComVisible(true)]
-		public override object Clone()
-		{
-			LVEmsSynchroscopeData copy = new LVEmsSynchroscopeData();
-			copy.Assign(mData);
-			return copy;
 		}
 	}
 }

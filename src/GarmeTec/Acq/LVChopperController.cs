@@ -9,7 +9,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// cycle 25 and reference 0.25 both give 2500), ramps in milliseconds, speed in r/min, Kp
     /// gains times 512 and Ki gains scaled so that 200 maps to 32767, as the DFIG sends them.
     /// </summary>
-    class LVChopperController : LVEmsInstrumentController
+    class LVChopperController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsChopper.FunctionType chopperType;
@@ -49,19 +49,19 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVChopperController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
         #region Public Methods
         public bool OpenChoppers()
         {
-            return Queue(LVEmsGlobal.Commands.OpenChoppers, new byte[] { (byte)CommandsTo9063.OpenChoppers }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenChoppers, CommandsTo9063.OpenChoppers);
         }
         public bool CloseChoppers()
         {
-            return Queue(LVEmsGlobal.Commands.CloseChoppers, new byte[] { (byte)CommandsTo9063.CloseChoppers }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.CloseChoppers, CommandsTo9063.CloseChoppers);
         }
 
         public void SetChopperType(LVEmsChopper.FunctionType type)
@@ -295,11 +295,8 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            byte function = (byte)((int)CommandsTo9063.InitControlChopper + (int)chopperType);
-            initCtrl[0] = function;
-            initCtrl[1] = (byte)((int)chopperCh1P * 4 | (int)chopperCh1N);
-            initCtrl[2] = (byte)((int)chopperCh2P * 64 | (int)chopperCh2N * 16 | (int)chopperCh3P * 4 | (int)chopperCh3N);
-            initCtrl[3] = (byte)(chopperPower ? 1 : 0);
+            SetFunction(CommandsTo9063.InitControlChopper, (int)chopperType, chopperPower);
+            SetSwitchStates((int)chopperCh1P, (int)chopperCh1N, (int)chopperCh2P, (int)chopperCh2N, (int)chopperCh3P, (int)chopperCh3N);
             initCtrl[4] = (byte)chopperModulationType;
             initCtrl[5] = (byte)chopperRefInput;
             initCtrl[6] = (byte)chopperPulleyRatio;
@@ -316,13 +313,6 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(chopperSpeedCommand, ref initCtrl[24], ref initCtrl[25]);
             Utils.ConvertFloatInTwoBytes(chopperFC * 10, ref initCtrl[26], ref initCtrl[27]);
             Utils.ConvertFloatInTwoBytes(chopperCurrentLimit * 10, ref initCtrl[28], ref initCtrl[29]);
-            // The first packet's result is ignored, as the DFIG does.
-            Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-
-            initCtrlPkt2[0] = function;
-            initCtrlPkt2[1] = (byte)(0x10 | initCtrl[1]);
-            initCtrlPkt2[2] = initCtrl[2];
-            initCtrlPkt2[3] = initCtrl[3];
             Utils.ConvertFloatInTwoBytes(chopperKp * 512, ref initCtrlPkt2[4], ref initCtrlPkt2[5]);
             Utils.ConvertFloatInTwoBytes(chopperKi / 200 * 32767, ref initCtrlPkt2[6], ref initCtrlPkt2[7]);
             Utils.ConvertFloatInTwoBytes(chopperCurrentControlKp * 512, ref initCtrlPkt2[8], ref initCtrlPkt2[9]);
@@ -332,21 +322,7 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(chopperDecelerationRamp * 1000, ref initCtrlPkt2[16], ref initCtrlPkt2[17]);
             Utils.ConvertFloatInTwoBytes(chopperCurrentCmd * 10, ref initCtrlPkt2[18], ref initCtrlPkt2[19]);
             Utils.ConvertFloatInTwoBytes(chopperDCBusCutOffFreq * 10, ref initCtrlPkt2[20], ref initCtrlPkt2[21]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrlPkt2, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            return QueueInitControlPackets();
         }
         #endregion
     }

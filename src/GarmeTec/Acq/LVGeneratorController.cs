@@ -9,7 +9,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// hundredths, times in milliseconds, speed in r/min, Kp and Kd gains times 512 and Ki gains
     /// scaled so that 200 maps to 32767, as the DFIG sends them.
     /// </summary>
-    class LVGeneratorController : LVEmsInstrumentController
+    class LVGeneratorController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsGeneratorCtrl.FunctionType generatorCtrlType;
@@ -41,8 +41,8 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVGeneratorController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
@@ -50,12 +50,12 @@ namespace RaltaLia.GarmeTec.Acq
         public bool OpenGeneratorCtrl()
         {
             generatorCtrlOpened = true;
-            return Queue(LVEmsGlobal.Commands.OpenGeneratorCtrl, new byte[] { (byte)CommandsTo9063.OpenGeneratorCtrl }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenGeneratorCtrl, CommandsTo9063.OpenGeneratorCtrl);
         }
         public bool CloseGeneratorCtrl()
         {
             generatorCtrlOpened = false;
-            return Queue(LVEmsGlobal.Commands.CloseGeneratorCtrl, new byte[] { (byte)CommandsTo9063.CloseGeneratorCtrl }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.CloseGeneratorCtrl, CommandsTo9063.CloseGeneratorCtrl);
         }
 
         /// <summary>
@@ -239,9 +239,7 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            byte function = (byte)((int)CommandsTo9063.InitControlGenerator + (int)generatorCtrlType);
-            initCtrl[0] = function;
-            initCtrl[3] = (byte)(generatorCtrlPower ? 1 : 0);
+            SetFunction(CommandsTo9063.InitControlGenerator, (int)generatorCtrlType, generatorCtrlPower);
             initCtrl[4] = (byte)generatorCtrlControlMode;
             initCtrl[5] = (byte)generatorCtrlRelayOutput;
             Utils.ConvertFloatInTwoBytes(generatorCtrlNominalVoltage * 10, ref initCtrl[6], ref initCtrl[7]);
@@ -256,12 +254,6 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(generatorCtrlVoltageDroop * 100, ref initCtrl[24], ref initCtrl[25]);
             Utils.ConvertFloatInTwoBytes(generatorCtrlFiringAngle * 10, ref initCtrl[26], ref initCtrl[27]);
             Utils.ConvertFloatInTwoBytes(generatorCtrlMinFiringAngleLimit * 10, ref initCtrl[28], ref initCtrl[29]);
-            // The first packet's result is ignored, as the DFIG does.
-            Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-
-            initCtrlPkt2[0] = function;
-            initCtrlPkt2[1] = 0x10;
-            initCtrlPkt2[3] = initCtrl[3];
             Utils.ConvertFloatInTwoBytes(generatorCtrlMaxFiringAngleLimit * 10, ref initCtrlPkt2[4], ref initCtrlPkt2[5]);
             Utils.ConvertFloatInTwoBytes(generatorCtrlVoltageKp * 512, ref initCtrlPkt2[6], ref initCtrlPkt2[7]);
             Utils.ConvertFloatInTwoBytes(generatorCtrlVoltageKi / 200 * 32767, ref initCtrlPkt2[8], ref initCtrlPkt2[9]);
@@ -270,21 +262,7 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(generatorCtrlAcceleration * 10, ref initCtrlPkt2[14], ref initCtrlPkt2[15]);
             Utils.ConvertFloatInTwoBytes(generatorCtrlKp * 512, ref initCtrlPkt2[16], ref initCtrlPkt2[17]);
             Utils.ConvertFloatInTwoBytes(generatorCtrlKd * 512, ref initCtrlPkt2[18], ref initCtrlPkt2[19]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrlPkt2, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            return QueueInitControlPackets();
         }
         #endregion
     }

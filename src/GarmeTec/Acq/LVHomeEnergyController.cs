@@ -9,7 +9,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// (fractions) in ten-thousandths, Kp gains times 512 and Ki gains scaled so that 200 maps to
     /// 32767, as the DFIG sends them.
     /// </summary>
-    class LVHomeEnergyController : LVEmsInstrumentController
+    class LVHomeEnergyController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsHomeEnergy.FunctionType homeEnergyType;
@@ -39,19 +39,19 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVHomeEnergyController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
         #region Public Methods
         public bool OpenHomeEnergy()
         {
-            return Queue(LVEmsGlobal.Commands.OpenHomeEnergy, new byte[] { (byte)CommandsTo9063.OpenHomeEnergy }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenHomeEnergy, CommandsTo9063.OpenHomeEnergy);
         }
         public bool CloseHomeEnergy()
         {
-            return Queue(LVEmsGlobal.Commands.CloseHomeEnergy, new byte[] { (byte)CommandsTo9063.CloseHomeEnergy }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.CloseHomeEnergy, CommandsTo9063.CloseHomeEnergy);
         }
 
         public void SetHomeEnergyType(LVEmsHomeEnergy.FunctionType type)
@@ -215,11 +215,8 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            byte function = (byte)((int)CommandsTo9063.InitControlHomeEnergy + (int)homeEnergyType);
-            initCtrl[0] = function;
-            initCtrl[1] = (byte)((int)homeEnergyCh1P * 4 | (int)homeEnergyCh1N);
-            initCtrl[2] = (byte)((int)homeEnergyCh2P * 64 | (int)homeEnergyCh2N * 16 | (int)homeEnergyCh3P * 4 | (int)homeEnergyCh3N);
-            initCtrl[3] = (byte)(homeEnergyPower ? 1 : 0);
+            SetFunction(CommandsTo9063.InitControlHomeEnergy, (int)homeEnergyType, homeEnergyPower);
+            SetSwitchStates((int)homeEnergyCh1P, (int)homeEnergyCh1N, (int)homeEnergyCh2P, (int)homeEnergyCh2N, (int)homeEnergyCh3P, (int)homeEnergyCh3N);
             initCtrl[4] = (byte)homeEnergyMPPTracker;
             Utils.ConvertFloatInTwoBytes(homeEnergyActiveCurrentCommand * 10, ref initCtrl[5], ref initCtrl[6]);
             Utils.ConvertFloatInTwoBytes(homeEnergyReactiveCurrentCommand * 10, ref initCtrl[7], ref initCtrl[8]);
@@ -234,29 +231,8 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(homeEnergyOutputPowerLimit * 10, ref initCtrl[25], ref initCtrl[26]);
             Utils.ConvertFloatInTwoBytes(homeEnergyOutputFrequency * 10, ref initCtrl[27], ref initCtrl[28]);
             Utils.ConvertFloatInTwoBytes(homeEnergyBatteryMinimumVoltage * 10, ref initCtrl[29], ref initCtrl[30]);
-            // The first packet's result is ignored, as the DFIG does.
-            Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-
-            initCtrlPkt2[0] = function;
-            initCtrlPkt2[1] = (byte)(0x10 | initCtrl[1]);
-            initCtrlPkt2[2] = initCtrl[2];
-            initCtrlPkt2[3] = initCtrl[3];
             Utils.ConvertFloatInTwoBytes(homeEnergyDCBusCutOffFreq * 10, ref initCtrlPkt2[4], ref initCtrlPkt2[5]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrlPkt2, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            return QueueInitControlPackets();
         }
         #endregion
     }

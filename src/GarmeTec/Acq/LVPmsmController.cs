@@ -9,7 +9,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// speed in r/min, Kp gains times 512 and Ki gains scaled so that 200 maps to 32767, as the
     /// DFIG sends them.
     /// </summary>
-    class LVPmsmController : LVEmsInstrumentController
+    class LVPmsmController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsPmsm.FunctionType pmsmType;
@@ -46,19 +46,19 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVPmsmController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
         #region Public Methods
         public bool OpenPmsm()
         {
-            return Queue(LVEmsGlobal.Commands.OpenPmsm, new byte[] { (byte)CommandsTo9063.OpenPmsm }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenPmsm, CommandsTo9063.OpenPmsm);
         }
         public bool ClosePmsm()
         {
-            return Queue(LVEmsGlobal.Commands.ClosePmsm, new byte[] { (byte)CommandsTo9063.ClosePmsm }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.ClosePmsm, CommandsTo9063.ClosePmsm);
         }
 
         public void SetPmsmType(LVEmsPmsm.FunctionType type)
@@ -276,11 +276,8 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            byte function = (byte)((int)CommandsTo9063.InitControlPmsm + (int)pmsmType);
-            initCtrl[0] = function;
-            initCtrl[1] = (byte)((int)pmsmCh1P * 4 | (int)pmsmCh1N);
-            initCtrl[2] = (byte)((int)pmsmCh2P * 64 | (int)pmsmCh2N * 16 | (int)pmsmCh3P * 4 | (int)pmsmCh3N);
-            initCtrl[3] = (byte)(pmsmPower ? 1 : 0);
+            SetFunction(CommandsTo9063.InitControlPmsm, (int)pmsmType, pmsmPower);
+            SetSwitchStates((int)pmsmCh1P, (int)pmsmCh1N, (int)pmsmCh2P, (int)pmsmCh2N, (int)pmsmCh3P, (int)pmsmCh3N);
             initCtrl[4] = (byte)pmsmModulationType;
             initCtrl[5] = (byte)pmsmControlMode;
             initCtrl[6] = (byte)pmsmPhaseSequence;
@@ -297,34 +294,13 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(pmsmSpeedCommand, ref initCtrl[25], ref initCtrl[26]);
             Utils.ConvertFloatInTwoBytes(pmsmIq * 10, ref initCtrl[27], ref initCtrl[28]);
             Utils.ConvertFloatInTwoBytes(pmsmId * 10, ref initCtrl[29], ref initCtrl[30]);
-            // The first packet's result is ignored, as the DFIG does.
-            Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-
-            initCtrlPkt2[0] = function;
-            initCtrlPkt2[1] = (byte)(0x10 | initCtrl[1]);
-            initCtrlPkt2[2] = initCtrl[2];
-            initCtrlPkt2[3] = initCtrl[3];
             Utils.ConvertFloatInTwoBytes(pmsmSpeedKp * 512, ref initCtrlPkt2[4], ref initCtrlPkt2[5]);
             Utils.ConvertFloatInTwoBytes(pmsmSpeedKi / 200 * 32767, ref initCtrlPkt2[6], ref initCtrlPkt2[7]);
             Utils.ConvertFloatInTwoBytes(pmsmFluxKp * 512, ref initCtrlPkt2[8], ref initCtrlPkt2[9]);
             Utils.ConvertFloatInTwoBytes(pmsmFluxKi / 200 * 32767, ref initCtrlPkt2[10], ref initCtrlPkt2[11]);
             Utils.ConvertFloatInTwoBytes(pmsmTorqueKp * 512, ref initCtrlPkt2[12], ref initCtrlPkt2[13]);
             Utils.ConvertFloatInTwoBytes(pmsmTorqueKi / 200 * 32767, ref initCtrlPkt2[14], ref initCtrlPkt2[15]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrlPkt2, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            return QueueInitControlPackets();
         }
         #endregion
     }

@@ -8,7 +8,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// and degrees in tenths, the duty cycle (a percent) in hundredths, Kp gains times 512 and Ki
     /// gains scaled so that 200 maps to 32767, as the DFIG sends them.
     /// </summary>
-    class LVPwmRectifierController : LVEmsInstrumentController
+    class LVPwmRectifierController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsPwmRectifier.FunctionType pwmRectifierType;
@@ -28,19 +28,19 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVPwmRectifierController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
         #region Public Methods
         public bool OpenPwmRectifier()
         {
-            return Queue(LVEmsGlobal.Commands.OpenPwmRectifier, new byte[] { (byte)CommandsTo9063.OpenPwmRectifier }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenPwmRectifier, CommandsTo9063.OpenPwmRectifier);
         }
         public bool ClosePwmRectifier()
         {
-            return Queue(LVEmsGlobal.Commands.ClosePwmRectifier, new byte[] { (byte)CommandsTo9063.ClosePwmRectifier }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.ClosePwmRectifier, CommandsTo9063.ClosePwmRectifier);
         }
 
         public void SetPwmRectifierType(LVEmsPwmRectifier.FunctionType type)
@@ -147,8 +147,7 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            initCtrl[0] = (byte)((int)CommandsTo9063.InitControlPwmRectifier + (int)pwmRectifierType);
-            initCtrl[3] = (byte)(pwmRectifierPower ? 1 : 0);
+            SetFunction(CommandsTo9063.InitControlPwmRectifier, (int)pwmRectifierType, pwmRectifierPower);
             Utils.ConvertFloatInTwoBytes(pwmRectifierActiveCurrentCommand * 10, ref initCtrl[4], ref initCtrl[5]);
             Utils.ConvertFloatInTwoBytes(pwmRectifierReactiveCurrentCommand * 10, ref initCtrl[6], ref initCtrl[7]);
             Utils.ConvertFloatInTwoBytes(pwmRectifierPhaseAjuster * 10, ref initCtrl[8], ref initCtrl[9]);
@@ -160,21 +159,7 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(pwmRectifierControllerKp * 512, ref initCtrl[20], ref initCtrl[21]);
             Utils.ConvertFloatInTwoBytes(pwmRectifierControllerKi / 200 * 32767, ref initCtrl[22], ref initCtrl[23]);
             Utils.ConvertFloatInTwoBytes(pwmRectifierDutyCycle * 100, ref initCtrl[24], ref initCtrl[25]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            return QueueInitControl();
         }
         #endregion
     }

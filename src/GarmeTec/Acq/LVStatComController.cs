@@ -8,7 +8,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// words: volts and degrees in tenths, Kp gains times 512 and Ki gains scaled so that 200 maps
     /// to 32767, as the DFIG sends them.
     /// </summary>
-    class LVStatComController : LVEmsInstrumentController
+    class LVStatComController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsStatCom.FunctionType statComType;
@@ -29,19 +29,19 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVStatComController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
         #region Public Methods
         public bool OpenStatCom()
         {
-            return Queue(LVEmsGlobal.Commands.OpenStatCom, new byte[] { (byte)CommandsTo9063.OpenStatCom }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenStatCom, CommandsTo9063.OpenStatCom);
         }
         public bool CloseStatCom()
         {
-            return Queue(LVEmsGlobal.Commands.CloseStatCom, new byte[] { (byte)CommandsTo9063.CloseStatCom }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.CloseStatCom, CommandsTo9063.CloseStatCom);
         }
 
         public void SetStatComType(LVEmsStatCom.FunctionType type)
@@ -154,8 +154,7 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            initCtrl[0] = (byte)((int)CommandsTo9063.InitControlStatCom + (int)statComType);
-            initCtrl[3] = (byte)(statComPower ? 1 : 0);
+            SetFunction(CommandsTo9063.InitControlStatCom, (int)statComType, statComPower);
             initCtrl[4] = (byte)statComControlMode;
             Utils.ConvertFloatInTwoBytes(statComVdcRefCommand * 10, ref initCtrl[5], ref initCtrl[6]);
             Utils.ConvertFloatInTwoBytes(statComVacRefCommand * 10, ref initCtrl[7], ref initCtrl[8]);
@@ -168,21 +167,7 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(statComDCBusVoltageKi / 200 * 32767, ref initCtrl[21], ref initCtrl[22]);
             Utils.ConvertFloatInTwoBytes(statComACBusVoltageKp * 512, ref initCtrl[23], ref initCtrl[24]);
             Utils.ConvertFloatInTwoBytes(statComACBusVoltageKi / 200 * 32767, ref initCtrl[25], ref initCtrl[26]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            return QueueInitControl();
         }
         #endregion
     }

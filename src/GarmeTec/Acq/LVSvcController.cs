@@ -8,7 +8,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// degrees in tenths, the reference (a fraction of full scale) in hundredths of a percent, Kp
     /// times 512 and Ki scaled so that 200 maps to 32767, as the DFIG sends them.
     /// </summary>
-    class LVSvcController : LVEmsInstrumentController
+    class LVSvcController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsSvc.FunctionType svcType;
@@ -25,19 +25,19 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVSvcController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
         #region Public Methods
         public bool OpenSvc()
         {
-            return Queue(LVEmsGlobal.Commands.OpenSvc, new byte[] { (byte)CommandsTo9063.OpenSvc }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenSvc, CommandsTo9063.OpenSvc);
         }
         public bool CloseSvc()
         {
-            return Queue(LVEmsGlobal.Commands.CloseSvc, new byte[] { (byte)CommandsTo9063.CloseSvc }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.CloseSvc, CommandsTo9063.CloseSvc);
         }
 
         public void SetSvcType(LVEmsSvc.FunctionType type)
@@ -129,8 +129,7 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            initCtrl[0] = (byte)((int)CommandsTo9063.InitControlSvc + (int)svcType);
-            initCtrl[3] = (byte)(svcPower ? 1 : 0);
+            SetFunction(CommandsTo9063.InitControlSvc, (int)svcType, svcPower);
             initCtrl[4] = (byte)svcModeSVC;
             initCtrl[5] = (byte)svcTsc1;
             initCtrl[6] = (byte)svcTsc2;
@@ -139,21 +138,7 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(svcKp * 512, ref initCtrl[11], ref initCtrl[12]);
             Utils.ConvertFloatInTwoBytes(svcKi / 200 * 32767, ref initCtrl[13], ref initCtrl[14]);
             Utils.ConvertFloatInTwoBytes(svcPhaseAdjuster * 10, ref initCtrl[15], ref initCtrl[16]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            return QueueInitControl();
         }
         #endregion
     }

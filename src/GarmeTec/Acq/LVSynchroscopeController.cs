@@ -7,7 +7,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// out in the init-control packet; RefreshSynchroscope asks the module's reading, which the
     /// receiver hands to ConvertData.
     /// </summary>
-    class LVSynchroscopeController : LVEmsInstrumentController
+    class LVSynchroscopeController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsSynchroscope.FunctionType synchroscopeType;
@@ -16,8 +16,8 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVSynchroscopeController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
@@ -25,11 +25,11 @@ namespace RaltaLia.GarmeTec.Acq
         public bool OpenSynchroscope()
         {
             dataReceiver.SetSynchroscopeController(this);
-            return Queue(LVEmsGlobal.Commands.OpenSynchroscope, new byte[] { (byte)CommandsTo9063.OpenSynchroscope }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenSynchroscope, CommandsTo9063.OpenSynchroscope);
         }
         public bool CloseSynchroscope()
         {
-            return Queue(LVEmsGlobal.Commands.CloseSynchroscope, new byte[] { (byte)CommandsTo9063.CloseSynchroscope }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.CloseSynchroscope, CommandsTo9063.CloseSynchroscope);
         }
 
         public void SetSynchroscopeType(LVEmsSynchroscope.FunctionType type)
@@ -83,23 +83,8 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            initCtrl[0] = (byte)((int)CommandsTo9063.InitControlSynchroscope + (int)synchroscopeType);
-            initCtrl[3] = (byte)(synchroscopePower ? 1 : 0);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
+            SetFunction(CommandsTo9063.InitControlSynchroscope, (int)synchroscopeType, synchroscopePower);
+            return QueueInitControl();
         }
         #endregion
     }

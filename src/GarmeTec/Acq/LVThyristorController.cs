@@ -10,7 +10,7 @@ namespace RaltaLia.GarmeTec.Acq
     /// scaled so that 200 maps to 32767, as the DFIG sends them. Reset, start and stop are sent
     /// once, as bits 1, 2 and 3 of byte 3 beside the power bit.
     /// </summary>
-    class LVThyristorController : LVEmsInstrumentController
+    class LVThyristorController : LVEmsFunctionController
     {
         #region Private Attributes
         private LVEmsThyristor.FunctionType thyristorType;
@@ -58,19 +58,19 @@ namespace RaltaLia.GarmeTec.Acq
 
         #region Constructors
         public LVThyristorController(LVAcqEmsDaiDataReceiver dr)
+            : base(dr)
         {
-            dataReceiver = dr;
         }
         #endregion
 
         #region Public Methods
         public bool OpenThyristors()
         {
-            return Queue(LVEmsGlobal.Commands.OpenThyristors, new byte[] { (byte)CommandsTo9063.OpenThyristors }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.OpenThyristors, CommandsTo9063.OpenThyristors);
         }
         public bool CloseThyristors()
         {
-            return Queue(LVEmsGlobal.Commands.CloseThyristors, new byte[] { (byte)CommandsTo9063.CloseThyristors }, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueCommand(LVEmsGlobal.Commands.CloseThyristors, CommandsTo9063.CloseThyristors);
         }
 
         public void SetThyristorType(LVEmsThyristor.FunctionType type)
@@ -365,11 +365,9 @@ namespace RaltaLia.GarmeTec.Acq
         /// </summary>
         public bool SetInitControl()
         {
-            byte function = (byte)((int)CommandsTo9063.InitControlThyristor + (int)thyristorType);
-            initCtrl[0] = function;
-            initCtrl[1] = (byte)((int)thyristorCh1P * 4 | (int)thyristorCh1N);
-            initCtrl[2] = (byte)((int)thyristorCh2P * 64 | (int)thyristorCh2N * 16 | (int)thyristorCh3P * 4 | (int)thyristorCh3N);
-            initCtrl[3] = (byte)((thyristorPower ? 1 : 0) | thyristorAction);
+            SetFunction(CommandsTo9063.InitControlThyristor, (int)thyristorType, thyristorPower);
+            SetSwitchStates((int)thyristorCh1P, (int)thyristorCh1N, (int)thyristorCh2P, (int)thyristorCh2N, (int)thyristorCh3P, (int)thyristorCh3N);
+            initCtrl[3] |= (byte)thyristorAction;
             initCtrl[4] = (byte)thyristorLoadConfig;
             initCtrl[5] = (byte)thyristorCtrlModeSinglePhase;
             initCtrl[6] = (byte)thyristorCtrlModeThreePhase;
@@ -392,13 +390,6 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(thyristorPeriodInS * 1000, ref initCtrl[25], ref initCtrl[26]);
             Utils.ConvertFloatInTwoBytes(thyristorOnTimeInCycles, ref initCtrl[27], ref initCtrl[28]);
             Utils.ConvertFloatInTwoBytes(thyristorOnTimeInS * 1000, ref initCtrl[29], ref initCtrl[30]);
-            // The first packet's result is ignored, as the DFIG does.
-            Queue(LVEmsGlobal.Commands.SetInitControl, initCtrl, 0, LVEmsGlobal.PoolAdding.Always);
-
-            initCtrlPkt2[0] = function;
-            initCtrlPkt2[1] = (byte)(0x10 | initCtrl[1]);
-            initCtrlPkt2[2] = initCtrl[2];
-            initCtrlPkt2[3] = initCtrl[3];
             Utils.ConvertFloatInTwoBytes(thyristorStartTime * 1000, ref initCtrlPkt2[4], ref initCtrlPkt2[5]);
             Utils.ConvertFloatInTwoBytes(thyristorStopTime * 1000, ref initCtrlPkt2[6], ref initCtrlPkt2[7]);
             Utils.ConvertFloatInTwoBytes(thyristorInverterLimit * 10, ref initCtrlPkt2[8], ref initCtrlPkt2[9]);
@@ -409,7 +400,7 @@ namespace RaltaLia.GarmeTec.Acq
             Utils.ConvertFloatInTwoBytes(thyristorKp * 512, ref initCtrlPkt2[18], ref initCtrlPkt2[19]);
             Utils.ConvertFloatInTwoBytes(thyristorKi / 200 * 32767, ref initCtrlPkt2[20], ref initCtrlPkt2[21]);
             Utils.ConvertFloatInTwoBytes(thyristorFeedbackMax * 10, ref initCtrlPkt2[22], ref initCtrlPkt2[23]);
-            return Queue(LVEmsGlobal.Commands.SetInitControl, initCtrlPkt2, 0, LVEmsGlobal.PoolAdding.Always);
+            return QueueInitControlPackets();
         }
 
         /// <summary>
@@ -421,20 +412,6 @@ namespace RaltaLia.GarmeTec.Acq
             thyristorAction = action;
             SetInitControl();
             thyristorAction = 0;
-        }
-
-        /// <summary>
-        /// Queues a copy of the bytes, so that a later setter does not change a packet still
-        /// waiting in the pool.
-        /// </summary>
-        private bool Queue(LVEmsGlobal.Commands name, byte[] command, int length, LVEmsGlobal.PoolAdding poolAdding)
-        {
-            LVEmsCommand cmd = new LVEmsCommand();
-            cmd.name = name;
-            cmd.command = (byte[])command.Clone();
-            cmd.length = length;
-            cmd.module = LVEmsGlobal.Module.Module9063;
-            return dataReceiver.AddCommand9063(cmd, poolAdding);
         }
         #endregion
     }
