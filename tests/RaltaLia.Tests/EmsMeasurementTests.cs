@@ -8,34 +8,34 @@ using RaltaLia.GarmeTec.LVEmsCommon;
 namespace RaltaLia.Tests
 {
 	/// <summary>
-	/// The measurement jobs through the 9063 receiver in the no-module mode: the simulator
-	/// generates the programmed waveforms, the controllers turn the replies into records.
+	/// The measurement jobs through the controller in the no-module mode, brought up as the module
+	/// brings it up: the simulator generates the programmed waveforms, the per-job controllers turn
+	/// the replies into records.
 	/// </summary>
 	public class EmsMeasurementTests : IDisposable
 	{
-		internal abstract class Floats : LVAcqData
-		{
-			protected Floats(LVAcqDataType type, int count) : base(type, count * sizeof(float)) { }
-			public float this[int i] { get { return BitConverter.ToSingle(mData, i * sizeof(float)); } }
-			public override object Clone() { return MemberwiseClone(); }
-		}
-		internal class PhasorRecord : Floats { public PhasorRecord() : base(LVAcqDataType.EmsPhasor, LVAcqEmsDaiDataReceiver.PHASOR_DATA_SIZE) { } }
-		internal class HarmonicRecord : Floats { public HarmonicRecord() : base(LVAcqDataType.EmsHarmonic, LVAcqEmsDaiDataReceiver.HARMONIC_DATA_SIZE) { } }
-		internal class ScopeRecord : Floats { public ScopeRecord() : base(LVAcqDataType.EmsScope, LVScopeController.SCOPE_DATA_SIZE) { } }
+		internal class HarmonicRecord : LVEmsFloatData { public HarmonicRecord() : base(LVAcqDataType.EmsHarmonic, LVAcqEmsDaiDataReceiver.HARMONIC_DATA_SIZE) { } }
+		internal class ScopeRecord : LVEmsFloatData { public ScopeRecord() : base(LVAcqDataType.EmsScope, LVScopeController.SCOPE_DATA_SIZE) { } }
 
 		private const int P = LVEmsScope.NB_SCOPE_HARD_ACQ_POINTS;
-		private readonly LVAcqEmsDaiDataReceiver dr = new LVAcqEmsDaiDataReceiver();
+		private readonly LVEmsDaiController c = Connected(ModuleConnectionMode.Connect);
 
-		public EmsMeasurementTests()
+		/// <summary>
+		/// The controller as LVEmsModule brings it up: no module answers here, so the receivers run
+		/// on the simulator (Connect) or on the shared memory (Virtual), their threads started.
+		/// </summary>
+		internal static LVEmsDaiController Connected(ModuleConnectionMode mode)
 		{
-			dr.SetConnectionMode(ModuleConnectionMode.StandAlone);
-			dr.InitModule9063();
+			LVEmsDaiController controller = new LVEmsDaiController();
+			controller.SetConnectionMode(mode);
+			controller.Connect();
+			Assert.True(controller.InitModules());
+			return controller;
 		}
 
 		public void Dispose()
 		{
-			dr.Stop();
-			dr.Dispose();
+			c.Dispose();
 		}
 
 		private void Program(int input, double rms, double frequency, double phaseDegrees = 0, LVEmsSignal.WaveForm form = LVEmsSignal.WaveForm.Sinus)
@@ -45,18 +45,17 @@ namespace RaltaLia.Tests
 			s.amplitude = rms;
 			s.frequency = frequency;
 			s.phase = phaseDegrees * Math.PI / 180;
-			dr.SetSimulationParameter(input, s);
+			c.SetSimulationParameter(input, s);
 		}
 
-		// The receiver's thread starts after start() queued the job, so the queue order is fixed.
 		private T Acquire<T>(Action start, int timeout = 5000) where T : LVAcqData
 		{
 			LVAcqDataBuffer buffer = new LVAcqDataBuffer(typeof(T), 1, true);
-			dr.AddBuffer(buffer);
+			c.AddBuffer(buffer);
 			start();
-			dr.Start();
+			c.StartThread9063();
 			T record = (T)buffer.Read(timeout);
-			dr.RemoveBuffer(buffer);
+			c.RemoveBuffer(buffer);
 			return record;
 		}
 
@@ -65,14 +64,12 @@ namespace RaltaLia.Tests
 			return Math.IEEERemainder(degrees, 360);
 		}
 
-		private LVScopeController Scope(float timeBase)
+		private void Scope(float timeBase)
 		{
-			LVScopeController scope = new LVScopeController(dr);
-			scope.SetScopeChInput(0, (int)LVEmsScope.Input.E1);
-			scope.SetTimeBase(timeBase);
-			scope.SetScopeTrigType(1);
-			scope.SetScopeTrigSource((int)LVEmsScope.Input.E1);
-			return scope;
+			c.SetScopeChInput(0, (int)LVEmsScope.Input.E1);
+			c.SetTimeBase(timeBase);
+			c.SetScopeTrigType(1);
+			c.SetScopeTrigSource((int)LVEmsScope.Input.E1);
 		}
 
 		[Fact]
@@ -80,12 +77,12 @@ namespace RaltaLia.Tests
 		{
 			Program(0, 100, 60);
 			Program(4, 5, 60);
-			LVScopeController scope = Scope(0.05f);
-			scope.SetScopeChInput(1, (int)LVEmsScope.Input.P1);
-			scope.SetScopeTrigLevel(50, dr.GetConvertedValue(50, scope.GetTrigSource()));
-			scope.SetScopeTrigSlope((int)LVTrigger.SlopeType.Positive);
-			scope.SetScopeTrigDelay(100);
-			ScopeRecord r = Acquire<ScopeRecord>(() => scope.SetStartScopeAcq(true, 0));
+			Scope(0.05f);
+			c.SetScopeChInput(1, (int)LVEmsScope.Input.P1);
+			c.SetScopeTrigLevel(50);
+			c.SetScopeTrigSlope((int)LVTrigger.SlopeType.Positive);
+			c.SetScopeTrigDelay(100);
+			ScopeRecord r = Acquire<ScopeRecord>(() => c.SetStartScopeAcq(true, 0));
 
 			Assert.Equal(100, r[LVScopeController.SCOPE_DATA_SIZE - 1]);
 			Assert.True(r[99] < 50 && r[100] >= 50);
@@ -104,11 +101,10 @@ namespace RaltaLia.Tests
 		{
 			Program(0, 100, 60);
 			Program(4, 5, 60, -30);
-			LVPhasorController phasor = new LVPhasorController(dr);
-			phasor.SetPhasorInput(0, OnOffEnumFullText.On);
-			phasor.SetPhasorInput(4, OnOffEnumFullText.On);
-			phasor.SetPhasorRef(0);
-			PhasorRecord r = Acquire<PhasorRecord>(() => phasor.SetStartPhasorAcq(true));
+			c.SetPhasorInput(0, OnOffEnumFullText.On);
+			c.SetPhasorInput(4, OnOffEnumFullText.On);
+			c.SetPhasorRef(0);
+			LVEmsPhasorData r = Acquire<LVEmsPhasorData>(() => c.SetStartPhasorAcq(true));
 
 			Assert.InRange(r[0], 99, 101);
 			Assert.InRange(r[2], 59.5, 60.5);
@@ -116,16 +112,20 @@ namespace RaltaLia.Tests
 			Assert.InRange(Angle(r[13] - r[1]), -31, -29);
 		}
 
+		private void Metering(params int[] inputs)
+		{
+			c.SetMeteringInputs(0, new ArrayList(inputs));
+			c.SetBaseFrequency(0, 60);
+			c.SetNbCycles(4);
+		}
+
 		[Fact]
 		public void MeteringDataGivesRmsPowerAndPhaseShift()
 		{
 			Program(0, 120, 60);
 			Program(4, 10, 60, -30);
-			LVMeteringController metering = new LVMeteringController(dr);
-			metering.SetMeteringInputs(0, new ArrayList { 0, 4 });
-			metering.BaseFreq = 60;
-			metering.SetNbCycles(4);
-			MeteringData d = Acquire<MeteringData>(() => metering.SetStartMeteringAcq(true));
+			Metering(0, 4);
+			MeteringData d = Acquire<MeteringData>(() => c.SetStartMeteringAcq(true));
 
 			Assert.InRange(d.CalculVoltage(0, (int)LVEmsScope.AcDcEnum.AC), 119, 121);
 			Assert.InRange(d.CalculPower(0, (int)LVEmsScope.AcDcEnum.AC, 0), 1020, 1060);
@@ -138,17 +138,16 @@ namespace RaltaLia.Tests
 		public void HarmonicsOfASineAndOfASquare()
 		{
 			Program(0, 100, 60);
-			LVHarmonicController harmonic = new LVHarmonicController(dr);
-			harmonic.SetHarmonicInput(1);
-			harmonic.SetFundamentalFreq(60);
-			HarmonicRecord r = Acquire<HarmonicRecord>(() => harmonic.SetStartHarmonicAcq(true));
+			c.SetHarmonicInput(1);
+			c.SetFundamentalFreq(60);
+			HarmonicRecord r = Acquire<HarmonicRecord>(() => c.SetStartHarmonicAcq(true));
 			Assert.InRange(r[1], 99, 101);
 			// The simulator's clock leaves the window a thousandth off a whole number of cycles.
 			Assert.InRange(r[41], 0, 2);
 
 			// A square of peak 100 has its fundamental at 4/pi and its third harmonic at a third.
 			Program(0, 100, 60, 0, LVEmsSignal.WaveForm.Square);
-			r = Acquire<HarmonicRecord>(() => harmonic.SetStartHarmonicAcq(true));
+			r = Acquire<HarmonicRecord>(() => c.SetStartHarmonicAcq(true));
 			Assert.InRange(r[1], 89, 91);
 			Assert.InRange(r[3], 29, 31);
 			Assert.InRange(r[2], 0, 1);
@@ -158,11 +157,10 @@ namespace RaltaLia.Tests
 		public void HarmonicsFindAnAutomaticFundamental()
 		{
 			Program(0, 100, 55);
-			LVHarmonicController harmonic = new LVHarmonicController(dr);
-			harmonic.SetHarmonicInput(1);
-			harmonic.SetFundamentalFreqType(2);
-			HarmonicRecord r = Acquire<HarmonicRecord>(() => harmonic.SetStartHarmonicAcq(true));
-			Assert.InRange(harmonic.GetFundamentalFreq(), 54.5, 55.5);
+			c.SetHarmonicInput(1);
+			c.SetFundamentalFreqType(2);
+			HarmonicRecord r = Acquire<HarmonicRecord>(() => c.SetStartHarmonicAcq(true));
+			Assert.InRange(c.GetFundamentalFreq(), 54.5, 55.5);
 			Assert.InRange(r[1], 98, 102);
 		}
 
@@ -171,11 +169,10 @@ namespace RaltaLia.Tests
 		{
 			Program(0, 120, 60);
 			Program(2, 115, 60, -20);
-			LVSeriesCompensationController sc = new LVSeriesCompensationController(dr);
-			sc.SetSCInputs(0, new ArrayList { 0, 2 });
-			sc.BaseFreq = 60;
-			sc.NbCycles = 4;
-			SeriesCompensationData d = Acquire<SeriesCompensationData>(() => sc.SetStartSCAcq(true));
+			c.SetSCInputs(0, new ArrayList { 0, 2 });
+			c.SetBaseFrequency(8, 60);
+			c.SetSCNbCycles(4);
+			SeriesCompensationData d = Acquire<SeriesCompensationData>(() => c.SetStartSCAcq(true));
 
 			Assert.Equal(LVAcqDataType.EmsSeriesCompensation, d.DataType);
 			Assert.InRange(d.CalculVoltage(0, (int)LVEmsScope.AcDcEnum.AC), 0.206, 0.210);
@@ -184,73 +181,53 @@ namespace RaltaLia.Tests
 		}
 
 		[Fact]
-		public void RangesEncoderAndAnalogOutputsReachTheModule()
+		public void RangesAndEncoderReachTheModule()
 		{
-			// E1 on its low range (+-80 V peak), then the encoder table: the range stays.
-			dr.SetInputRangeE(0, LVEmsGlobal.InputRangeE.Low);
-			LVOutputController output = new LVOutputController(dr);
-			output.UpdateRange();
-			output.UpdateEncoderPPR(LVEmsGlobal.EncoderEnum.Encoder1024);
-			LVMeteringController metering = new LVMeteringController(dr);
-			metering.SetMeteringInputs(0, new ArrayList { 0 });
-			metering.BaseFreq = 60;
-			metering.SetNbCycles(4);
+			// E1 on its low range (+-80 V peak), then the encoder table: the range stays. The analog
+			// outputs' path, seen in the shared memory in virtual mode, is in Ems8540Tests.
+			c.SetInputRangeE(0, LVEmsGlobal.InputRangeE.Low);
+			c.SetEncoderPPR(LVEmsGlobal.EncoderEnum.Encoder1024);
+			Metering(0);
 			Program(0, 50, 60);
-			MeteringData d = Acquire<MeteringData>(() => metering.SetStartMeteringAcq(true));
+			MeteringData d = Acquire<MeteringData>(() => c.SetStartMeteringAcq(true));
 			Assert.InRange(d.CalculVoltage(0, (int)LVEmsScope.AcDcEnum.AC), 49, 51);
-			Assert.False(dr.Clipping(0));
+			Assert.False(c.Clipping(0));
 			Program(0, 100, 60);
-			Acquire<MeteringData>(() => metering.SetStartMeteringAcq(true));
-			Assert.True(dr.Clipping(0));
-
-			// The virtual device hands the output counts to the outside simulation.
-			LVAcqEmsDaiDataReceiver virtualDr = new LVAcqEmsDaiDataReceiver();
-			virtualDr.SetConnectionMode(ModuleConnectionMode.Virtual);
-			virtualDr.InitModule9063();
-			LVOutputController ao = new LVOutputController(virtualDr);
-			ao.SetAnalogOutputValue(0, 1234);
-			ao.SetAnalogOutputValue(1, 3000);
-			ao.UpdateAnalogOutputs();
-			virtualDr.Start();
-			virtualDr.Stop();
-			virtualDr.Dispose();
-			LVBridge.LVBridge bridge = new LVBridge.LVBridge();
-			bridge.ConnectSharedMemory();
-			Assert.Equal(1234, bridge.Read(16).DC);
-			Assert.Equal(3000, bridge.Read(17).DC);
+			Acquire<MeteringData>(() => c.SetStartMeteringAcq(true));
+			Assert.True(c.Clipping(0));
 		}
 
 		[Fact]
 		public void ScopeRules()
 		{
 			Program(0, 100, 60);
-			LVScopeController scope = Scope(0.05f);
+			Scope(0.05f);
 
 			// A level the trace never reaches leaves it untriggered, from its start.
-			scope.SetScopeTrigLevel(500, 0);
-			ScopeRecord r = Acquire<ScopeRecord>(() => scope.SetStartScopeAcq(true, 0));
+			c.SetScopeTrigLevel(500);
+			ScopeRecord r = Acquire<ScopeRecord>(() => c.SetStartScopeAcq(true, 0));
 			Assert.Equal(-1, r[LVScopeController.SCOPE_DATA_SIZE - 1]);
 
 			// A falling slope: the trigger point is where the trace goes down through the level.
-			scope.SetScopeTrigLevel(0, 0);
-			scope.SetScopeTrigSlope((int)LVTrigger.SlopeType.Negative);
-			scope.SetScopeTrigDelay(10);
-			r = Acquire<ScopeRecord>(() => scope.SetStartScopeAcq(true, 0));
+			c.SetScopeTrigLevel(0);
+			c.SetScopeTrigSlope((int)LVTrigger.SlopeType.Negative);
+			c.SetScopeTrigDelay(10);
+			r = Acquire<ScopeRecord>(() => c.SetStartScopeAcq(true, 0));
 			Assert.True(r[9] > 0 && r[10] <= 0);
 
 			// An interrupted trace gives no record (the thread is stopped so that it waits).
-			dr.Stop();
-			Assert.Null(Acquire<ScopeRecord>(() => { scope.SetStartScopeAcq(true, 0); scope.InterruptScopeAcq(); }, 500));
+			c.StopThread9063();
+			Assert.Null(Acquire<ScopeRecord>(() => { c.SetStartScopeAcq(true, 0); c.InterruptScopeAcq(); }, 500));
 
 			// Filtration, and peak detect on a slower time base, keep the programmed waveform.
-			scope.SetScopeTrigType(0);
-			scope.SetScopeFiltration(true);
-			r = Acquire<ScopeRecord>(() => scope.SetStartScopeAcq(true, 0));
+			c.SetScopeTrigType(0);
+			c.SetScopeFiltration(true);
+			r = Acquire<ScopeRecord>(() => c.SetStartScopeAcq(true, 0));
 			AssertSine(r, 0.05);
-			scope.SetScopeFiltration(false);
-			scope.SetScopePeakDetect(true);
-			scope.SetTimeBase(0.1f);
-			r = Acquire<ScopeRecord>(() => scope.SetStartScopeAcq(true, 0));
+			c.SetScopeFiltration(false);
+			c.SetScopePeakDetect(true);
+			c.SetTimeBase(0.1f);
+			r = Acquire<ScopeRecord>(() => c.SetStartScopeAcq(true, 0));
 			AssertSine(r, 0.1);
 		}
 
