@@ -14,23 +14,19 @@ namespace RaltaLia.Tests
 	public class LV8960Tests
 	{
 		/// <summary>
-		/// The 8960 in the no-module mode: receiver on the simulator, controller, Ems8960 buffer.
+		/// The 8960 in the no-module mode: the controller brought up as the module does, an Ems8960
+		/// buffer, the front-panel switch and the controller's on load or on power supply.
 		/// </summary>
 		sealed class Bench : IDisposable
 		{
-			public LV8960Receiver Receiver = new LV8960Receiver();
-			public LV8960Controller Controller;
+			public LVEmsDaiController C = EmsMeasurementTests.Connected(ModuleConnectionMode.Connect);
 			LVAcqDataBuffer buffer = new LVAcqDataBuffer(typeof(LVEms8960Data), 16, true);
 
 			public Bench(bool load)
 			{
-				Receiver.SetConnectionMode(ModuleConnectionMode.StandAlone);
-				Receiver.InitModule8960();
-				Receiver.AddBuffer(buffer);
-				Receiver.SetSourceLoadSwitch(load ? 0 : 1);
-				Receiver.Start();
-				Controller = new LV8960Controller(null, Receiver);
-				Controller.SetLoadSwitch(load);
+				C.AddBuffer(buffer);
+				C.SetSourceLoadSwitch(load ? 0 : 1);
+				C.Set8960LoadSwitch(load);
 			}
 
 			public LVEms8960Data Read(Action ask = null)
@@ -38,14 +34,13 @@ namespace RaltaLia.Tests
 				while (buffer.Read(0) != null)
 				{
 				}
-				(ask ?? Controller.Refresh8960)();
+				(ask ?? C.Refresh8960)();
 				return (LVEms8960Data)buffer.Read(2000);
 			}
 
 			public void Dispose()
 			{
-				Receiver.Stop();
-				Receiver.Dispose();
+				C.Dispose();
 			}
 		}
 
@@ -54,28 +49,25 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(false))
 			{
-				b.Controller.PowerSupplyType = (int)LVEms8960.PowerSupplyType.Voltage;
-				b.Controller.Set8960OpStatus(1);
-				b.Controller.Set8960Voltage(24);
+				b.C.Set8960PowerSupplyType((int)LVEms8960.PowerSupplyType.Voltage);
+				b.C.Set8960OpStatus(1);
+				b.C.Set8960Voltage(24);
 				LVEms8960Data d = b.Read();
 				Assert.InRange(d[1], 23.9f, 24.1f);
 				Assert.InRange(d[2], 0.79f, 0.81f);
 				Assert.Equal(1, d[4]);
 
-				b.Controller.PowerSupplyType = (int)LVEms8960.PowerSupplyType.Current;
-				b.Controller.Set8960Current(2);
+				b.C.Set8960PowerSupplyType((int)LVEms8960.PowerSupplyType.Current);
+				b.C.Set8960Current(2);
 				Assert.InRange(b.Read()[2], 1.99f, 2.01f);
 
-				b.Controller.PowerSupplyType = (int)LVEms8960.PowerSupplyType.ACPowerSource;
-				b.Controller.Set8960ACSourceVoltage(70);
-				b.Controller.Set8960ACSourceFrequency(60);
-				b.Controller.Set8960ACSourceOffset(-5);
+				b.C.Set8960PowerSupplyType((int)LVEms8960.PowerSupplyType.ACPowerSource);
+				b.C.Set8960ACSourceVoltage(70);
+				b.C.Set8960ACSourceFrequency(60);
+				b.C.Set8960ACSourceOffset(-5);
 				Assert.InRange(b.Read()[1], 69.9f, 70.1f);
-				byte[] frame = b.Controller.Get8960CmdAskData().command;
-				Assert.Equal(60, frame[8] * 256 + frame[9]);
-				Assert.Equal(-5, (short)(frame[10] * 256 + frame[11]));
 
-				b.Controller.Set8960OpStatus(0);
+				b.C.Set8960OpStatus(0);
 				d = b.Read();
 				Assert.Equal(0, d[1]);
 				Assert.Equal(0, d[4]);
@@ -87,18 +79,18 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(true))
 			{
-				b.Controller.LoadType = (int)LVEms8960.LoadType.PrimeMoverCW;
-				b.Controller.Set8960PulleyRatio((int)LVEms8960.PulleyRatioMode.Ratio_2_1);
-				b.Controller.Set8960OpStatus(1);
-				b.Controller.Set8960SpPrimeMoverCW(1000);
+				b.C.Set8960LoadType((int)LVEms8960.LoadType.PrimeMoverCW);
+				b.C.Set8960PulleyRatio((int)LVEms8960.PulleyRatioMode.Ratio_2_1);
+				b.C.Set8960OpStatus(1);
+				b.C.Set8960SpPrimeMoverCW(1000);
 				LVEms8960Data d = b.Read();
 				// 500 rpm on the module's side, where the load takes 0.6 N.m: 0.3 N.m here.
 				Assert.InRange(d[1], 996, 1000);
 				Assert.InRange(d[2], 0.29f, 0.31f);
 
-				b.Controller.LoadType = (int)LVEms8960.LoadType.Torque2Quad;
-				b.Controller.Set8960PulleyRatio((int)LVEms8960.PulleyRatioMode.Ratio_1_1);
-				b.Controller.Set8960TqTorque2Quad(1.2f);
+				b.C.Set8960LoadType((int)LVEms8960.LoadType.Torque2Quad);
+				b.C.Set8960PulleyRatio((int)LVEms8960.PulleyRatioMode.Ratio_1_1);
+				b.C.Set8960TqTorque2Quad(1.2f);
 				d = b.Read();
 				Assert.InRange(d[2], 1.19f, 1.21f);
 				Assert.InRange(d[1], 990, 1000);
@@ -110,9 +102,9 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(false))
 			{
-				Assert.Equal(1, b.Read(b.Controller.Poll8960)[0]);
-				b.Receiver.SetSourceLoadSwitch(0);
-				LVEms8960Data d = b.Read(b.Controller.Poll8960);
+				Assert.Equal(1, b.Read(b.C.Poll8960)[0]);
+				b.C.SetSourceLoadSwitch(0);
+				LVEms8960Data d = b.Read(b.C.Poll8960);
 				Assert.Equal(0, d[0]);
 				Assert.Equal(20, LVEms8960.lutT1[(int)d[3] / 16] / 16);
 			}
@@ -123,15 +115,15 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(false))
 			{
-				b.Controller.PowerSupplyType = (int)LVEms8960.PowerSupplyType.Discharger;
-				b.Controller.Set8960OpStatus(1);
-				b.Controller.StartInFirmware(LVEms8960.Power.Start);
+				b.C.Set8960PowerSupplyType((int)LVEms8960.PowerSupplyType.Discharger);
+				b.C.Set8960OpStatus(1);
+				b.C.StartInFirmware(LVEms8960.Power.Start);
 				Assert.InRange(b.Read()[2], -1.01f, -0.99f);
-				for (int i = 0; i < 8 && b.Controller.Get8960DischargerStep() != LVEms8960.DischargeStep.Cutoff; i++)
+				for (int i = 0; i < 8 && b.C.Get8960DischargerStep() != LVEms8960.DischargeStep.Cutoff; i++)
 					b.Read();
 				// The simulated battery stands far below the 9.8 V cutoff.
-				Assert.Equal(LVEms8960.DischargeStep.Cutoff, b.Controller.Get8960DischargerStep());
-				Assert.Equal(LVEms8960.StopParameter.DisVoltageCutoff, b.Controller.Get8960StopParameter());
+				Assert.Equal(LVEms8960.DischargeStep.Cutoff, b.C.Get8960DischargerStep());
+				Assert.Equal(LVEms8960.StopParameter.DisVoltageCutoff, b.C.Get8960StopParameter());
 				Assert.InRange(b.Read()[2], -0.01f, 0.01f);
 			}
 		}
@@ -141,11 +133,11 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(false))
 			{
-				b.Controller.PowerSupplyType = (int)LVEms8960.PowerSupplyType.SolarPanel;
-				b.Controller.Set8960SpeIrradiance(1000);
-				b.Controller.Set8960OpStatus(1);
+				b.C.Set8960PowerSupplyType((int)LVEms8960.PowerSupplyType.SolarPanel);
+				b.C.Set8960SpeIrradiance(1000);
+				b.C.Set8960OpStatus(1);
 				LVEms8960Data full = b.Read();
-				b.Controller.Set8960SpeIrradiance(500);
+				b.C.Set8960SpeIrradiance(500);
 				LVEms8960Data half = b.Read();
 				// Both points stand on the 30 ohm load line, the dimmer one lower.
 				Assert.InRange(full[1] / full[2], 29, 33);
@@ -159,13 +151,13 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(true))
 			{
-				b.Controller.LoadType = (int)LVEms8960.LoadType.TorqueSweep;
-				b.Controller.Set8960TsStartTorque(0);
-				b.Controller.Set8960TsFinishTorque(2);
-				b.Controller.Set8960TsStepNumber(2);
-				b.Controller.Set8960TsStepTime(0.1f);
-				b.Controller.Set8960OpStatus(1);
-				b.Controller.StartInFirmware(LVEms8960.Power.Start);
+				b.C.Set8960LoadType((int)LVEms8960.LoadType.TorqueSweep);
+				b.C.Set8960TsStartTorque(0);
+				b.C.Set8960TsFinishTorque(2);
+				b.C.Set8960TsStepNumber(2);
+				b.C.Set8960TsStepTime(0.1f);
+				b.C.Set8960OpStatus(1);
+				b.C.StartInFirmware(LVEms8960.Power.Start);
 				HashSet<double> levels = new HashSet<double>();
 				LVEms8960Data d = null;
 				for (int i = 0; i < 100 && (d == null || d[7] == 0); i++)
@@ -186,15 +178,15 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(true))
 			{
-				b.Controller.LoadType = (int)LVEms8960.LoadType.WindTurbine;
-				b.Controller.Set8960WtWindSpeed(12);
-				b.Controller.Set8960OpStatus(1);
-				b.Controller.StartInFirmware(LVEms8960.Power.Start);
+				b.C.Set8960LoadType((int)LVEms8960.LoadType.WindTurbine);
+				b.C.Set8960WtWindSpeed(12);
+				b.C.Set8960OpStatus(1);
+				b.C.StartInFirmware(LVEms8960.Power.Start);
 				Thread.Sleep(300);
 				float early = b.Read()[1];
 				Thread.Sleep(300);
 				float later = b.Read()[1];
-				b.Controller.StartInFirmware(LVEms8960.Power.Stop);
+				b.C.StartInFirmware(LVEms8960.Power.Stop);
 				Assert.InRange(early, 1, later - 1);
 			}
 		}
@@ -204,11 +196,11 @@ namespace RaltaLia.Tests
 		{
 			using (Bench b = new Bench(true))
 			{
-				Assert.Throws<Exception>(() => b.Controller.Set8960FrictionLookup(new int[10]));
-				Assert.True(b.Controller.Set8960FrictionLookup(new int[1024]));
-				Assert.True(b.Controller.Set8960FrictionCalibrationMode());
+				Assert.Throws<Exception>(() => b.C.Set8960FrictionLookup(new int[10]));
+				b.C.Set8960FrictionLookup(new int[1024]);
+				b.C.Set8960FrictionCalibrationMode();
 				Assert.NotNull(b.Read());
-				Assert.Equal(0, b.Receiver.Get8960NbDeconnection());
+				Assert.Equal(0, b.C.Get8960NbDeconnection());
 			}
 		}
 
@@ -225,6 +217,15 @@ namespace RaltaLia.Tests
 			Assert.Equal(new float[] { 0, 1000, 0.5f, 4080, 1, 2, 1 }, r);
 
 			c.SetLoadSwitch(false);
+			// The AC source's frequency and offset in the data request.
+			c.PowerSupplyType = (int)LVEms8960.PowerSupplyType.ACPowerSource;
+			c.Set8960ACSourceFrequency(60);
+			c.Set8960ACSourceOffset(-5);
+			c.CalculSourceParameter();
+			byte[] ask = c.Get8960CmdAskData().command;
+			Assert.Equal(60, ask[8] * 256 + ask[9]);
+			Assert.Equal(-5, (short)(ask[10] * 256 + ask[11]));
+
 			c.PowerSupplyType = (int)LVEms8960.PowerSupplyType.TimedCharge;
 			c.Set8960OpStatus(1);
 			frame[9] = 0x0C;
