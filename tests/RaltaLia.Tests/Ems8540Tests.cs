@@ -5,15 +5,14 @@ using LVBridge;
 using RaltaLia.Acq;
 using RaltaLia.GarmeTec.Acq;
 using RaltaLia.GarmeTec.LVEmsCommon;
-using RaltaLia.LorvaNo;
 
 namespace RaltaLia.Tests
 {
 	public class Ems8540Tests
 	{
-		// The 8540 receiver asked to connect with no 8540 found, so in the no-module mode, its
-		// controller and an Ems8540 buffer, as the EMS controller joins them; the port is set
-		// before the module exists.
+		// For the queue rules: the 8540 receiver asked to connect with no 8540 found, so in the
+		// no-module mode, its controller and an Ems8540 buffer, as the EMS controller joins them;
+		// the port is set before the module exists.
 		private static LV8540Controller Drive(out LV8540Receiver receiver, out LVAcqDataBuffer buffer)
 		{
 			receiver = new LV8540Receiver();
@@ -29,14 +28,6 @@ namespace RaltaLia.Tests
 			return drive;
 		}
 
-		private static LVEms8540Data Reading(LV8540Controller drive, LVAcqDataBuffer buffer)
-		{
-			drive.Refresh8540();
-			LVEms8540Data data = (LVEms8540Data)buffer.Read(2000);
-			Assert.NotNull(data);
-			return data;
-		}
-
 		private static LVEmsCommand Command(LVEmsGlobal.Commands name, LVEmsGlobal.Module module, params byte[] bytes)
 		{
 			LVEmsCommand cmd = new LVEmsCommand();
@@ -47,43 +38,62 @@ namespace RaltaLia.Tests
 			return cmd;
 		}
 
+		// The EMS controller as the module brings it up, the 8540's port set before, no 8540 found:
+		// the no-module mode; an Ems8540 buffer added to it.
+		private static LVEmsDaiController Controller(out LVAcqDataBuffer buffer)
+		{
+			LVEmsDaiController c = new LVEmsDaiController();
+			c.SetConnectionMode(ModuleConnectionMode.Connect);
+			c.SetPortCom8540(3);
+			c.Connect();
+			Assert.True(c.InitModules());
+			Assert.Equal(ModuleConnectionMode.StandAlone, c.GetConnectionMode());
+			buffer = new LVAcqDataBuffer(typeof(LVEms8540Data), 64, true);
+			c.AddBuffer(buffer);
+			return c;
+		}
+
+		private static LVEms8540Data Reading(LVEmsDaiController c, LVAcqDataBuffer buffer)
+		{
+			c.Refresh8540();
+			LVEms8540Data data = (LVEms8540Data)buffer.Read(2000);
+			Assert.NotNull(data);
+			return data;
+		}
+
 		[Theory]
 		[InlineData((int)LVEms8540.Function.CSPrimeMoverCW)]
 		[InlineData((int)LVEms8540.Function.CSPrimeMoverCCW)]
 		public void PrimeMoverSpeedFollowsItsSetPointIntoTheBuffer(int function)
 		{
-			LV8540Receiver receiver;
 			LVAcqDataBuffer buffer;
-			LV8540Controller drive = Drive(out receiver, out buffer);
-			receiver.Start();
-			drive.Start8540();
-			drive.Set8540Function((LVEms8540.Function)function);
-			drive.Set8540Speed(1600);
-			drive.Set8540StartStop(LVEms8540.Power.Start);
-			Assert.Equal(800, Reading(drive, buffer)[0]);
-			Assert.Equal(1200, Reading(drive, buffer)[0]);
-			Assert.Equal(0, Reading(drive, buffer)[1]);
+			LVEmsDaiController c = Controller(out buffer);
+			c.Start8540();
+			c.Set8540Function((LVEms8540.Function)function);
+			c.Set8540Speed(1600);
+			c.Set8540StartStop(LVEms8540.Power.Start);
+			Assert.Equal(800, Reading(c, buffer)[0]);
+			Assert.Equal(1200, Reading(c, buffer)[0]);
+			Assert.Equal(0, Reading(c, buffer)[1]);
 
-			drive.Set8540StartStop(LVEms8540.Power.Stop);
-			Assert.Equal(700, Reading(drive, buffer)[0]);
-			receiver.Stop();
+			c.Set8540StartStop(LVEms8540.Power.Stop);
+			Assert.Equal(700, Reading(c, buffer)[0]);
+			c.Dispose();
 		}
 
 		[Fact]
 		public void TorqueModeFollowsTheTorqueSetPoint()
 		{
-			LV8540Receiver receiver;
 			LVAcqDataBuffer buffer;
-			LV8540Controller drive = Drive(out receiver, out buffer);
-			receiver.Start();
-			drive.Set8540Function(LVEms8540.Function.Torque);
-			drive.Set8540Torque(2);
-			drive.Set8540StartStop(LVEms8540.Power.Start);
-			LVEms8540Data data = Reading(drive, buffer);
+			LVEmsDaiController c = Controller(out buffer);
+			c.Set8540Function(LVEms8540.Function.Torque);
+			c.Set8540Torque(2);
+			c.Set8540StartStop(LVEms8540.Power.Start);
+			LVEms8540Data data = Reading(c, buffer);
 			Assert.Equal(1, data[1], 2);
 			Assert.Equal(0, data[0]);
-			Assert.Equal(1.5, Reading(drive, buffer)[1], 2);
-			receiver.Stop();
+			Assert.Equal(1.5, Reading(c, buffer)[1], 2);
+			c.Dispose();
 		}
 
 		[Fact]
@@ -109,44 +119,61 @@ namespace RaltaLia.Tests
 			Assert.Null(buffer.Read(0));
 		}
 
+		// The controller in virtual mode: E1's trace comes from what the other program wrote into
+		// the shared memory, the analog outputs go to its slots 16 and 17, and the 8960 replies
+		// with its source/load switch.
 		[Fact]
 		public void VirtualTraceComesFromTheSharedMemory()
 		{
 			LVBridgeSharedMem otherProgram = new LVBridgeSharedMem();
+			LVEmsDaiController c = EmsMeasurementTests.Connected(ModuleConnectionMode.Virtual);
 			try
 			{
 				otherProgram.SetData(0, 50, 60, 0, 0);
-				double[] v = EmsDeviceTests.Trace(new GarmeTecPtsVirtual(0));
+				c.SetScopeChInput(0, (int)LVEmsScope.Input.E1);
+				c.SetTimeBase(0.05f);
+				LVAcqDataBuffer buffer = new LVAcqDataBuffer(typeof(EmsMeasurementTests.ScopeRecord), 1, true);
+				c.AddBuffer(buffer);
+				c.SetStartScopeAcq(true, 0);
+				EmsMeasurementTests.ScopeRecord r = (EmsMeasurementTests.ScopeRecord)buffer.Read(5000);
 				double sum = 0;
-				foreach (double x in v) sum += x * x;
-				Assert.InRange(Math.Sqrt(sum / v.Length), 49, 51);
+				for (int j = 0; j < LVEmsScope.NB_SCOPE_HARD_ACQ_POINTS; j++)
+					sum += r[j] * r[j];
+				Assert.InRange(Math.Sqrt(sum / LVEmsScope.NB_SCOPE_HARD_ACQ_POINTS), 49, 51);
 			}
 			finally
 			{
 				otherProgram.SetData(0, 0, 0, 0, 0);
+				c.Dispose();
 			}
 		}
 
 		[Fact]
 		public void VirtualAnalogOutputsGoToSlots16And17()
 		{
-			GarmeTecPtsVirtual device = new GarmeTecPtsVirtual(0);
+			LVEmsDaiController c = EmsMeasurementTests.Connected(ModuleConnectionMode.Virtual);
 			LVBridge.LVBridge otherProgram = new LVBridge.LVBridge();
-			device.WriteAcq(Command(LVEmsGlobal.Commands.SetOutputTable, LVEmsGlobal.Module.Module9063, 16 + 3, 232, 80 + 1, 44));
+			c.SetAnalogOutputValue(0, 1000);
+			c.SetAnalogOutputValue(1, 300);
+			// Stopping the thread sends what is queued first.
+			c.StopThread9063();
 			Assert.Equal(1000, otherProgram.Read(16).DC);
 			Assert.Equal(300, otherProgram.Read(17).DC);
-			device.WriteAcq(Command(LVEmsGlobal.Commands.SetOutputTable, LVEmsGlobal.Module.Module9063, 16, 0, 80, 0));
+			c.SetAnalogOutputValue(0, 0);
+			c.SetAnalogOutputValue(1, 0);
+			c.Dispose();
 		}
 
 		[Fact]
 		public void Virtual8960RepliesWithItsSourceLoadState()
 		{
-			GarmeTecPtsVirtual device = new GarmeTecPtsVirtual(0);
-			device.InitSourceLoadSwitch(1);
-			device.WriteAcq(Command(LVEmsGlobal.Commands.Ask8960Data, LVEmsGlobal.Module.Module8960, new byte[12]));
-			byte[] reply = new byte[15];
-			Assert.True(device.ReadAcq(reply.Length, reply, (byte)CommandsFromModule9063.ExtScopeData));
-			Assert.Equal(1, reply[0]);
+			LVEmsDaiController c = EmsMeasurementTests.Connected(ModuleConnectionMode.Virtual);
+			LVAcqDataBuffer buffer = new LVAcqDataBuffer(typeof(LVEms8960Data), 4, true);
+			c.AddBuffer(buffer);
+			c.SetSourceLoadSwitch(1);
+			c.Poll8960();
+			Assert.Equal(1, ((LVEms8960Data)buffer.Read(2000))[0]);
+			c.Dispose();
 		}
 
 		[Theory]
@@ -154,9 +181,7 @@ namespace RaltaLia.Tests
 		[InlineData((int)LVEmsGlobal.Module.Module8960)]
 		public void AbsentModuleIsInvalidWithNoSerialNumber(int module)
 		{
-			AcqWrapped usb = new AcqWrapped(module, 0, 1000);
-			Assert.False(usb.GetModuleValid());
-			usb.Dispose();
+			Assert.False(new LVEmsDaiController().IsModuleValid(module, 0));
 			string sn = "?";
 			GarmeTecPtsAcq acq = new GarmeTecPtsAcq((LVEmsGlobal.Module)module, 0);
 			acq.GetModuleSerialNumber(ref sn);
