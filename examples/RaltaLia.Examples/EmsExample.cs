@@ -8,8 +8,8 @@ namespace RaltaLia.Examples
 {
 	/// <summary>
 	/// The simulator answering as the 9063 with no module attached: a receiver's init table and
-	/// scope request, then the trace read back on the scope endpoint. Then an instrument's part:
-	/// the controller taken from the driver the module brought up.
+	/// scope request, then the trace read back on the scope endpoint. Then the instruments' parts
+	/// on the controller taken from the driver the module brought up.
 	/// </summary>
 	static class EmsExample
 	{
@@ -57,22 +57,28 @@ namespace RaltaLia.Examples
 			Console.WriteLine();
 			Console.WriteLine("E1 programmed 100 V rms 60 Hz sine: rms {0:F1} V, peak {1:F1} / {2:F1} V",
 				Math.Sqrt(sum / 1024), max, min);
-			EmsMeasurementExample.Run();
-			Ems8540Example.Run();
-			Ems8960Example.Run();
-			EmsFunctionsExample.Run();
-			return Driver();
-		}
-
-		/// <summary>
-		/// The module brings up the driver; the instrument takes the controller from it, programs
-		/// the simulator's waveforms on E1 and I1 and reads their phasors from its buffer.
-		/// </summary>
-		static int Driver()
-		{
+			// The module brings up the driver; the instruments take the controller and the buffer
+			// controller from it.
 			LVEmsModule module = new LVEmsModule();
 			((IInitializable)module).Initialize();
 			IEmsDaiController controller = (IEmsDaiController)module.AcqFactory.GetMultiInstanceOf(typeof(IEmsDaiController), 0);
+			IBufferController buffers = (IBufferController)module.AcqFactory.GetMultiInstanceOf(typeof(IBufferController), 0);
+			EmsMeasurementExample.Run(controller, buffers);
+			Ems8540Example.Run(controller, buffers);
+			Ems8960Example.Run(controller, buffers);
+			EmsFunctionsExample.Run();
+			int result = Driver(module, controller, buffers);
+			module.ModuleForm.Dispose();
+			module.Dispose();
+			return result;
+		}
+
+		/// <summary>
+		/// The instrument's part on the controller taken from the driver: it programs the
+		/// simulator's waveforms on E1 and I1 and reads their phasors from its buffer.
+		/// </summary>
+		static int Driver(LVEmsModule module, IEmsDaiController controller, IBufferController buffers)
+		{
 			Console.WriteLine("driver '{0}': connected {1}, mode {2}, 9063 '{3}', 8960 '{4}'", module.AcqFactory.ComponentName,
 				controller.IsConnected(), controller.GetConnectionMode(), controller.GetModuleSerialNumber(), controller.GetModule8960SerialNumber());
 
@@ -84,7 +90,6 @@ namespace RaltaLia.Examples
 			controller.SetSimulationParameter(0, e1);
 			controller.SetSimulationParameter(4, i1);
 			LVAcqDataBuffer buffer = new LVAcqDataBuffer(typeof(LVEmsPhasorData), 4, true);
-			IBufferController buffers = (IBufferController)module.AcqFactory.GetMultiInstanceOf(typeof(IBufferController), 0);
 			buffers.AddBuffer(buffer);
 			controller.SetPhasorInput(0, OnOffEnumFullText.On);
 			controller.SetPhasorInput(4, OnOffEnumFullText.On);
@@ -96,10 +101,8 @@ namespace RaltaLia.Examples
 			{
 				Console.WriteLine("programmed E1 120 V rms, I1 2 A rms 30 deg behind, 60 Hz");
 				Console.WriteLine("E1 {0:F1} V {1:F1} Hz, I1 {2:F2} A {3:F1} Hz, I1 - E1 {4:F1} deg",
-					data[0], data[2], data[12], data[14], data[13] - data[1]);
+					data[0], data[2], data[12], data[14], Math.IEEERemainder(data[13] - data[1], 360));
 			}
-			module.ModuleForm.Dispose();
-			module.Dispose();
 			return data != null ? 0 : 1;
 		}
 	}
