@@ -1,18 +1,27 @@
 // Stand-in for LVBridgeSharedMem, the shared-memory link between the virtual device
 // (LVBridge) and the outside simulation program that feeds it signals. That program is absent:
-// here the block is a table in this process, shared by every link, four doubles per input.
+// here the block is a named memory-mapped block, seen by every link of every domain and process
+// on this machine, four doubles per input.
+using System.IO.MemoryMappedFiles;
+
 namespace LVBridge
 {
     internal class LVBridgeSharedMem
     {
-        private static readonly double[,] block = new double[32, 4];
+        private const int INPUTS = 32;
+        private MemoryMappedFile block;
+        private MemoryMappedViewAccessor view;
 
         public void ConnectToShareMem()
         {
+            block = MemoryMappedFile.CreateOrOpen("LVBridgeSharedMem", INPUTS * 4 * sizeof(double));
+            view = block.CreateViewAccessor();
         }
 
         public void Disconnect()
         {
+            view.Dispose();
+            block.Dispose();
         }
 
         /// <summary>
@@ -20,11 +29,8 @@ namespace LVBridge
         /// </summary>
         public unsafe void GetData(int input, double* values)
         {
-            lock (block)
-            {
-                for (int i = 0; i < 4; i++)
-                    values[i] = block[input, i];
-            }
+            for (int i = 0; i < 4; i++)
+                values[i] = view.ReadDouble((input * 4 + i) * sizeof(double));
         }
 
         /// <summary>
@@ -32,13 +38,8 @@ namespace LVBridge
         /// </summary>
         public void SetData(int input, double amplitude, double frequency, double dc, double phase)
         {
-            lock (block)
-            {
-                block[input, 0] = amplitude;
-                block[input, 1] = frequency;
-                block[input, 2] = phase;
-                block[input, 3] = dc;
-            }
+            double[] values = { amplitude, frequency, phase, dc };
+            view.WriteArray(input * 4 * sizeof(double), values, 0, 4);
         }
     }
 }

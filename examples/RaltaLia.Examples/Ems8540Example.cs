@@ -39,6 +39,7 @@ namespace RaltaLia.Examples
 
 			// Virtual mode: the other program writes E1 (slot 0) as 50 V rms, 60 Hz.
 			LVBridgeSharedMem otherProgram = new LVBridgeSharedMem();
+			otherProgram.ConnectToShareMem();
 			otherProgram.SetData(0, 50, 60, 0, 0);
 			LVEmsDaiController v = new LVEmsDaiController();
 			v.SetConnectionMode(ModuleConnectionMode.Virtual);
@@ -61,6 +62,7 @@ namespace RaltaLia.Examples
 			v.SetAnalogOutputValue(1, 300);
 			v.Dispose();
 			LVBridge.LVBridge bridge = new LVBridge.LVBridge();
+			bridge.ConnectSharedMemory();
 			Console.WriteLine("analog outputs in the shared memory: slot 16 {0}, slot 17 {1}", bridge.Read(16).DC, bridge.Read(17).DC);
 		}
 	}

@@ -126,6 +126,7 @@ namespace RaltaLia.Tests
 		public void VirtualTraceComesFromTheSharedMemory()
 		{
 			LVBridgeSharedMem otherProgram = new LVBridgeSharedMem();
+			otherProgram.ConnectToShareMem();
 			LVEmsDaiController c = EmsMeasurementTests.Connected(ModuleConnectionMode.Virtual);
 			try
 			{
@@ -153,6 +154,7 @@ namespace RaltaLia.Tests
 		{
 			LVEmsDaiController c = EmsMeasurementTests.Connected(ModuleConnectionMode.Virtual);
 			LVBridge.LVBridge otherProgram = new LVBridge.LVBridge();
+			otherProgram.ConnectSharedMemory();
 			c.SetAnalogOutputValue(0, 1000);
 			c.SetAnalogOutputValue(1, 300);
 			// Stopping the thread sends what is queued first.
