@@ -132,41 +132,8 @@ namespace RaltaLia.GarmeTec.Acq
         {
 			lock(thisLock)
 			{
-				switch(poolAdding)
-				{
-					case LVEmsGlobal.PoolAdding.IfNotAdded:
-					{
-						for(int i=0;i<commands8960.Count;i++)
-						{
-                            if (IsEqual(((LVEmsCommand)commands8960[i]).command, cmd.command) && ((LVEmsCommand)commands8960[i]).name == cmd.name)
-								return false;
-						}
-						commands8960.Add(cmd);
-						break;
-					}
-
-					case LVEmsGlobal.PoolAdding.Replace:
-					{
-						for(int i=0;i<commands8960.Count;i++)
-						{
-                            if (((LVEmsCommand)commands8960[i]).name == cmd.name)
-							{
-                                ((LVEmsCommand)commands8960[i]).command = cmd.command;
-								return true;
-							}
-						}
-						commands8960.Add(cmd);
-						break;
-					}
-
-					case LVEmsGlobal.PoolAdding.Always:
-					{
-						commands8960.Add(cmd);
-						break;
-					}
-				}
+				return LVAcqEmsDaiDataReceiver.AddToPool(commands8960, cmd, poolAdding);
 			}
-			return true;
         }
 
 		private void Process8960()
@@ -392,21 +359,5 @@ namespace RaltaLia.GarmeTec.Acq
             else if (acq8960 is GarmeTecPtsVirtual)
                 ((GarmeTecPtsVirtual)acq8960).InitSourceLoadSwitch(state);
         }
-
-        private bool IsEqual(byte[] a, byte[] b)
-		{
-			if(a!=null && b!=null && (a.GetLength(0) == b.GetLength(0)))
-			{
-				for(int i=0; i < a.GetLength(0); i++)
-				{
-					if(a[i] != b[i])
-					{
-						return false;
-					}
-				}
-                return true;
-			}
-            return false;
-		}
 	}
 }

@@ -209,38 +209,46 @@ namespace RaltaLia.GarmeTec.Acq
         {
 			lock(thisLock)
 			{
-				switch(poolAdding)
+				return AddToPool(commands9063, cmd, poolAdding);
+			}
+        }
+
+        /// <summary>
+        /// The pool rules of every EMS command queue (AddCommand9063 above, LV8960Receiver's).
+        /// </summary>
+        internal static bool AddToPool(ArrayList commands, LVEmsCommand cmd, LVEmsGlobal.PoolAdding poolAdding)
+        {
+			switch(poolAdding)
+			{
+				case LVEmsGlobal.PoolAdding.IfNotAdded:
 				{
-					case LVEmsGlobal.PoolAdding.IfNotAdded:
+					for(int i=0;i<commands.Count;i++)
 					{
-						for(int i=0;i<commands9063.Count;i++)
-						{
-                            if (IsEqual(((LVEmsCommand)commands9063[i]).command, cmd.command) && ((LVEmsCommand)commands9063[i]).name == cmd.name)
-								return false;
-						}
-						commands9063.Add(cmd);
-						break;
+						if (IsEqual(((LVEmsCommand)commands[i]).command, cmd.command) && ((LVEmsCommand)commands[i]).name == cmd.name)
+							return false;
 					}
+					commands.Add(cmd);
+					break;
+				}
 
-					case LVEmsGlobal.PoolAdding.Replace:
+				case LVEmsGlobal.PoolAdding.Replace:
+				{
+					for(int i=0;i<commands.Count;i++)
 					{
-						for(int i=0;i<commands9063.Count;i++)
+						if (((LVEmsCommand)commands[i]).name == cmd.name)
 						{
-                            if (((LVEmsCommand)commands9063[i]).name == cmd.name)
-							{
-                                ((LVEmsCommand)commands9063[i]).command = cmd.command;
-								return true;
-							}
+							((LVEmsCommand)commands[i]).command = cmd.command;
+							return true;
 						}
-						commands9063.Add(cmd);
-						break;
 					}
+					commands.Add(cmd);
+					break;
+				}
 
-					case LVEmsGlobal.PoolAdding.Always:
-					{
-						commands9063.Add(cmd);
-						break;
-					}
+				case LVEmsGlobal.PoolAdding.Always:
+				{
+					commands.Add(cmd);
+					break;
 				}
 			}
 			return true;
@@ -721,7 +729,7 @@ namespace RaltaLia.GarmeTec.Acq
         /// <summary>
         /// Two arrays count as different when either one is null or their lengths differ.
         /// </summary>
-        private bool IsEqual(byte[] a, byte[] b)
+        private static bool IsEqual(byte[] a, byte[] b)
 		{
 			if(a!=null && b!=null && (a.GetLength(0) == b.GetLength(0)))
 			{
