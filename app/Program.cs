@@ -13,7 +13,7 @@ namespace RaltaLia.App
 		[STAThread]
 		static int Main()
 		{
-			LVSplasher.Show("RaltaLia", Application.ProductVersion, "Starting...", "", (string)null);
+			LVSplasher.Show("RaltaLia", typeof(Program).Assembly.GetName().Version.ToString(), "Starting...", "", (string)null);
 			string language = LVApp.getLanguageFromFile("RaltaLia");
 			if (language != null)
 				LVLanguage.SetLanguage(language);
