@@ -23,6 +23,10 @@ namespace RaltaLia.GarmeTec.MainWindow
 		public LVEmsMainForm(LVFileManager aFileManager)
 		{
 			mFileManager = aFileManager;
+			// The module's documents are .lvf files: a name typed without an extension gets it.
+			mFileManager.NewFileDefaultExt = "lvf";
+			this.BrowserDefaultExt = "lvf";
+			this.BrowserFilter = "RaltaLia files (*.lvf)|*.lvf";
 			this.Text = "RaltaLia";
 			this.FormBorderStyle = FormBorderStyle.Sizable;
 			this.ClientSize = new System.Drawing.Size(800, 600);
@@ -76,13 +80,21 @@ namespace RaltaLia.GarmeTec.MainWindow
 			UpdateDocuments();
 		}
 
+		/// <summary>The About box: one instance, hidden between showings.</summary>
+		private LVAboutForm mAbout;
+
 		private void ShowAbout()
 		{
-			LVAboutForm about = new LVAboutForm();
-			about.SoftName = "RaltaLia";
-			about.Version = GetType().Assembly.GetName().Version.ToString();
-			about.Year = DateTime.Now.Year.ToString();
-			about.ShowDialog(this);
+			if (mAbout == null)
+			{
+				mAbout = new LVAboutForm();
+				mAbout.SoftName = "RaltaLia";
+				mAbout.Version = GetType().Assembly.GetName().Version.ToString();
+				mAbout.Year = DateTime.Now.Year.ToString();
+			}
+			mAbout.ShowDialog(this);
+			// Under Mono a modal box that ends by hiding leaves its owner disabled.
+			this.Enabled = true;
 		}
 
 		protected override int OpenRecentFile(LVFileManager aFileMgr, string aRecentFileName)
