@@ -122,7 +122,7 @@ namespace RaltaLia
         }
         private void button1_Click(object sender, EventArgs e)
         {
-            this.Dispose(true);
+            this.Close();
         }
 
         private void LVLanguage_Translate(object sender, EventArgs e)

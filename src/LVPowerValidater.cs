@@ -1,4 +1,6 @@
+using System.Reflection;
 using System.Runtime.InteropServices;
+using RaltaLia.Localization;
 
 namespace RaltaLia
 {
@@ -21,6 +23,9 @@ namespace RaltaLia
 			// is set. For example, 8 & 7 = 0 but 6 & 5 = 4. Zero and int.MinValue also pass.
 			if (((int)val & ((int)val-1)) == 0)
 				b = true;
+			else
+				throw new LVValidaterException(
+					LVLanguage.GetText("LKEY_POW_1", Assembly.GetExecutingAssembly()));
 		
 			return b;
 		}

@@ -67,7 +67,7 @@ namespace RaltaLia.Examples
 
 		/// <summary>
 		/// Edits as the grids do: the row's converter turns typed text into a value, then the row's
-		/// descriptor sets it. The root model's bad entry shows the error box, closed after 3 s.
+		/// descriptor sets it. The root model's bad entry shows the error box, whose OK is clicked after 3 s.
 		/// </summary>
 		static void Script(Form form, PropertyGrid left, PropertyGrid right, DemoSetting demo, DemoRootSettings root)
 		{
@@ -89,7 +89,9 @@ namespace RaltaLia.Examples
 					{
 						Console.WriteLine("error box: " + ((LVErrorMessageBox)f).Message);
 						close.Stop();
-						f.Close();
+						foreach (Control c in f.Controls)
+							if (c is Button)
+								((Button)c).PerformClick();
 						return;
 					}
 			};

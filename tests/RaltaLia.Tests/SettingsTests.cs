@@ -355,8 +355,8 @@ namespace RaltaLia.Tests
 			Assert.Equal("The value must be between 1 and 5.", Assert.Throws<LVValidaterException>(() => domain.Validate(6)).Message);
 			Assert.True(new LVTypeValidater(typeof(int)).Validate(3));
 			Assert.Throws<LVValidaterException>(() => new LVTypeValidater(typeof(int)).Validate("3"));
-			Assert.True(new LVPowerValidater(0).Validate(8));
-			Assert.False(new LVPowerValidater(8).Validate(6));
+			Assert.True(new LVPowerValidater(256).Validate(256));
+			Assert.Equal("The value must be zero or a power of two.", Assert.Throws<LVValidaterException>(() => new LVPowerValidater(256).Validate(300)).Message);
 			Assert.True(new BinaryNumberValidator(true).Validate("10 01"));
 			Assert.Throws<LVValidaterException>(() => new BinaryNumberValidator().Validate("10 01"));
 			Assert.False(new BinaryNumberValidator().Validate(""));
