@@ -352,7 +352,13 @@ namespace RaltaLia.Tests
 			boxes.SetSelectedObject(0, YesNoEnum.No);
 			Assert.Equal(YesNoEnum.Yes, ((LVTransEnumContent)boxes.GetComboBox(1).Items[0]).Object);
 			Assert.Single(boxes.GetComboBox(1).Items);
-			Assert.Equal(new object[] { "0:-1>1", "0:1>0" }, changes.ToArray());
+			// A pick in box 1 takes its value out of box 0, which keeps its own selection.
+			boxes.SetSelectedObject(0, YesNoEnum.Yes);
+			boxes.SetSelectedObject(1, YesNoEnum.No);
+			Assert.Equal(YesNoEnum.Yes, boxes.GetSelectedObject(0));
+			Assert.Equal(YesNoEnum.No, boxes.GetSelectedObject(1));
+			Assert.Single(boxes.GetComboBox(0).Items);
+			Assert.Equal(new object[] { "0:-1>1", "0:1>0", "0:0>1", "1:-1>0" }, changes.ToArray());
 
 			boxes.AutoExcludeSelection = false;
 			boxes.EnumType = typeof(YesNoEnum);

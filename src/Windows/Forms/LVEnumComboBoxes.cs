@@ -35,6 +35,8 @@ namespace RaltaLia.Windows.Forms
 
 		// Automatic exclusion of select item
 		protected bool		mAutoExcludeSelection;
+		// Set while the group edits its own boxes, whose selection events are then ignored.
+		private bool		mExcluding;
 		protected bool		mSort;
 
 		/// <summary>
@@ -345,6 +347,8 @@ namespace RaltaLia.Windows.Forms
 		/// </summary>
 		protected void SelectedIndexChanged(object sender, EventArgs e)
 		{
+			if(mExcluding)
+				return;
 			// Positions are looked up in mEnumArray, not in the box, because excluded items make
 			// each box's own item indexes differ.
 			int currentIndex = GetEnumIndex(((LVTransEnumContent)((LVComboBox)sender).SelectedItem).Object);
@@ -358,11 +362,13 @@ namespace RaltaLia.Windows.Forms
 			// 5 away. Reselecting the same value adds and removes it, leaving them unchanged.
 			if(mAutoExcludeSelection == true)
 			{
+				mExcluding = true;
 				// Add the last seleceted object to the other combo box.
 				AddItem(ComboBoxIndex, AEImemory);
 
 				// Delete the current selection from the other combo box.
 				DeleteItem(ComboBoxIndex, currentIndex);
+				mExcluding = false;
 			}
 			
 			mSelectedItemsIndex[ComboBoxIndex] = currentIndex;
