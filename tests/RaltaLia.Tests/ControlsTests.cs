@@ -503,5 +503,16 @@ namespace RaltaLia.Tests
 			Assert.False(HexEditBase.Keyboard.ShiftPressed);
 			Assert.Equal(15, edit.Hex('F'));
 		}
+
+		[Fact]
+		public void HexEditColumnIsTakenOnTheSelectionStartLine()
+		{
+			TestHexEdit edit = new TestHexEdit();
+			IntPtr handle = edit.Handle;
+			edit.WordWrap = false;
+			edit.Text = "000000 AB CD EF 01 23\n000005 45 67 89 AB CD\n00000A EF 01 23 45 67";
+			edit.Select(40, 5);
+			Assert.Equal("{L=1, C=18}", edit.Position.ToString());
+		}
 	}
 }

@@ -264,6 +264,31 @@ namespace RaltaLia.Tests
 		}
 
 		[Fact]
+		public void ZoomWindowIsOneStepOfThePreviousViews()
+		{
+			LVGraphicLayer layer = new LVGraphicLayer(0, 4000, 1);
+			layer.Add(new LVRectangle(new RectangleF(10, 20, 200, 100), new LVDisplayInfo(Color.Black, Color.Red), true));
+			Form form;
+			TestPanel p = Panel(new ArrayList { layer }, out form);
+			p.MaxPreviousViews = 10;
+			bool empty = false;
+			p.PreviousViewsEmpty += delegate { empty = true; };
+			float zoom = p.ZoomFactor, cx = p.CurrentX, cy = p.CurrentY;
+
+			p.Mode = LVInteractiveDisplayPanel.MouseMode.ZoomWindow;
+			p.Mouse("down", MouseButtons.Left, 40, 60);
+			p.Mouse("move", MouseButtons.Left, 140, 80);
+			p.Mouse("up", MouseButtons.Left, 140, 80);
+			Assert.NotEqual(zoom, p.ZoomFactor);
+
+			// The zoom is one entry of the history: going back to the view before it empties it.
+			p.PreviousView();
+			Assert.Equal(new[] { zoom, cx, cy }, new[] { p.ZoomFactor, p.CurrentX, p.CurrentY });
+			Assert.True(empty);
+			form.Dispose();
+		}
+
+		[Fact]
 		public void DocumentFindsObjectsByTypeIdAndNameAndHitTests()
 		{
 			File.WriteAllText(Path.Combine(Dir, "find.xml"), DrawingXml());

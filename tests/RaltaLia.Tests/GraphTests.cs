@@ -212,6 +212,15 @@ namespace RaltaLia.Tests
 		}
 
 		[Fact]
+		public void ScrollPosition_Is100BeforeThePanelScrolls()
+		{
+			LVGraphicLinAxis x;
+			LVGraphicCurve curve;
+			LVGraphicPanel p = Plot(out x, out curve);
+			Assert.Equal(100f, p.GetScrollPosition());
+		}
+
+		[Fact]
 		public void Cursors_AreTargetedAndMovedThroughThePanelMouseEvents()
 		{
 			LVGraphicLinAxis x;
@@ -332,6 +341,20 @@ namespace RaltaLia.Tests
 			graph.DivisionColor[1] = Color.Red;
 			b = Draw(graph, 200, 80);
 			Assert.True(Is(b, 30, 25, Color.LightGreen) && Is(b, 60, 25, Color.Red));
+		}
+
+		[Fact]
+		public void BarGraph_PlacesItsCursorBetweenMinAndMax()
+		{
+			// 4 divisions of 30 from x=20 to 140; above the bar, at y=10, only the cursor is drawn.
+			LVBarGraph graph = new LVBarGraph(4, new Size(30, 20));
+			graph.MinScaleValue = 50;
+			graph.MaxScaleValue = 150;
+			foreach (int[] c in new[] { new[] { 50, 20 }, new[] { 100, 80 }, new[] { 150, 140 } })
+			{
+				graph.CursorPosition = c[0];
+				Assert.True(Is(Draw(graph, 200, 80), c[1], 10, Color.Black), "cursor " + c[0]);
+			}
 		}
 
 		[Fact]

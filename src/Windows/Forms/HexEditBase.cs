@@ -226,9 +226,9 @@ namespace RaltaLia.Windows.Forms
 				CharPosition pos = new CharPosition();
 
 				pos.LinePos = GetLineFromCharIndex( this.SelectionStart );
-				// Column of the caret: selection start minus the first character index of the
-				// caret line. A line starting at 40 with selection at 43 gives 3.
-				pos.CharPos = this.SelectionStart - LineIndex();
+				// Column of the selection start: selection start minus the first character index
+				// of its line. A line starting at 40 with selection at 43 gives 3.
+				pos.CharPos = this.SelectionStart - LineIndex( pos.LinePos );
 
 				return pos;
 			}

@@ -194,11 +194,11 @@ namespace RaltaLia.Windows.Forms
             // Outlines are drawn after all the fills, so the borders stay on top.
             g.DrawRectangles(scaleLines, divisionRectangle);
 
-            // The cursor is placed at cursorPosition/maxScaleValue of the total bar width,
-            // measured from the left edge. For example, 10 divisions of 30 pixels, max 100 and
-            // cursor 75 give 20 + 75*300/100 = 245. A maxScaleValue of zero gives an infinite or
-            // NaN position.
-            float barridePixel = (float) (offsetWidth / 2 + (this.cursorPosition * sizeDivisions.Width * (float)nbDivisions) / (this.maxScaleValue));
+            // The cursor is placed at (cursorPosition-minScaleValue)/(maxScaleValue-minScaleValue)
+            // of the total bar width, measured from the left edge. For example, 10 divisions of 30
+            // pixels, min 0, max 100 and cursor 75 give 20 + 75*300/100 = 245. Equal min and max
+            // give an infinite or NaN position.
+            float barridePixel = (float) (offsetWidth / 2 + ((this.cursorPosition - this.minScaleValue) * sizeDivisions.Width * (float)nbDivisions) / (this.maxScaleValue - this.minScaleValue));
 
             // The cursor line overhangs the bar by a quarter of offsetHeight above and below. With
             // the defaults, it runs from y+7.5 to y+22.5+height.

@@ -462,7 +462,7 @@ namespace RaltaLia.Windows.Forms
 		[ComVisible(true)]
 		public float GetScrollPosition()
 		{
-			if(mMainPanel.Width <= (mScrollPanel.Width - 1))
+			if(mMainPanel.Width <= mScrollPanel.Width)
 				return 100f;
 
 			// Example: main panel 600 px, viewport 200 px, X = -200 gives 200 / 400 * 100 = 50.

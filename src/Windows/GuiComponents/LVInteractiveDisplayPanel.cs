@@ -1813,8 +1813,6 @@ namespace RaltaLia.Windows.GuiComponents
                     float oldZoomY = mZoomFactor;
                     float neededZoom = 0;
 
-                    SaveThisView();
-
                     // Window zoom fits the larger side of the rubber band to the same side of the
                     // panel. Example: panel 800x600, band 200x100 at zoom 1: zoom becomes 4.
                     if( mMouseMoveX >= mMouseMoveY )
