@@ -383,7 +383,7 @@ namespace RaltaLia.GarmeTec.Acq
             }
         }
 
-        private bool IsEqual(byte[] a, byte[] b)
+        internal static bool IsEqual(byte[] a, byte[] b)
 		{
 			// Two arrays count as different when either one is null or their lengths differ, so a
 			// null command never matches another command, even another null one.

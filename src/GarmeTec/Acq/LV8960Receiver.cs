@@ -255,24 +255,9 @@ namespace RaltaLia.GarmeTec.Acq
             {
                 connectionMode = ModuleConnectionMode.StandAlone;
             }
-            if (connectionMode == ModuleConnectionMode.StandAlone)
-            {
-                acq8960 = new GarmeTecPtsSimulator(Math.Max(module8960Index, 0));
-            }
-            else if (connectionMode == ModuleConnectionMode.Virtual)
-            {
-                acq8960 = new GarmeTecPtsVirtual(module8960Index);
-            }
-            else
-            {
-                GarmeTecPtsAcq acq = new GarmeTecPtsAcq(LVEmsGlobal.Module.Module8960, module8960Index);
-                if (!acq.ValidateDeviceId())
-                {
-                    acq.Dispose();
-                    return false;
-                }
-                acq8960 = acq;
-            }
+            acq8960 = LVAcqEmsDaiDataReceiver.CreateModule(connectionMode, LVEmsGlobal.Module.Module8960, module8960Index);
+            if (acq8960 == null)
+                return false;
             connected8960 = true;
             return true;
         }

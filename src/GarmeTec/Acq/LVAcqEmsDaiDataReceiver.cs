@@ -224,7 +224,7 @@ namespace RaltaLia.GarmeTec.Acq
 				{
 					for(int i=0;i<commands.Count;i++)
 					{
-						if (IsEqual(((LVEmsCommand)commands[i]).command, cmd.command) && ((LVEmsCommand)commands[i]).name == cmd.name)
+						if (LV8540Receiver.IsEqual(((LVEmsCommand)commands[i]).command, cmd.command) && ((LVEmsCommand)commands[i]).name == cmd.name)
 							return false;
 					}
 					commands.Add(cmd);
@@ -537,24 +537,9 @@ namespace RaltaLia.GarmeTec.Acq
             {
                 connectionMode = ModuleConnectionMode.StandAlone;
             }
-            if (connectionMode == ModuleConnectionMode.StandAlone)
-            {
-                acq9063 = new GarmeTecPtsSimulator(Math.Max(module9063Index, 0));
-            }
-            else if (connectionMode == ModuleConnectionMode.Virtual)
-            {
-                acq9063 = new GarmeTecPtsVirtual(module9063Index);
-            }
-            else
-            {
-                GarmeTecPtsAcq acq = new GarmeTecPtsAcq(LVEmsGlobal.Module.Module9063, module9063Index);
-                if (!acq.ValidateDeviceId())
-                {
-                    acq.Dispose();
-                    return false;
-                }
-                acq9063 = acq;
-            }
+            acq9063 = CreateModule(connectionMode, LVEmsGlobal.Module.Module9063, module9063Index);
+            if (acq9063 == null)
+                return false;
             for (int i = 0; i < 8; i++)
                 acq9063.SetAIInputRange(i, inputAIMin[i], inputAIMax[i]);
             connected9063 = true;
@@ -570,6 +555,24 @@ namespace RaltaLia.GarmeTec.Acq
         /// <summary>
         /// Releases the module; commands are dropped until the next InitModule9063.
         /// </summary>
+        /// <summary>
+        /// The module of a connection mode (InitModule9063 and LV8960Receiver.InitModule8960): the
+        /// simulator stand-alone, the virtual device, or the module itself; null when the module
+        /// does not give its device ID.
+        /// </summary>
+        internal static GarmeTecPtsServer CreateModule(ModuleConnectionMode mode, LVEmsGlobal.Module module, int index)
+        {
+            if (mode == ModuleConnectionMode.StandAlone)
+                return new GarmeTecPtsSimulator(Math.Max(index, 0));
+            if (mode == ModuleConnectionMode.Virtual)
+                return new GarmeTecPtsVirtual(index);
+            GarmeTecPtsAcq acq = new GarmeTecPtsAcq(module, index);
+            if (acq.ValidateDeviceId())
+                return acq;
+            acq.Dispose();
+            return null;
+        }
+
         public void DeleteModule9063()
         {
             GarmeTecPtsServer acq = acq9063;
@@ -725,24 +728,5 @@ namespace RaltaLia.GarmeTec.Acq
         }
 
         #endregion
-
-        /// <summary>
-        /// Two arrays count as different when either one is null or their lengths differ.
-        /// </summary>
-        private static bool IsEqual(byte[] a, byte[] b)
-		{
-			if(a!=null && b!=null && (a.GetLength(0) == b.GetLength(0)))
-			{
-				for(int i=0; i < a.GetLength(0); i++)
-				{
-					if(a[i] != b[i])
-					{
-						return false;
-					}
-				}
-                return true;
-			}
-            return false;
-		}
 	}
 }
