@@ -553,9 +553,6 @@ namespace RaltaLia.GarmeTec.Acq
         }
 
         /// <summary>
-        /// Releases the module; commands are dropped until the next InitModule9063.
-        /// </summary>
-        /// <summary>
         /// The module of a connection mode (InitModule9063 and LV8960Receiver.InitModule8960): the
         /// simulator stand-alone, the virtual device, or the module itself; null when the module
         /// does not give its device ID.
@@ -573,6 +570,9 @@ namespace RaltaLia.GarmeTec.Acq
             return null;
         }
 
+        /// <summary>
+        /// Releases the module; commands are dropped until the next InitModule9063.
+        /// </summary>
         public void DeleteModule9063()
         {
             GarmeTecPtsServer acq = acq9063;
