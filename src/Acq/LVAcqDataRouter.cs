@@ -44,6 +44,10 @@ namespace RaltaLia.Acq
         /// </summary>
         private int mDataTempSize;
         private byte[] mDataTemp;
+        /// <summary>
+        /// Octets d'un en-tête de bloc coupé entre deux lectures; null s'il n'y en a pas.
+        /// </summary>
+        private byte[] mPendingHeader;
         
         /// <summary>
         /// Constructeur par défaut
@@ -77,6 +81,16 @@ namespace RaltaLia.Acq
         {
             // Offset in DataBuffer; every path moves it forward or returns, so the loop ends.
             int pos = 0;
+            if (mPendingHeader != null)
+            {
+                // Les octets d'en-tête reçus au message précédent sont placés devant les nouveaux
+                byte[] joined = new byte[mPendingHeader.Length + ByteCount];
+                Array.Copy(mPendingHeader, 0, joined, 0, mPendingHeader.Length);
+                Array.Copy(DataBuffer, 0, joined, mPendingHeader.Length, ByteCount);
+                DataBuffer = joined;
+                ByteCount = joined.Length;
+                mPendingHeader = null;
+            }
             try
             {
                 Dump2LogFile("");
@@ -165,6 +179,13 @@ namespace RaltaLia.Acq
                     // Arrivé à cette portion... On doit récupérer les informations liées...
                     else
                     {
+                        // Un en-tête de transmission coupé attend lui aussi sa suite
+                        if ((mCurTransId == -1) && (ByteCount - pos < 4))
+                        {
+                            mPendingHeader = new byte[ByteCount - pos];
+                            Array.Copy(DataBuffer, pos, mPendingHeader, 0, ByteCount - pos);
+                            return;
+                        }
                         // On récupère l'id correspondant à un message pour la transmission au complet          
                         if ((mCurTransId == -1) && (ByteCount - pos >= 4))
                         {
@@ -191,8 +212,10 @@ namespace RaltaLia.Acq
                         // On s'assure qu'il reste des données à lire dans le tampon...
                         if ((ByteCount > pos) && (ByteCount - pos < 4))
                         {
-                            DumpEnvironment("--Erreur : En-tête incomplet", pos);
-                            ResetReception();
+                            DumpEnvironment("En-tête incomplet, suite attendue", pos);
+                            // L'en-tête partiel est conservé pour le message suivant
+                            mPendingHeader = new byte[ByteCount - pos];
+                            Array.Copy(DataBuffer, pos, mPendingHeader, 0, ByteCount - pos);
                             return;
                         }
                         if (ByteCount - pos >= 4)

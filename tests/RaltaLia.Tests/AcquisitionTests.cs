@@ -169,6 +169,8 @@ namespace RaltaLia.Tests
 			byte[] cutHeader = Frame(Block(0, Values(9, 9)));
 			router.ProcessData(cutHeader, 6);
 			Assert.True(buffer.IsEmpty());
+			router.ProcessData(cutHeader.Skip(6).ToArray(), cutHeader.Length - 6);	// the rest of the block header
+			Assert.Equal(9f, ((LVEms8540Data)buffer.Read(0))[0]);
 
 			byte[] good = Frame(Block(0, Values(8, 8)));
 			router.ProcessData(good, good.Length);
