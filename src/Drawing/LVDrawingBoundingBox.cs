@@ -9,7 +9,10 @@ namespace RaltaLia.Drawing
 		[ComVisible(true)]
 		public static RectangleF GetDrawingBoundingBox(ArrayList aDrawing)
 		{
-			RectangleF rect = GetLayerBoundingBox((LVGraphicLayer) aDrawing[0]);
+			int first = 0;
+			while (first < aDrawing.Count - 1 && ((LVGraphicLayer) aDrawing[first]).Count == 0)
+				first++;
+			RectangleF rect = GetLayerBoundingBox((LVGraphicLayer) aDrawing[first]);
 			float top = rect.Y;
 			float bottom = rect.Y + rect.Height;
 			float right = rect.X + rect.Width;
@@ -17,6 +20,8 @@ namespace RaltaLia.Drawing
 
 			for(int g=0; g<aDrawing.Count; g++)
 			{
+				if (((LVGraphicLayer) aDrawing[g]).Count == 0)
+					continue;
 				rect = GetLayerBoundingBox((LVGraphicLayer) aDrawing[g]);
 
 				if (rect.X < left)
@@ -39,6 +44,8 @@ namespace RaltaLia.Drawing
 		[ComVisible(true)]
 		public static RectangleF GetLayerBoundingBox(LVGraphicLayer aLayer)
 		{
+			if (aLayer.Count == 0)
+				return RectangleF.Empty;
 			RectangleF rect = aLayer[0].GetBoundingBox();
 			float top = rect.Y;
 			float bottom = rect.Y + rect.Height;
