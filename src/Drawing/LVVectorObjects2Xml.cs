@@ -113,7 +113,8 @@ namespace RaltaLia.Drawing
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "Layer", paramLayer));
 			vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "DrawingOrder", paramDrawingOrder));
 			// TraductionKey is emitted only when a key is given, and TextContainer only when a
-			// container id is given. A null paramOrder still goes into the "order" attribute.
+			// container id is given. A null paramOrder is written as -1, the order of a text
+			// with none set, which the readers parse back.
 			if (paramTraductionkey != null)
 			{
 				vectorObjNode.AppendChild(CreateNodeWithAttribute(paramDoc, "TraductionKey",paramTraductionkey));
@@ -121,7 +122,7 @@ namespace RaltaLia.Drawing
 			if (paramTextContainerId != null)
 			{
 				string[] namesArray2 = {"id","order"};
-				string[] valuesArray2 = {paramTextContainerId, paramOrder};
+				string[] valuesArray2 = {paramTextContainerId, paramOrder != null ? paramOrder : "-1"};
 				vectorObjNode.AppendChild(CreateNodeWithXAttributes(paramDoc,"TextContainer",namesArray2,valuesArray2));
 			}
 
