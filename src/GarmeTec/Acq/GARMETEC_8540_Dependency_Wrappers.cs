@@ -111,8 +111,8 @@ namespace RaltaLia.GarmeTec.Acq
 
         public bool SetInput(int index, int input)
         {
-            // The upper bound allows index == Length, which is one past the array.
-            if ((index >= 0 && index <= this.inputs.GetLength(0)))
+            // The upper bound excludes index == Length, which is one past the array.
+            if ((index >= 0 && index < this.inputs.GetLength(0)))
             {
                 this.inputs[index] = input;
                 return true;
