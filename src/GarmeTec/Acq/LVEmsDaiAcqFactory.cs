@@ -199,7 +199,7 @@ namespace RaltaLia.GarmeTec.Acq
                                                                             null, new object[] { this, index },
                                                                             null, null, null);                
                 if (!typeof(IAcqDataProvider).IsAssignableFrom(interfaceType))
-                    remoteObjects.Add(interfaceType.ToString() + index.ToString(), oh);                
+                    remoteObjects[interfaceType.ToString() + index.ToString()] = oh;                
                 
                 return oh.Unwrap();
             }                       
