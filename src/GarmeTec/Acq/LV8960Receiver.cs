@@ -38,6 +38,7 @@ namespace RaltaLia.GarmeTec.Acq
 		GarmeTecPtsServer acq8960;
 
 		bool acqOn;
+		bool ended;
 
 		Thread threadProcess8960;
 
@@ -105,6 +106,7 @@ namespace RaltaLia.GarmeTec.Acq
             lock (thisLock)
             {
                 acqOn = true;
+                ended = false;
                 if (threadProcess8960.ThreadState == ThreadState.Stopped)
                 {
                     threadProcess8960 = new Thread(new ThreadStart(Process8960));
@@ -126,6 +128,15 @@ namespace RaltaLia.GarmeTec.Acq
 		}
 
         /// <summary>
+        /// Set after CloseLVDAM is queued: the thread ends once the queue is empty, as on Stop.
+        /// </summary>
+        public bool Ended
+        {
+            get { return ended; }
+            set { ended = value; }
+        }
+
+        /// <summary>
         /// The pool rules of LVAcqEmsDaiDataReceiver.AddCommand9063.
         /// </summary>
         public bool AddCommand8960(LVEmsCommand cmd, LVEmsGlobal.PoolAdding poolAdding)
@@ -138,7 +149,7 @@ namespace RaltaLia.GarmeTec.Acq
 
 		private void Process8960()
 		{
-			while(acqOn || commands8960.Count > 0)
+			while((acqOn && !ended) || commands8960.Count > 0)
 			{
                 LVEmsCommand cmd = null;
                 lock (thisLock)

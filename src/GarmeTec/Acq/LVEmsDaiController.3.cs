@@ -162,7 +162,7 @@ namespace RaltaLia.GarmeTec.Acq
             // The && short-circuits, so if the 9063 command was refused, the 8960 close command is
             // never queued.
             returnValue = returnValue && data8960Receiver.AddCommand8960(cmd, LVEmsCommon.LVEmsGlobal.PoolAdding.Always);
-            dataReceiver.Ended = true;
+            data8960Receiver.Ended = true;
             return returnValue;
 
         }
