@@ -625,10 +625,10 @@ namespace RaltaLia.GarmeTec.Acq
 		/// <param name="value">Analog output function.</param>
 		public void SetAnalogOutputFunction(int index, LVEmsAnalogOutput.FunctionType value)
 		{
-			// Unlike the other analog output setters, this method does not call
-			// UpdateAnalogOutputs afterwards.
+			// Like the other analog output setters, this method calls UpdateAnalogOutputs
+			// afterwards.
 			this.outputController.SetAnalogOutputFunction(index, value);
-			
+			this.outputController.UpdateAnalogOutputs();
 		}
 
 		/// <summary>
