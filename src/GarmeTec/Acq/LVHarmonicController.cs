@@ -132,14 +132,14 @@ namespace RaltaLia.GarmeTec.Acq
         public void SetFundamentalFreq(float freq)
         {
             // Zero means no frequency was found; the default is chosen from the AC network
-            // setting, 60 Hz for the two Net220 settings and 50 Hz otherwise.
+            // setting, 60 Hz for the Net120_60 and Net220_60 settings and 50 Hz otherwise.
             if (freq != 0)
             {
                 fundamentalFreq = freq;
             }
             else
             {
-                if ((LVEmsGlobal.ACNetwork.Net220_50 == dataReceiver.ACNetwork) || (LVEmsGlobal.ACNetwork.Net220_60 == dataReceiver.ACNetwork))
+                if ((LVEmsGlobal.ACNetwork.Net120_60 == dataReceiver.ACNetwork) || (LVEmsGlobal.ACNetwork.Net220_60 == dataReceiver.ACNetwork))
                 {
                     fundamentalFreq = 60;
                 }
@@ -241,7 +241,7 @@ namespace RaltaLia.GarmeTec.Acq
                         {
                             // Nearest whole number of 12 MHz clock periods per sample; tmpmax is
                             // the resulting relative rate error.
-                            float tmpnbperiode = Math.Abs(12E6f / tmpfreq + 0.5f);
+                            float tmpnbperiode = (float)Math.Floor(12E6f / tmpfreq + 0.5f);
                             float tmpmax = Math.Abs(tmpfreq - 12E6f / tmpnbperiode) / tmpfreq;
                             // "<=" lets later candidates with equal error win, so more cycles or
                             // samples are preferred on ties.
@@ -258,7 +258,7 @@ namespace RaltaLia.GarmeTec.Acq
                     {
                         if ((tmpfreq < 512000) && (tmpfreq > 100000))
                         {
-                            float tmpnbperiode = Math.Abs(12E6f / tmpfreq + 0.5f);
+                            float tmpnbperiode = (float)Math.Floor(12E6f / tmpfreq + 0.5f);
                             float tmpmax = Math.Abs(tmpfreq - 12E6f / tmpnbperiode) / tmpfreq;
                             if (tmpmax <= minmax)
                             {
