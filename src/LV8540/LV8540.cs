@@ -187,18 +187,21 @@ namespace LV8540
         public void Close()
         {
             if (this.bInit)
+            {
                 this.RS232.Close();
+                this.bInit = false;
+            }
         }
 
         /// <summary>
         /// The value goes out as four upper-case hex digits. 1800 rpm becomes "0708". Fractions are
-        /// truncated, and a value wider than four digits never matches the padding loop.
+        /// truncated.
         /// </summary>
         public int Set_Speed(double Speed_RPM)
         {
             int nSpeed_Rpm = (int)Speed_RPM;
             string strSpeed_Rpm = nSpeed_Rpm.ToString("X");
-            while (strSpeed_Rpm.Length != 0x04)
+            while (strSpeed_Rpm.Length < 0x04)
                 strSpeed_Rpm = "0" + strSpeed_Rpm;
 
             return this.WriteValue(CompleteMsg("ED", strSpeed_Rpm));
@@ -224,7 +227,7 @@ namespace LV8540
             // as "03E8".
             int nTorque_Imp = (int)(Torque_Imp * 1000 / 8.984);
             string strTorque_Imp = nTorque_Imp.ToString("X");
-            while (strTorque_Imp.Length != 0x04)
+            while (strTorque_Imp.Length < 0x04)
                 strTorque_Imp = "0" + strTorque_Imp;
 
             return this.WriteValue(CompleteMsg("96", strTorque_Imp));
@@ -235,7 +238,7 @@ namespace LV8540
 
             int nTorque_Nm = (int)(Torque_Nm * 1000 / 12.18);
             string strTorque_Nm = nTorque_Nm.ToString("X");
-            while (strTorque_Nm.Length != 0x04)
+            while (strTorque_Nm.Length < 0x04)
                 strTorque_Nm = "0" + strTorque_Nm;
 
             return this.WriteValue(CompleteMsg("96", strTorque_Nm));
@@ -386,7 +389,7 @@ namespace LV8540
 
                 string strCalc = nCalc.ToString("X");
                 strCalc = strCalc.Substring(strCalc.Length - 0x02, 0x02);
-                string strSum = strMsgRecv.Substring(strMsgRecv.Length - 3, 0x02);
+                string strSum = strMsgRecv.Substring(strMsgRecv.Length - 4, 0x02);
 
                 if (strCalc == strSum)
                 {                    
