@@ -283,8 +283,9 @@ namespace RaltaLia
 			// and the rest with '&'.
 			bool first = false;
 
+			arguments.Append("mailto:");
 			if (to != null)
-				arguments.Append("mailto:" + to);
+				arguments.Append(to);
 			if (cc != null)
 			{
 				arguments.Append((!first ? "?" : "&") + "cc=" + cc);
@@ -297,12 +298,12 @@ namespace RaltaLia
 			}
 			if (subject != null)
 			{
-				arguments.Append((!first ? "?" : "&") + "subject=" + subject);
+				arguments.Append((!first ? "?" : "&") + "subject=" + Uri.EscapeDataString(subject));
 				first = true;
 			}
 			if (body != null)
 			{
-				arguments.Append((!first ? "?" : "&") + "body=" + body);
+				arguments.Append((!first ? "?" : "&") + "body=" + Uri.EscapeDataString(body));
 				first = true;
 			}
 
