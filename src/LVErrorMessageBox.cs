@@ -36,6 +36,10 @@ namespace RaltaLia
 
         protected override void Dispose(bool disposing)
         {
+            if (disposing)
+            {
+                LVLanguage.Translate -= new EventHandler(LVLanguage_Translate);
+            }
             if (disposing && components != null)
             {
                 components.Dispose();
