@@ -185,10 +185,10 @@ namespace RaltaLia
 		[ComVisible(true)]
 		public static void Close()
 		{
-			if ((mMessageWindow != null) && (mThread!=null))
+			if (mThread!=null)
 			{
 				mIsClosing=true;
-				while (!mCanClose)
+				while (!mCanClose || (mMessageWindow == null))
 				{
 				    Thread.Sleep(50);
 				}
@@ -205,6 +205,12 @@ namespace RaltaLia
 				{
 					mTimer.Enabled=false;
 					mTimer=null;
+					if (!mElapsed)
+					{
+						// Releases the worker from its wait; it sees mIsClosing and returns without a message loop.
+						mElapsed=true;
+						mThread.Join();
+					}
 				}
 				mMessageWindow=null;
 				// Clearing mThread is what lets the next Show open a new window.
