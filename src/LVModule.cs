@@ -145,11 +145,20 @@ namespace RaltaLia
 			[ComVisible(true)]
 			public string Name
 			{
-				// This ignores the name given to the constructor and reads the translation on each
-				// call, using the current UI culture. Unlike GetModuleInfo, failures are not
-				// caught here and no default name is used.
+				// This reads the translation on each call, using the current UI culture. If the
+				// lookup fails or finds no entry, the name given to the constructor is used.
 				[ComVisible(true)]
-				get	{ return LVLanguage.GetTranslateResManager(this.Type.Assembly).GetString(this.Type.FullName); }
+				get
+				{
+					try
+					{
+						string translated = LVLanguage.GetTranslateResManager(this.Type.Assembly).GetString(this.Type.FullName);
+						if (translated != null)
+							return translated;
+					}
+					catch (Exception ) { }
+					return mName;
+				}
 			}
 
 			[ComVisible(true)]
