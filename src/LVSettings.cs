@@ -230,7 +230,7 @@ namespace RaltaLia
 				mValue = value;
 				if (SettingChanged!=null)
 				{
-                    SettingChanged(this, new LVSettingEventArgs(oldValue.ToString(), value.ToString()));
+                    SettingChanged(this, new LVSettingEventArgs(oldValue == null ? null : oldValue.ToString(), value == null ? null : value.ToString()));
                 }
 			}
 		}
@@ -309,7 +309,7 @@ namespace RaltaLia
 		[ComVisible(true)]
 		public override string ToString()
 		{
-			return Value.ToString();
+			return Value == null ? null : Value.ToString();
 		}
 
 
@@ -650,7 +650,7 @@ namespace RaltaLia
 				for (int i = 0; i < mElement.Length; i++)
 				{
 					// Returns null when the stored key matches no element.
-					if( mValue.Equals( mElement[ i ].Key ) )
+					if( object.Equals( mValue, mElement[ i ].Key ) )
 					{
 						o = mElement[ i ].Value;
 						break;
@@ -717,7 +717,9 @@ namespace RaltaLia
         public override object GetValueForUI()
         {
             // The drop-down shows the key's translated description, or the key's ToString when no
-            // translation exists.
+            // translation exists; a key that matches no element shows as null.
+            if (Key == null)
+                return null;
             string k = LVDescGetter.GetTranslateDesc(Key);
             if (k == string.Empty)
             {
