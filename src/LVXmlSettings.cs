@@ -22,6 +22,9 @@ namespace RaltaLia
 		{
 			XmlDocument doc = new XmlDocument();
 
+			if(FileExists())
+				return;
+
 			CreateNode("","LVRtmNode",null);
 			CreateNode("LVRtmNode","Password",new string[]{"valeur"});
 			CreateNode("LVRtmNode","DefaultRTM",new string[]{"valeur"});
