@@ -17,7 +17,7 @@ namespace RaltaLia.Net
 		[System.Runtime.InteropServices.ComVisible(true)]public static int ParseURIPort(string uri) 
 		{
 			int index1 = uri.LastIndexOf(':');
-			int index2 = uri.IndexOf('/',index1);
+			int index2 = index1 == -1 ? -1 : uri.IndexOf('/',index1);
 			if(index1 != -1 && index2 != -1 && index1 < index2)
 			{
 				return int.Parse(uri.Substring(index1 + 1,index2 - index1 - 1));
