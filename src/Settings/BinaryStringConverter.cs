@@ -44,8 +44,8 @@ namespace RaltaLia.Settings
                         if (bString[i] != '0' && bString[i] != '1')
                             bString = bString.Remove(i, 1);
                     }
-                long aValue = Convert.ToInt64(aString, 2);
-                long bValue = Convert.ToInt64(bString, 2);
+                long aValue = aString == "" ? 0 : Convert.ToInt64(aString, 2);
+                long bValue = bString == "" ? 0 : Convert.ToInt64(bString, 2);
                 if (aValue - bValue < Int32.MinValue)
                     r = Int32.MinValue;
                 else if (aValue - bValue > Int32.MaxValue)
