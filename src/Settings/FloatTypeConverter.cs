@@ -236,7 +236,7 @@ namespace RaltaLia.Settings
                              CultureInfo culture, object value,
                              Type destinationType)
         {
-            ValidationAttribute attribute = (ValidationAttribute)context.PropertyDescriptor.Attributes[(typeof(ValidationAttribute))];
+            ValidationAttribute attribute = (context != null && context.PropertyDescriptor != null) ? (ValidationAttribute)context.PropertyDescriptor.Attributes[(typeof(ValidationAttribute))] : null;
             if (value is float && attribute != null)
             {
                 if (attribute.Format != null && attribute.Format != "")
