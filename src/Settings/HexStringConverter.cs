@@ -183,7 +183,7 @@ namespace RaltaLia.Settings
                 string format = modifier.Format;
                 // With format "0000 0000" and value "1A", the first seven format characters are
                 // prepended, giving "0000 01A".
-                if (format.Length > val.Length)
+                if (format != null && format.Length > val.Length)
                 {
                     val = val.Insert(0, format.Substring(0, format.Length - val.Length));
                 }
