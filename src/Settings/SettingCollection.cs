@@ -192,6 +192,13 @@ namespace RaltaLia.Settings
             this.SendDeepRefreshNotification();
         }
 
+        protected override void OnSetComplete(int index, object oldValue, object newValue)
+        {
+            this.OnRemoveComplete(index, oldValue);
+            this.OnInsertComplete(index, newValue);
+            base.OnSetComplete(index, oldValue, newValue);
+        }
+
         /// <summary>
         /// Only raises RemoveElement and never removes anything itself. Listeners perform the
         /// removal.
