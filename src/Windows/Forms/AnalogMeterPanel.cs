@@ -244,6 +244,8 @@ namespace RaltaLia.Windows.Forms {
 
                     e.Graphics.DrawImage(inductance, new Point((int)Math.Round(radius * Math.Cos(start)) + center.X - inductance.Width / 2, (int)Math.Round(radius * Math.Sin(start)) + center.Y + 6));
                     e.Graphics.DrawImage(capacitance, new Point((int)Math.Round(radius * Math.Cos(start + 2.0 * (Math.PI * angle / 180.0))) + center.X - capacitance.Width / 2, (int)Math.Round(radius * Math.Sin(start + 2.0 * (Math.PI * angle / 180.0))) + center.Y + 4));
+                    inductance.Dispose();
+                    capacitance.Dispose();
                 }
                 else {
                     if(showMinTag) {
