@@ -110,7 +110,7 @@ namespace RaltaLia.Windows.Forms
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 			this.Text = "About";
-			this.Closing += new System.ComponentModel.CancelEventHandler(this.OnClosing);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.OnClosing);
 			((System.ComponentModel.ISupportInitialize)(this.mPictureBox)).EndInit();
 			this.ResumeLayout(false);
 		}
@@ -168,10 +168,12 @@ namespace RaltaLia.Windows.Forms
 		/// </summary>
 		/// <param name="sender">Objet envoyant l'event</param>
 		/// <param name="e">Args de l'event</param>
-		private void OnClosing(object sender, System.ComponentModel.CancelEventArgs e)
+		private void OnClosing(object sender, System.Windows.Forms.FormClosingEventArgs e)
 		{
-			// Every close request is cancelled, including one from the title bar or Alt+F4, so
-			// this path only ever hides the window.
+			// An application exit or a system shutdown is let through; every other close request
+			// is cancelled, including one from the title bar or Alt+F4, and only hides the window.
+			if(e.CloseReason == CloseReason.WindowsShutDown || e.CloseReason == CloseReason.ApplicationExitCall)
+				return;
 			e.Cancel = true;
 			this.Hide();  // Si on clique sur la croix on cache simplement la fenetre
 		}
