@@ -136,8 +136,10 @@ namespace RaltaLia.Windows.Forms
             public override void Dispose()
             {
                   // The labels are disposed first, then the base class.
-                  colorLabel.Dispose();
-                  txtColorLabel.Dispose();
+                  if (colorLabel != null)
+                        colorLabel.Dispose();
+                  if (txtColorLabel != null)
+                        txtColorLabel.Dispose();
                   base.Dispose();
             }
 
