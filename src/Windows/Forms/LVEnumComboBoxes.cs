@@ -351,7 +351,8 @@ namespace RaltaLia.Windows.Forms
 				return;
 			// Positions are looked up in mEnumArray, not in the box, because excluded items make
 			// each box's own item indexes differ.
-			int currentIndex = GetEnumIndex(((LVTransEnumContent)((LVComboBox)sender).SelectedItem).Object);
+			object theSelectedItem = ((LVComboBox)sender).SelectedItem;
+			int currentIndex = theSelectedItem == null ? -1 : GetEnumIndex(((LVTransEnumContent)theSelectedItem).Object);
 			int ComboBoxIndex = GetComboBoxIndex((LVComboBox)sender);
 			// The box's previous selection. It is -1 on the box's first change, which AddItem
 			// ignores.
