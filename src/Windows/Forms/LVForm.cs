@@ -350,7 +350,7 @@ namespace RaltaLia.Windows.Forms
 		{
 			if(c.Controls.Count > 0)  // Si c une feuille on revient (on peut facilement disposer cette feuille)
 			{
-				for(int i=0;i<c.Controls.Count;i++)
+				for(int i=c.Controls.Count-1;i>=0;i--)
 				{
 					// Nested LVForm subclasses are not descended into. They are disposed directly
 					// instead.
