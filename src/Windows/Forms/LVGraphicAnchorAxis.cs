@@ -328,10 +328,10 @@ namespace RaltaLia.Windows.Forms
                                 // subtracting the offset from the anchor position.
                                 g.DrawLine(
                                     mPen,
-                                    new Point(WindowSize.Width + mLocation.X, (int)(WindowSize.Height * percentShift) -
+                                    new Point(WindowSize.Width + mLocation.X, WindowSize.Height - (int)(WindowSize.Height * percentShift) -
                                     (int)(VDistance * k) + mLocation.Y),
                                     new Point(WindowSize.Width - mLineLength + mLocation.X,
-                                    (int)(WindowSize.Height * percentShift) - (int)(VDistance * k) + mLocation.Y));
+                                    WindowSize.Height - (int)(WindowSize.Height * percentShift) - (int)(VDistance * k) + mLocation.Y));
                             }
 
 
@@ -377,7 +377,7 @@ namespace RaltaLia.Windows.Forms
                             }
                             else
                             {
-                                verticalStart = WindowSize.Height * percentShift + mLocation.Y - (VDistance * k) - size3.Height / 2;
+                                verticalStart = WindowSize.Height - WindowSize.Height * percentShift + mLocation.Y - (VDistance * k) - size3.Height / 2;
 
                                 // A label is drawn only if its bottom is at or above the top of
                                 // the last drawn label, which keeps labels in the column from
@@ -482,8 +482,8 @@ namespace RaltaLia.Windows.Forms
                             {
                                 g.DrawLine(
                                     mPen,
-                                    new Point(mLocation.X, (int)(WindowSize.Height * percentShift) - (int)(distanceV * k2) + mLocation.Y),
-                                    new Point(mLineLength + mLocation.X, (int)(WindowSize.Height * percentShift) - (int)(distanceV * k2) + mLocation.Y));
+                                    new Point(mLocation.X, WindowSize.Height - (int)(WindowSize.Height * percentShift) - (int)(distanceV * k2) + mLocation.Y),
+                                    new Point(mLineLength + mLocation.X, WindowSize.Height - (int)(WindowSize.Height * percentShift) - (int)(distanceV * k2) + mLocation.Y));
                             }
 
 
@@ -492,7 +492,7 @@ namespace RaltaLia.Windows.Forms
                             string drawnValue = drawnNumber.ToString(this.mFormat);
                             size4 = g.MeasureString(drawnValue, mFont);
                             // Vertical center of the label is lined up with its tick.
-                            verticalStart = WindowSize.Height * percentShift + mLocation.Y - (distanceV * k2) - size4.Height / 2;
+                            verticalStart = WindowSize.Height - WindowSize.Height * percentShift + mLocation.Y - (distanceV * k2) - size4.Height / 2;
 
                             if (verticalStart + size4.Height <= horizontalEnd)
                             {
