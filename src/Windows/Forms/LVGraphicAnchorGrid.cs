@@ -116,7 +116,7 @@ namespace RaltaLia.Windows.Forms
             {
                 // Same position formula as the vertical axis ticks, so each gridline meets one
                 // tick.
-                horizontalPos = (int)(WindowSize.Height * percentShift) - (int)(distance * i);
+                horizontalPos = WindowSize.Height - (int)(WindowSize.Height * percentShift) - (int)(distance * i);
 
                 lock (mPen)
                 {
