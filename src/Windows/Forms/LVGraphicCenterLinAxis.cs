@@ -331,7 +331,7 @@ namespace RaltaLia.Windows.Forms
                     top = mLocation.X + XpointAxis;
                     bottom = mLocation.X + XpointAxis;
                     subDivTop = mLocation.X + XpointAxis - mLineLength;
-                    subDivBottom = mLocation.X + XpointAxis + 2 * mLineLength;
+                    subDivBottom = mLocation.X + XpointAxis - 2 * mLineLength;
                     break;
                 }
                 // Over with long middle
@@ -505,6 +505,18 @@ namespace RaltaLia.Windows.Forms
 
         private void DrawVerticalNumber(Graphics g)
         {
+            Int32 XpointAxis;
+            // Compute the x position of the axis
+            if (mDivInOtherAxis == 0)
+            {
+                XpointAxis = (int)(WindowSize.Width / 2.0);
+            }
+            else
+            {
+                float divInBetween = mDivInOtherAxis / (float)mSpacing;
+                float pixelBetween = WindowSize.Width / (float)divInBetween;
+                XpointAxis = (int)(pixelBetween * mNoOtherDiv);
+            }
             // Draw the division first
             for (Int32 j = 0; j < mDivisionNb; j++)
             {
@@ -518,10 +530,8 @@ namespace RaltaLia.Windows.Forms
                         // Protect the pen for cross thread access			
                         lock(mPen)
                         {
-                            // Labels sit to the right of the window centre, not at the computed
-                            // axis position, so they only follow the axis while mDivInOtherAxis is
-                            // 0.
-                            g.DrawString(number, mFont, mTextPen.Brush, mLineLength + 2 + mLocation.X + WindowSize.Width / 2f, WindowSize.Height - mDivisionWidth * j - size.Height + mLocation.Y);
+                            // Labels sit to the right of the computed axis position.
+                            g.DrawString(number, mFont, mTextPen.Brush, mLineLength + 2 + mLocation.X + XpointAxis, WindowSize.Height - mDivisionWidth * j - size.Height + mLocation.Y);
                         }
                     }
                     
@@ -534,7 +544,7 @@ namespace RaltaLia.Windows.Forms
                     {
                         // Labels after the first are centred vertically on their tick, while the
                         // first sits fully above the bottom edge.
-                        g.DrawString(number, mFont, mTextPen.Brush, mLineLength + 2 + mLocation.X + WindowSize.Width / 2f, WindowSize.Height - mDivisionWidth * j - size.Height / 2 + mLocation.Y);
+                        g.DrawString(number, mFont, mTextPen.Brush, mLineLength + 2 + mLocation.X + XpointAxis, WindowSize.Height - mDivisionWidth * j - size.Height / 2 + mLocation.Y);
                     }
                 }
 
@@ -555,7 +565,7 @@ namespace RaltaLia.Windows.Forms
 				lock(mPen)
 				{
 					// Draw the string
-					g.DrawString(lastnumber, mFont, mTextPen.Brush, mLineLength + 2 + mLocation.X + (int)(WindowSize.Width / 2.0) + 2, mLocation.Y);
+					g.DrawString(lastnumber, mFont, mTextPen.Brush, mLineLength + 2 + mLocation.X + XpointAxis + 2, mLocation.Y);
 				}
 			}
 			// Protect the pen for cross thread access
@@ -568,7 +578,7 @@ namespace RaltaLia.Windows.Forms
 					// Increment the unit's size by the last numbers width.
 					unitsize.Width += lastsize.Width;
 					// Draw the string
-					g.DrawString(mUnits, mFont, mTextPen.Brush, (int)(WindowSize.Width / 2.0) + mLocation.X + mLineLength+2+lastsize.Width, mLocation.Y);
+					g.DrawString(mUnits, mFont, mTextPen.Brush, XpointAxis + mLocation.X + mLineLength+2+lastsize.Width, mLocation.Y);
 				}
 			}
 
