@@ -53,19 +53,17 @@ namespace RaltaLia.Windows.Forms
         {
             // Stays 0 for any orientation not handled below.
             float dataPos = 0;
-            // Orientation::East and Orientation::West have the same behaviour
-            if (Orientation == Orientation.East || Orientation == Orientation.West)
+            // Orientation::North and Orientation::South have the same behaviour
+            if (Orientation == Orientation.North || Orientation == Orientation.South)
             {
-                // East and West map pixels along the width here, while GetImgDataFromAxisData maps
-                // them along the height. The two methods are not inverses of each other for the
-                // same orientation.
+                // North and South map pixels along the width, as GetImgDataFromAxisData does.
                 float ratio = (mMax - mMin) / WindowSize.Width;
                 // The result is truncated to a whole axis value. For example, with a range of 110
                 // over 220 pixels, pixel 45 gives 22.5, which becomes 22.
                 dataPos = (int)(ratio * aImgData + mMin);
             }
-            // Orientation::North adn Orientation::South have the same behaviour
-            else if (Orientation == Orientation.North || Orientation == Orientation.South)
+            // Orientation::East and Orientation::West have the same behaviour
+            else if (Orientation == Orientation.East || Orientation == Orientation.West)
             {
                 float ratio = (mMax - mMin) / WindowSize.Height;
                 // Screen Y grows downward, so the pixel is measured up from the bottom edge. That
