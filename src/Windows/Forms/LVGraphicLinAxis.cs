@@ -43,7 +43,7 @@ namespace RaltaLia.Windows.Forms
                     // In the reversed direction, the pixel's value is measured back from mMax.
                     // With a range of 0 to 110 and a width of 550, pixel 0 gives 110 and pixel 275
                     // gives 55.
-                    retVal = (float)mMax - ((float)(lDelta / WindowSize.Width) * aImgData + (float)mMin);
+                    retVal = (float)mMax - (float)(lDelta / WindowSize.Width) * aImgData;
                 }
                 else
                 {
