@@ -131,8 +131,8 @@ namespace RaltaLia.Windows.Forms
 			stringFormat.Alignment = StringAlignment.Center;
 			SolidBrush brush = new SolidBrush(TextColor);
 			this.mPen.Width=2;
-			int [] index = new int[phasorpoint.Length];
-			double [] TempPhasor = new double[phasorpoint.Length];
+			int [] index = new int[phasorpoint == null ? 0 : phasorpoint.Length];
+			double [] TempPhasor = new double[phasorpoint == null ? 0 : phasorpoint.Length];
 			
 			InitGraph(g);
 			try
