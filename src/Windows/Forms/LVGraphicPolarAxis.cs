@@ -231,9 +231,9 @@ namespace RaltaLia.Windows.Forms
 			double r;
 			// Inverted scale reads the radius from the outside in, so the centre maps to mMax.
 			if (mScaleInverted)
-				r = -(Math.Sqrt(lX*lX+lY*lY)-mMin)+mMax;
+				r = -Math.Sqrt(lX*lX+lY*lY)+mMax;
 			else
-				r = Math.Sqrt(lX*lX+lY*lY);
+				r = Math.Sqrt(lX*lX+lY*lY)+mMin;
 
 			// X holds the angle in degrees and Y the radius, the same order as the curve samples.
 			return new PointF((float)lTheta, (float)r);
@@ -455,7 +455,7 @@ namespace RaltaLia.Windows.Forms
 			// spoke, at the full sweep, uses the border pen.
 			for(int i = 0; i <= AngularSpacing; i++)
 			{
-				float angle = (float)((a*i*mAngularSpacing - mZeroPosition) * Math.PI / 180);
+				float angle = (float)((a*i*mAngularSpacing - mAngularMin - mZeroPosition) * Math.PI / 180);
 				float cos = (float)Math.Cos(angle);
 				float sin = (float)Math.Sin(angle);
 				if (i == AngularSpacing)
@@ -473,9 +473,9 @@ namespace RaltaLia.Windows.Forms
 				// Draw subpadding
 				for (int j = 1; j < this.nbAngSubSpacing; j++)
 				{
-					// angle already includes -mZeroPosition, so it is subtracted here a second
-					// time.
-					float angle2 = (float)((a*j*lAngularSpacingSub-mZeroPosition) * Math.PI/180) + angle;
+					// angle already includes -mZeroPosition, so only the sub-step is added
+					// here.
+					float angle2 = (float)((a*j*lAngularSpacingSub) * Math.PI/180) + angle;
 					float cos2 = (float)Math.Cos(angle2);
 					float sin2 = (float)Math.Sin(angle2);
 					lock(tmpPen)
