@@ -106,7 +106,7 @@ namespace RaltaLia.Windows.Forms
             axisRef = true;
             cursorLength = aLength;
             // Half of the full span. The Span property doubles and halves it.
-            cursorSpan = aSpan;
+            cursorSpan = aSpan / 2;
             inverted = false;
             textBrush = new SolidBrush(Color.Black);
         }
