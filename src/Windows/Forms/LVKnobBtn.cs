@@ -912,15 +912,16 @@ namespace RaltaLia.Windows.Forms
                         this.currentPos = this.minAngle;
 
                     // In Step mode the angle snaps to a whole multiple of FineStepAngle counted
-                    // from 0 degrees, not from minAngle. The result can land just outside the
-                    // clamp range above.
+                    // from minAngle, and is kept within maxAngle.
                     if (this.dragType == DragType.Step)
                     {
-                        // Example: FineStepAngle 15 and a position of 37 give round(2.47) = 2,
-                        // which snaps to 30.
-                        int temp = (int)Math.Round((this.currentPos / FineStepAngle));
+                        // Example: FineStepAngle 15, minAngle 30 and a position of 37 give
+                        // round(0.47) = 0, which snaps to 30.
+                        int temp = (int)Math.Round(((this.currentPos - this.minAngle) / FineStepAngle));
 
-                        this.currentPos = temp * FineStepAngle;
+                        this.currentPos = temp * FineStepAngle + this.minAngle;
+                        if (this.currentPos > this.maxAngle)
+                            this.currentPos = this.maxAngle;
                     }
 
                     if (this.ds != null)
