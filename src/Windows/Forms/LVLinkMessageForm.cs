@@ -76,8 +76,10 @@ namespace RaltaLia.Windows.Forms
             {
                 ++start;
                 start = linkLabel1.Text.IndexOf(linkText, start);
+                if (start == -1)
+                    break;
             }
-            // IndexOf returns -1 when the last search finds no match. This is raised as an
+            // IndexOf returns -1 when a search finds no match. This is raised as an
             // exception instead of adding a link.
             if (start == -1)
             {
@@ -88,7 +90,7 @@ namespace RaltaLia.Windows.Forms
             linkLabel1.Links.Add(start, linkText.Length, url);
 
             // set the width and location
-            linkLabel1.Width = this.Width;
+            linkLabel1.Width = this.Width - FORM_WIDTH_SPACING;
             // The left margin of 25 is half of FORM_WIDTH_SPACING, and the label width is the form
             // width minus 50, so 25 is left on each side.
             linkLabel1.Location = new Point(25, LABEL_SPACING);
