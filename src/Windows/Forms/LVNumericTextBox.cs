@@ -103,8 +103,8 @@ namespace RaltaLia.Windows.Forms
                                 str = str.Replace(".", ",");
                             }
 
-                            // A lone separator such as "." would not parse, so it is read as zero.
-                            if (str == decimalSeparator)
+                            // A lone separator or minus such as "." or "-" would not parse, so it is read as zero.
+                            if (str == decimalSeparator || str == "-" || str == "-" + decimalSeparator)
                             {
                                 str = "0";
                             }
@@ -118,7 +118,11 @@ namespace RaltaLia.Windows.Forms
             {
                 // The float is formatted with the current culture, so the separator follows the
                 // user's locale.
-                if (valueMask != "")
+                if (baseMode == 16)
+                {
+                    Text = ((int)value).ToString("X");
+                }
+                else if (valueMask != "")
                 {
                     Text = value.ToString(valueMask);
                 }
@@ -362,13 +366,13 @@ namespace RaltaLia.Windows.Forms
         protected override void OnValidated(EventArgs e)
         {
             base.OnValidated(e);
-            if (valueMask != "")
+            if (valueMask != "" && baseMode == 10)
             {
                 if (Text != "")
                 {
-                    // Text is parsed with the current culture before the mask is applied, so a
-                    // separator that does not match the culture changes how it is read.
-                    Text = Convert.ToSingle(Text).ToString(valueMask);
+                    // Text is read through NumericValue, which swaps the separator to match the
+                    // culture, before the mask is applied.
+                    Text = NumericValue.ToString(valueMask);
                 }
                 else
                 {
