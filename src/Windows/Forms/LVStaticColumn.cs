@@ -205,8 +205,7 @@ namespace RaltaLia.Windows.Forms
         [ComVisible(true)]
         public void AddRow()
         {
-            // Position comes from the new index, so rows added after deletions can sit on top of
-            // existing rows.
+            // Position comes from the new index; deletions move later rows up to keep rows packed.
             int i = mItems.Add(new LVStaticItem(mParentForm));
             ((LVStaticItem)mItems[i]).Location = new Point(0, 17 * i);
             ((LVStaticItem)mItems[i]).Size = new Size(mWidth, 16);
@@ -235,9 +234,11 @@ namespace RaltaLia.Windows.Forms
         {
             if (mItems.Count > aIndice && aIndice >= 0)
             {
-                // Only the list entry is removed; the control stays on the panel and later rows
-                // keep their positions.
+                // The control is taken off the panel and later rows move up one row pitch.
+                mPanel.Controls.Remove(((LVStaticItem)mItems[aIndice]).Control);
                 mItems.RemoveAt(aIndice);
+                for (int k = aIndice; k < mItems.Count; k++)
+                    ((LVStaticItem)mItems[k]).Control.Top -= 17;
             }
         }
 
