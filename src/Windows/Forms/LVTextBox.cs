@@ -101,14 +101,19 @@ namespace RaltaLia.Windows.Forms
         }
 
         /// <summary>
-        /// Only the control itself is checked, not its parents.
+        /// Walks up the parent chain and returns the first ITranslatableHeritedContainer's manager,
+        /// or null once the top is reached.
         /// </summary>
         protected ResourceManager GetHeritedRessManager(Control c)
         {
             if (c is ITranslatableHeritedContainer)
                 return ((ITranslatableHeritedContainer)c).GetHeritedRessMgr();
             else
+            {
+                if (c.Parent != null)
+                    return GetHeritedRessManager(c.Parent);
                 return null;
+            }
         }
     }
 }
