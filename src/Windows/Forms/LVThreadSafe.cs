@@ -484,10 +484,9 @@ namespace RaltaLia.Windows.Forms
                     r = x.GetProperty(property);
                     if (r == null)
                         throw (new Exception("Invalid property."));
-                    // The value's runtime type must match the property type exactly: a derived
-                    // type or a widening conversion, such as an int for a long property, is
-                    // refused.
-                    if (r.PropertyType != val.GetType())
+                    // The value must be null or an instance of the property type: a widening
+                    // conversion, such as an int for a long property, is refused.
+                    if (val != null && !r.PropertyType.IsInstanceOfType(val))
                         throw (new Exception("Invalid property type."));
                     r.SetValue(o, val, null);
                 }
