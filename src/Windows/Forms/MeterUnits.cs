@@ -226,7 +226,7 @@ namespace RaltaLia.Windows.Forms
 				// of another type returns the raw index.
 				for ( int i = 0; i < units.Count; i ++ ) {
 					if ( ( (Unit) units[ i ] ).DeviceType == currentType ) {
-						if ( (Unit) units[ i ] == (Unit) units[ currentUnitIndex ] ) {
+						if ( i == currentUnitIndex ) {
 							return j;
 						}
 						j ++;
