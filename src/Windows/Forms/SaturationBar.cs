@@ -72,10 +72,10 @@ namespace RaltaLia.Windows.Forms
             this.leftRectangle = new Rectangle(15, 15, this.BarWidth / 2, this.BarHeight);
             this.rightRectangle = new Rectangle(this.leftRectangle.Right, 15, this.BarWidth - this.leftRectangle.Width, this.BarHeight);
             // If the client area leaves no room inside the two 15-pixel borders, the gradient
-            // rectangle is empty, and the LinearGradientBrush constructor rejects an empty
-            // rectangle.
-            this.leftGradiantRectangle = new Rectangle(this.StartLeftGradientPos, this.leftRectangle.Top, this.EndLeftGradientPos - this.StartLeftGradientPos, this.leftRectangle.Height);
-            this.rightGradiantRectangle = new Rectangle(this.StartRightGradientPos, this.rightRectangle.Top, this.EndRightGradientPos - this.StartRightGradientPos, this.rightRectangle.Height);
+            // rectangle is kept at least one pixel wide and high, because the LinearGradientBrush
+            // constructor rejects an empty rectangle.
+            this.leftGradiantRectangle = new Rectangle(this.StartLeftGradientPos, this.leftRectangle.Top, Math.Max(1, this.EndLeftGradientPos - this.StartLeftGradientPos), Math.Max(1, this.leftRectangle.Height));
+            this.rightGradiantRectangle = new Rectangle(this.StartRightGradientPos, this.rightRectangle.Top, Math.Max(1, this.EndRightGradientPos - this.StartRightGradientPos), Math.Max(1, this.rightRectangle.Height));
             if (this.leftGradiantBrush != null)
             {
                 this.leftGradiantBrush.Dispose();
