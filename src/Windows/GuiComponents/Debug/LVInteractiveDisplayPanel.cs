@@ -348,7 +348,7 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 							((LVVectorObject)mSelectedObject).VectorObject.Points[0] =
 								new PointF(((LVVectorObject)mSelectedObject).Points[0].X+0.05f, ((LVVectorObject)mSelectedObject).Points[0].Y+0.05f);
 							((LVVectorObject)mSelectedObject).VectorObject.Points[1] =
-								new PointF(((LVVectorObject)mSelectedObject).Points[0].X+0.05f, ((LVVectorObject)mSelectedObject).Points[0].Y+0.05f);
+								new PointF(((LVVectorObject)mSelectedObject).Points[1].X+0.05f, ((LVVectorObject)mSelectedObject).Points[1].Y+0.05f);
 						}					
 					}
 					else if (mSelectedObject is LVDataPoint)
@@ -364,7 +364,7 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 							((LVVectorObject)mSelectedObject).VectorObject.Points[0] =
 								new PointF(((LVVectorObject)mSelectedObject).Points[0].X+0.05f, ((LVVectorObject)mSelectedObject).Points[0].Y+0.05f);
 							((LVVectorObject)mSelectedObject).VectorObject.Points[1] =
-								new PointF(((LVVectorObject)mSelectedObject).Points[0].X+0.05f, ((LVVectorObject)mSelectedObject).Points[0].Y+0.05f);
+								new PointF(((LVVectorObject)mSelectedObject).Points[1].X+0.05f, ((LVVectorObject)mSelectedObject).Points[1].Y+0.05f);
 						}
 						
 					}
@@ -774,7 +774,7 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 					if(CompareObject(newObjectList))
 					{
 						//selected the panel first
-						if(mSelectedObject == this)
+						if(mSelectedObject == this && mSelectedObjectList.Count > 0)
 						{
 							mSelectedObjectIndex = 0;
 							mSelectedObject = (LVGraphicLayer)mSelectedObjectList[mSelectedObjectIndex];
@@ -799,7 +799,7 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 						mSelectedObjectList = newObjectList;
 						// When the set of layers differs, the panel is selected first, unless it
 						// is already selected; then the first layer is selected.
-						if(mSelectedObject == this)
+						if(mSelectedObject == this && mSelectedObjectList.Count > 0)
 						{
 							mSelectedObjectIndex = 0;
 							mSelectedObject = (LVGraphicLayer)mSelectedObjectList[mSelectedObjectIndex];
