@@ -102,10 +102,10 @@ namespace RaltaLia.Windows.GuiComponents
 				oOrder = ((LVGraphicLayer)mLVGraphicLayerColl[iLayer]).GetObjectOrder(aName);
 				if(oOrder < 0)
 				{
-					// Each layer that lacks the name adds its Count minus one to the running
+					// Each layer that lacks the name adds its Count to the running
 					// offset. With layers of 4 and 3 objects and the name at index 1 of the third
-					// layer, the result is 3 + 2 + 1 = 6.
-					tOffset += ((LVGraphicLayer)mLVGraphicLayerColl[iLayer]).Count - 1;
+					// layer, the result is 4 + 3 + 1 = 8.
+					tOffset += ((LVGraphicLayer)mLVGraphicLayerColl[iLayer]).Count;
 				}
 				else
 				{
