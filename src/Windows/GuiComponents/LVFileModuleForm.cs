@@ -234,7 +234,8 @@ namespace RaltaLia.Windows.GuiComponents
 			if ((aFileMgr.NumberOfFiles > 0)
 				&& (fileId < aFileMgr.NumberOfFiles))
 			{
-				// Only a modified file prompts. The user's answer is returned, and Cancel leaves
+				// Only a modified file prompts. The user's answer is returned, or Cancel when Yes
+				// left the file unsaved (Save As cancelled), and Cancel leaves
 				// the file open. An unmodified file closes at once and None is returned.
 				if (aFileMgr[fileId].Modified)
 				{
@@ -248,6 +249,11 @@ namespace RaltaLia.Windows.GuiComponents
 					switch (result)
 					{
 						case DialogResult.Yes   : SaveFile(aFileMgr,fileId);
+							if (aFileMgr[fileId].Modified)
+							{
+								result = DialogResult.Cancel;
+								break;
+							}
 							aFileMgr.Close(fileId);
 							break;
 						case DialogResult.No    : aFileMgr.Close(fileId);
