@@ -345,6 +345,7 @@ namespace RaltaLia.Windows.GuiComponents
 						mOKBtn.Enabled = false;
 						break;
 				}
+				mOkButton = false;
 				mCheckBox.Checked = false;
 			}
 		}
