@@ -723,6 +723,7 @@ namespace RaltaLia.Windows.GuiComponents
             }
 
             mDragProbeIndice = -1;
+            mOverProbe = -1;
         }
         /// <summary>
         /// Only Docked or Selected probes are removed. Other indices or states just cause a
@@ -843,10 +844,13 @@ namespace RaltaLia.Windows.GuiComponents
 
                 if (ContextMenu is LVDrawingContextMenu)
                 {
-                    ((LVDrawingContextMenu)ContextMenu).ParentForm = this.Parent.FindForm();
+                    ((LVDrawingContextMenu)ContextMenu).ParentForm = this.FindForm();
                 }
 
-                ContextMenu.Popup += new EventHandler(ContextMenu_Popup);
+                if (ContextMenu != null)
+                {
+                    ContextMenu.Popup += new EventHandler(ContextMenu_Popup);
+                }
             }
         }
 
@@ -958,7 +962,7 @@ namespace RaltaLia.Windows.GuiComponents
         /// </summary>
         protected override void OnSizeChanged( EventArgs e )
         {
-            if (this.Width >= 1 || this.Height >= 1)
+            if (this.Width < 1 || this.Height < 1)
             {
                 base.OnSizeChanged(e);
                 return;
@@ -1602,9 +1606,9 @@ namespace RaltaLia.Windows.GuiComponents
                     SaveThisView();
 
                     mButtonZoom = true;
-                    // The zoom pivot is derived from the screen cursor relative to the parent and
-                    // clamped into the panel.
-                    mOrigMouseDownX = Cursor.Position.X - (Parent.Left + 4);
+                    // The zoom pivot is the press point in panel coordinates, clamped into the
+                    // panel.
+                    mOrigMouseDownX = e.X;
 
                     if (mOrigMouseDownX < 0)
                     {
@@ -1615,7 +1619,7 @@ namespace RaltaLia.Windows.GuiComponents
                         mOrigMouseDownX = Width - 8;
                     }
 
-                    mOrigMouseDownY = Cursor.Position.Y - (Parent.Top + 30);
+                    mOrigMouseDownY = e.Y;
 
                     if (mOrigMouseDownY < 0)
                     {
@@ -1655,8 +1659,8 @@ namespace RaltaLia.Windows.GuiComponents
 
                     // The rotation pivot is stored in drawing coordinates, that is screen / zoom -
                     // current, so it stays fixed as the view pans.
-                    mOrigMouseDownX = (Cursor.Position.X - (Parent.Left + 4)) / mZoomFactor - mCurrentX;
-                    mOrigMouseDownY = (Cursor.Position.Y - (Parent.Top + 30)) / mZoomFactor - mCurrentY;
+                    mOrigMouseDownX = e.X / mZoomFactor - mCurrentX;
+                    mOrigMouseDownY = e.Y / mZoomFactor - mCurrentY;
                 }
                 else if(mMode == LVInteractiveDisplayPanel.MouseMode.ZoomWindow)
                 {                
