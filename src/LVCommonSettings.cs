@@ -125,14 +125,16 @@ namespace RaltaLia
                 }
                 catch (LVValidaterException aValidaterException)
                 {
-                    LVErrorMessageBox leErrorMessageBox = new LVErrorMessageBox(aValidaterException.Message);
-                    leErrorMessageBox.ShowDialog();
+                    using (LVErrorMessageBox leErrorMessageBox = new LVErrorMessageBox(aValidaterException.Message))
+                        leErrorMessageBox.ShowDialog();
                 }
                 catch
                 {
-                    LVErrorMessageBox leErrorMessageBox = new LVErrorMessageBox(RaltaLia.Localization.LVLanguage.GetText("LKEY_SET_1",Assembly.GetExecutingAssembly()));
-                    Assembly mylittleassembly = Assembly.GetExecutingAssembly();
-                    leErrorMessageBox.ShowDialog();
+                    using (LVErrorMessageBox leErrorMessageBox = new LVErrorMessageBox(RaltaLia.Localization.LVLanguage.GetText("LKEY_SET_1",Assembly.GetExecutingAssembly())))
+                    {
+                        Assembly mylittleassembly = Assembly.GetExecutingAssembly();
+                        leErrorMessageBox.ShowDialog();
+                    }
                 }
                 mValueChanged = false;
             }
