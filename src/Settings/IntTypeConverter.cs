@@ -74,7 +74,7 @@ namespace RaltaLia.Settings
 
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
         {
-            ValidationAttribute it = (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)];
+            ValidationAttribute it = (context != null && context.PropertyDescriptor != null) ? (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)] : null;
 
             if ((value is int) && it != null && (it.Format != null) && (it.Format != ""))
             {

@@ -230,7 +230,7 @@ namespace RaltaLia.Settings
 
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
-            ValidationAttribute validateAttr = (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)];
+            ValidationAttribute validateAttr = (context != null && context.PropertyDescriptor != null) ? (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)] : null;
 
             if (value is double && validateAttr != null && validateAttr.Format != null && validateAttr.Format != "")
             {
@@ -1256,7 +1256,7 @@ namespace RaltaLia.Settings
         public override object ConvertTo(ITypeDescriptorContext context, CultureInfo culture, object value, Type destinationType)
         {
 
-            ValidationAttribute validateAttr = (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)];
+            ValidationAttribute validateAttr = (context != null && context.PropertyDescriptor != null) ? (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)] : null;
 
             if (value is long && validateAttr != null && validateAttr.Format != null && validateAttr.Format != "")
             {

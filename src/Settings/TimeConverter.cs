@@ -124,7 +124,7 @@ namespace RaltaLia.Settings
 
         public override object ConvertTo(ITypeDescriptorContext context, System.Globalization.CultureInfo culture, object value, Type destinationType)
         {
-            ValidationAttribute val = (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)];
+            ValidationAttribute val = (context != null && context.PropertyDescriptor != null) ? (ValidationAttribute)context.PropertyDescriptor.Attributes[typeof(ValidationAttribute)] : null;
 
             if (value is double)
             {                
