@@ -144,7 +144,7 @@ namespace RaltaLia.Settings
                 }
                 s = s.Trim();
                 string format = modifier.Format;
-                if (format.Length > s.Length)
+                if (format != null && format.Length > s.Length)
                     s = s.Insert(0, format.Substring(0, format.Length - s.Length));
                 r = s;
             }
