@@ -61,10 +61,10 @@ namespace RaltaLia.Settings
                     }
                 }
 
-                // An empty string after filtering, or more than eight digits, makes
+                // An empty string after filtering counts as 0; more than eight digits makes
                 // Convert.ToUInt32 throw.
-                UInt32 uA = Convert.ToUInt32(A, 16);
-                UInt32 uB = Convert.ToUInt32(B, 16);
+                UInt32 uA = A == "" ? 0 : Convert.ToUInt32(A, 16);
+                UInt32 uB = B == "" ? 0 : Convert.ToUInt32(B, 16);
                 UInt32 ret;
 
                 if (uB > uA)
