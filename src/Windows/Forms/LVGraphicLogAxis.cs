@@ -67,9 +67,9 @@ namespace RaltaLia.Windows.Forms
                 tmpDeltaAxis = mMax - mMin;
                 if (Invert)
                 {
-                    // Inverted horizontal axes subtract the value from mMax. mMax is an exponent
-                    // here, while the Pow result is an axis value.
-                    tmpTemp = mMax - (float)Math.Pow(mBase, ((tmpDeltaAxis / WindowSize.Width) * aImgData + mMin));
+                    // Inverted horizontal axes count the exponent down from mMax, the inverse of
+                    // GetImgDataFromAxisData.
+                    tmpTemp = (float)Math.Pow(mBase, mMax - (tmpDeltaAxis / WindowSize.Width) * aImgData);
                 }
                 else
                 {
