@@ -26,7 +26,7 @@ namespace RaltaLia.Windows.Forms
             : base()
         {
             this.cursorLength = aLength;
-            this.cursorSpan = aSpan;
+            this.cursorSpan = aSpan / 2.0f;
         }
 
         /// <summary>
