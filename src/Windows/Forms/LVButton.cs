@@ -72,9 +72,8 @@ namespace RaltaLia.Windows.Forms
 				// Maintenant il faut recuperer le ResourceManager, on boucle autant qu il le faut jusqu a ce qu'on ai trouve
 				// un parent interessant ou qu il ai plus de parent
 				ResourceManager vResManager = GetRessManager(this);
-				// For a button this checks only the button itself. It returns a manager only if a
-				// derived class implements ITranslatableHeritedContainer; otherwise only the
-				// container manager is used.
+				// The first ITranslatableHeritedContainer up the parent chain, if any; otherwise only
+				// the container manager is used.
 				ResourceManager vResHeritedManager = GetHeritedRessManager(this);
 
 				// Si on a trouve le ResourceManager heriter ou non
@@ -157,6 +156,10 @@ namespace RaltaLia.Windows.Forms
 			if (c is ITranslatableHeritedContainer)
 			{
 				return ((ITranslatableHeritedContainer)c).GetHeritedRessMgr();
+			}
+			else if (c.Parent != null)
+			{
+				return GetHeritedRessManager(c.Parent);
 			}
 			else
 			{

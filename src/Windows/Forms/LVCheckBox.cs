@@ -103,13 +103,15 @@ namespace RaltaLia.Windows.Forms
             }
 
             /// <summary>
-            /// Unlike GetRessManager, this checks only the control itself and not its parents, so
-            /// for a plain child control it returns null.
+            /// Like GetRessManager, this walks up the parent chain; it returns the first
+            /// ITranslatableHeritedContainer's manager, or null once the top is reached.
             /// </summary>
             protected ResourceManager GetHeritedRessManager(Control c)
             {
                   if (c is ITranslatableHeritedContainer)
                         return ((ITranslatableHeritedContainer)c).GetHeritedRessMgr();
+                  else if (c.Parent != null)
+                        return GetHeritedRessManager(c.Parent);
                   else
                         return null;
             }

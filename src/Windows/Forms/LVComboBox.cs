@@ -144,12 +144,15 @@ namespace RaltaLia.Windows.Forms
             }
 
             /// <summary>
-            /// Checks only the control itself, not its parents.
+            /// Walks up the parent chain and returns the first ITranslatableHeritedContainer's manager,
+            /// or null once the top is reached.
             /// </summary>
             protected ResourceManager GetHeritedRessManager(Control c)
             {
                   if (c is ITranslatableHeritedContainer)
                         return ((ITranslatableHeritedContainer)c).GetHeritedRessMgr();
+                  else if (c.Parent != null)
+                        return GetHeritedRessManager(c.Parent);
                   else
                         return null;
             }

@@ -50,8 +50,8 @@ namespace RaltaLia.Windows.Forms
             {
                 //La méthode récursive renvoit le ResourceManager du premier parent ITranslatableContainer
                 ResourceManager lRM = GetRessManager(this);
-                // Only the box itself is tested for the inherited interface, unlike the parent
-                // walk used for the container manager.
+                // The inherited interface is searched up the parent chain, as the container manager
+                // is.
                 ResourceManager lHeritedRM = GetHeritedRessManager(this);
 
                 if (lRM!= null || lHeritedRM != null)
@@ -79,8 +79,7 @@ namespace RaltaLia.Windows.Forms
                 else
                  // Aucun fichier de langue n'est associé à cet objet, utilise le ResourceManager de l'événement
                 {
-                    // Fallback when no container manager exists anywhere up the parent chain and
-                    // the box is not an inherited container itself.
+                    // Fallback when neither manager exists anywhere up the parent chain.
                     Text = ((LVTranslateEventArgs)paramEvent).ResourceManager.GetString(lTranslationId);
                     Console.WriteLine("### Aucun parent implementant ITranslatableContainer n'a été trouvé pour l'objet : " + this.Name);
                 }
@@ -125,6 +124,8 @@ namespace RaltaLia.Windows.Forms
             {
                 return ((ITranslatableHeritedContainer)c).GetHeritedRessMgr();
             }
+            if (c.Parent != null)
+                return GetHeritedRessManager(c.Parent);
             return null;
         }
 	}
