@@ -285,6 +285,7 @@ namespace RaltaLia.Tests
 			Assert.Equal(200, bar.Value);
 			bar.Value = -3;
 			Assert.Equal(0, bar.Value);
+			bar.Size = new Size(30, 30);	// no room left between the borders
 		}
 
 		[Fact]
@@ -307,6 +308,8 @@ namespace RaltaLia.Tests
 			box.Text = "1Fz";
 			Assert.Equal("1F", box.Text);
 			Assert.Equal(31, box.NumericValue);
+			box.NumericValue = 30;
+			Assert.Equal("1E", box.Text);
 			box.BaseMode = 10;
 			box.ValueMask = "0.00";
 			box.NumericValue = 3.14159f;

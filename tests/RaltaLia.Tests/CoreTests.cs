@@ -73,6 +73,10 @@ namespace RaltaLia.Tests
 			LVMessagePopperEx.ButtonClick += onClick;
 			try
 			{
+				// A delayed tip closed before its time leaves the popper free for the next message.
+				LVMessagePopper.ShowToolTip("later", 60000);
+				LVMessagePopper.Close();
+				Assert.False(PopperProbe.Open);
 				LVMessagePopperEx.Show("first", "Go");
 				for (int i = 0; i < 100 && !(PopperProbe.Window != null && PopperProbe.Window.IsHandleCreated); i++)
 					Thread.Sleep(50);

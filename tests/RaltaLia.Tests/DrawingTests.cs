@@ -458,6 +458,8 @@ namespace RaltaLia.Tests
 			RectangleF box = layer[14].GetBoundingBox();
 			Assert.Equal(new[] { 1f, -1f, 3f }, new[] { box.X, box.Y, box.Width });
 			Assert.Equal(new RectangleF(-0.25f, -9.5f, 10.25f, 9.5f), LVDrawingBoundingBox.GetLayerBoundingBox(layer));
+			// A layer with no shape yet adds nothing to the drawing's box.
+			Assert.Equal(LVDrawingBoundingBox.GetLayerBoundingBox(layer), LVDrawingBoundingBox.GetDrawingBoundingBox(new ArrayList { new LVGraphicLayer(), layer }));
 		}
 
 		[Fact]

@@ -131,6 +131,11 @@ namespace RaltaLia.Tests
 			object drive = new global::LV8540.LV8540();
 			Assert.Equal("\u0005007B10A\r\n", complete.Invoke(drive, new object[] { "7B", "" }));
 			Assert.Equal("\u000500ED10708E9\r\n", complete.Invoke(drive, new object[] { "ED", "0708" }));
+			// A negative set point is not padded forever: with no port the write fails and returns.
+			System.Threading.Thread negative = new System.Threading.Thread(() => ((global::LV8540.LV8540)drive).Set_TorqueMetric(-1));
+			negative.IsBackground = true;
+			negative.Start();
+			Assert.True(negative.Join(5000));
 		}
 	}
 }

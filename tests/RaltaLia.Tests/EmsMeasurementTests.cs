@@ -162,6 +162,14 @@ namespace RaltaLia.Tests
 			HarmonicRecord r = Acquire<HarmonicRecord>(() => c.SetStartHarmonicAcq(true));
 			Assert.InRange(c.GetFundamentalFreq(), 54.5, 55.5);
 			Assert.InRange(r[1], 98, 102);
+
+			// No frequency found: the network's own is taken.
+			c.SetACNetwork(LVEmsGlobal.ACNetwork.Net220_50);
+			c.SetFundamentalFreq(0);
+			Assert.Equal(50f, c.GetFundamentalFreq());
+			c.SetACNetwork(LVEmsGlobal.ACNetwork.Net120_60);
+			c.SetFundamentalFreq(0);
+			Assert.Equal(60f, c.GetFundamentalFreq());
 		}
 
 		[Fact]

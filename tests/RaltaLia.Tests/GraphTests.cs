@@ -112,6 +112,9 @@ namespace RaltaLia.Tests
 			LVGraphicLinAxis up = Axis(new LVGraphicLinAxis(), Orientation.West, 0, 110, 10, 20, 220);
 			Assert.Equal(0, up.GetImgDataFromAxisData(110));
 			Assert.Equal(110f, up.GetAxisDataFromImgData(0), 3);
+			LVGraphicLinAxis inverted = Axis(new LVGraphicLinAxis(), Orientation.South, 10, 110, 10, 500, 20);
+			inverted.Invert = true;
+			Assert.Equal(60f, inverted.GetAxisDataFromImgData(inverted.GetImgDataFromAxisData(60)), 3);
 			Assert.Equal(100, Axis(new LVGraphicCenterLinAxis(), Orientation.South, -10, 10, 2, 200, 20).GetImgDataFromAxisData(0));
 			Assert.Equal(75, Axis(new LVGraphicAnchorAxis(), Orientation.South, 50, 150, 10, 100, 20).GetImgDataFromAxisData(125));
 			Assert.Equal(110, Axis(new LVGraphicHistogramAxis(), Orientation.South, 0, 110, 10, 220, 20).GetImgDataFromAxisData(55));

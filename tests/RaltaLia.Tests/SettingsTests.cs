@@ -304,6 +304,15 @@ namespace RaltaLia.Tests
 
 			LVSetting.SetStateSetting(bag, true, root[(int)TestRootSettings.Ids.Gain]);
 			Assert.True(TypeDescriptor.GetProperties(bag)["!_Gain"].IsReadOnly);
+
+			// A value missing from the list leaves no key: it is reported, and reads back as null.
+			LVComboBoxSetting list = new LVComboBoxSetting("a", 1, "List", "Cat", "Desc", typeof(string), new string[] { "a", "b" }, null, null, null);
+			int changes = 0;
+			list.SettingChanged += delegate { changes++; };
+			list.Value = "z";
+			Assert.Equal(1, changes);
+			Assert.Null(list.Value);
+			Assert.Null(list.ToString());
 		}
 
 		static string[] ToStrings(ICollection c)
