@@ -52,9 +52,9 @@ namespace RaltaLia
                 {
                     // On failure the previous value is read back through the context's property
                     // descriptor, so the grid keeps the old float. The property must hold a float.
-                    object Proclass = context.PropertyDescriptor.GetValue(context.Instance);
+                    object previousValue = context.PropertyDescriptor.GetValue(context.Instance);
 
-                    temp = (float)Proclass;
+                    temp = (float)previousValue;
 
                     // Once the user closes the box it is disposed, so a fresh one is built.
                     if (lvmb.IsDisposed)

@@ -62,21 +62,21 @@ namespace RaltaLia.Drawing
             // radius is 2: ellipse 0 spans (0,0)-(4,4), the rectangle spans (2,0)-(8,4) and
             // ellipse 2 spans (6,0)-(10,4).
             float width = 0;
-            float faa = -1;
-            float fab = -1;
+            float startAngle1 = -1;
+            float startAngle2 = -1;
             // A square goes to the vertical branch. The rectangle then has zero height and the two
             // half-ellipses meet.
             if (this.mWidth > this.mHeight)
             {
                 width = this.mHeight / 2;
-                faa = START_ANGLE_HORIZONTAL_1;
-                fab = START_ANGLE_HORIZONTAL_2;
+                startAngle1 = START_ANGLE_HORIZONTAL_1;
+                startAngle2 = START_ANGLE_HORIZONTAL_2;
             }
             else
             {
                 width = this.mWidth / 2;
-                faa = START_ANGLE_VERTICAL_1;
-                fab = START_ANGLE_VERTICAL_2;
+                startAngle1 = START_ANGLE_VERTICAL_1;
+                startAngle2 = START_ANGLE_VERTICAL_2;
             }
 
             // Slot order is fixed: 0 is the start-end ellipse, 1 the rectangle and 2 the far-end
@@ -86,7 +86,7 @@ namespace RaltaLia.Drawing
                     this.mPoints[0],
                     new PointF(this.mPoints[0].X + width * 2, this.mPoints[0].Y + width * 2),
                     paramDisplayInfo,
-                    faa,
+                    startAngle1,
                     SWEEP_ANGLE,
                     true),
                     0);
@@ -119,7 +119,7 @@ namespace RaltaLia.Drawing
                 new PointF(this.mPoints[1].X - width * 2, this.mPoints[1].Y - width * 2),
                 this.mPoints[1],
                 paramDisplayInfo,
-                fab,
+                startAngle2,
                 SWEEP_ANGLE,
                 true),
                 2);
@@ -154,19 +154,19 @@ namespace RaltaLia.Drawing
 
 
             float width = 0;
-            float faa = -1;
-            float fab = -1;
+            float startAngle1 = -1;
+            float startAngle2 = -1;
             if (this.mWidth > this.mHeight)
             {
                 width = this.mHeight / 2;
-                faa = START_ANGLE_HORIZONTAL_1;
-                fab = START_ANGLE_HORIZONTAL_2;
+                startAngle1 = START_ANGLE_HORIZONTAL_1;
+                startAngle2 = START_ANGLE_HORIZONTAL_2;
             }
             else
             {
                 width = this.mWidth / 2;
-                faa = START_ANGLE_VERTICAL_1;
-                fab = START_ANGLE_VERTICAL_2;
+                startAngle1 = START_ANGLE_VERTICAL_1;
+                startAngle2 = START_ANGLE_VERTICAL_2;
             }
 
             this.mLVVectorObjectArray.SetValue(
@@ -174,7 +174,7 @@ namespace RaltaLia.Drawing
                 this.mPoints[0],
                 new PointF(this.mPoints[0].X + width * 2, this.mPoints[0].Y + width * 2),
                 paramDisplayInfo,
-                faa,
+                startAngle1,
                 SWEEP_ANGLE,
                 true,
                 paramIsShadowed), 
@@ -208,7 +208,7 @@ namespace RaltaLia.Drawing
                 new PointF(this.mPoints[1].X - width * 2, this.mPoints[1].Y - width * 2),
                 this.mPoints[1],
                 paramDisplayInfo,
-                fab,
+                startAngle2,
                 SWEEP_ANGLE,
                 true,
                 paramIsShadowed),
@@ -237,19 +237,19 @@ namespace RaltaLia.Drawing
             this.mLVVectorObjectArray = new LVVectorObject[3];
 
             float width = 0;
-            float faa = -1;
-            float fab = -1;
+            float startAngle1 = -1;
+            float startAngle2 = -1;
             if (this.mWidth > this.mHeight)
             {
                 width = this.mHeight / 2;
-                faa = START_ANGLE_HORIZONTAL_1;
-                fab = START_ANGLE_HORIZONTAL_2;
+                startAngle1 = START_ANGLE_HORIZONTAL_1;
+                startAngle2 = START_ANGLE_HORIZONTAL_2;
             }
             else
             {
                 width = this.mWidth / 2;
-                faa = START_ANGLE_VERTICAL_1;
-                fab = START_ANGLE_VERTICAL_2;
+                startAngle1 = START_ANGLE_VERTICAL_1;
+                startAngle2 = START_ANGLE_VERTICAL_2;
             }
 
             this.mLVVectorObjectArray.SetValue(
@@ -257,7 +257,7 @@ namespace RaltaLia.Drawing
                 this.mPoints[0],
                 new PointF(this.mPoints[0].X + width * 2, this.mPoints[0].Y + width * 2),
                 paramDisplayInfo,
-                faa,
+                startAngle1,
                 SWEEP_ANGLE,
                 true),
                 0);
@@ -288,7 +288,7 @@ namespace RaltaLia.Drawing
                 new PointF(this.mPoints[1].X - width * 2, this.mPoints[1].Y - width * 2),
                 this.mPoints[1],
                 paramDisplayInfo,
-                fab,
+                startAngle2,
                 SWEEP_ANGLE,
                 true),
                 2);
@@ -314,19 +314,19 @@ namespace RaltaLia.Drawing
             this.mLVVectorObjectArray = new LVVectorObject[3];
 
             float width = 0;
-            float faa = -1;
-            float fab = -1;
+            float startAngle1 = -1;
+            float startAngle2 = -1;
             if (this.mWidth > this.mHeight)
             {
                 width = this.mHeight / 2;
-                faa = START_ANGLE_HORIZONTAL_1;
-                fab = START_ANGLE_HORIZONTAL_2;
+                startAngle1 = START_ANGLE_HORIZONTAL_1;
+                startAngle2 = START_ANGLE_HORIZONTAL_2;
             }
             else
             {
                 width = this.mWidth / 2;
-                faa = START_ANGLE_VERTICAL_1;
-                fab = START_ANGLE_VERTICAL_2;
+                startAngle1 = START_ANGLE_VERTICAL_1;
+                startAngle2 = START_ANGLE_VERTICAL_2;
             }
 
             this.mLVVectorObjectArray.SetValue(
@@ -334,7 +334,7 @@ namespace RaltaLia.Drawing
                 this.mPoints[0],
                 new PointF(this.mPoints[0].X + width * 2, this.mPoints[0].Y + width * 2),
                 paramDisplayInfo,
-                faa,
+                startAngle1,
                 SWEEP_ANGLE,
                 true,
                 paramIsShadowed),
@@ -368,7 +368,7 @@ namespace RaltaLia.Drawing
                 new PointF(this.mPoints[1].X - width * 2, this.mPoints[1].Y - width * 2),
                 this.mPoints[1],
                 paramDisplayInfo,
-                fab,
+                startAngle2,
                 SWEEP_ANGLE,
                 true,
                 paramIsShadowed),
@@ -601,19 +601,19 @@ namespace RaltaLia.Drawing
             this.mLVVectorObjectArray = new LVVectorObject[3];
 
             float width = 0;
-            float faa = -1;
-            float fab = -1;
+            float startAngle1 = -1;
+            float startAngle2 = -1;
             if (this.mWidth > this.mHeight)
             {
                 width = this.mHeight / 2;
-                faa = START_ANGLE_HORIZONTAL_1;
-                fab = START_ANGLE_HORIZONTAL_2;
+                startAngle1 = START_ANGLE_HORIZONTAL_1;
+                startAngle2 = START_ANGLE_HORIZONTAL_2;
             }
             else
             {
                 width = this.mWidth / 2;
-                faa = START_ANGLE_VERTICAL_1;
-                fab = START_ANGLE_VERTICAL_2;
+                startAngle1 = START_ANGLE_VERTICAL_1;
+                startAngle2 = START_ANGLE_VERTICAL_2;
             }
 
             // All three children share one LVDisplayInfo instance, so a change made through one is
@@ -623,7 +623,7 @@ namespace RaltaLia.Drawing
                 this.mPoints[0],
                 new PointF(this.mPoints[0].X + width * 2, this.mPoints[0].Y + width * 2),
                 mLVDisplayInfo,
-                faa,
+                startAngle1,
                 SWEEP_ANGLE,
                 true,
                 isShadowed),
@@ -657,7 +657,7 @@ namespace RaltaLia.Drawing
                 new PointF(this.mPoints[1].X - width * 2, this.mPoints[1].Y - width * 2),
                 this.mPoints[1],
                 mLVDisplayInfo,
-                fab,
+                startAngle2,
                 SWEEP_ANGLE,
                 true,
                 isShadowed),
@@ -729,27 +729,27 @@ namespace RaltaLia.Drawing
         public void RepositionBanana()
         {
             float width = 0;
-            float faa = -1;
-            float fab = -1;
+            float startAngle1 = -1;
+            float startAngle2 = -1;
 
             // The radius and arc angles are chosen by the same rule as in the constructors, so a
             // resize that crosses width equals height flips the arcs to the other orientation.
             if (this.Width > this.Height)
             {
                 width = this.Height / 2;
-                faa = START_ANGLE_HORIZONTAL_1;
-                fab = START_ANGLE_HORIZONTAL_2;
+                startAngle1 = START_ANGLE_HORIZONTAL_1;
+                startAngle2 = START_ANGLE_HORIZONTAL_2;
             }
             else
             {
                 width = this.Width / 2;
-                faa = START_ANGLE_VERTICAL_1;
-                fab = START_ANGLE_VERTICAL_2;
+                startAngle1 = START_ANGLE_VERTICAL_1;
+                startAngle2 = START_ANGLE_VERTICAL_2;
             }
 
             ((LVEllipse)this.VectorObjectArray.GetValue(0)).Points[0] = this.Points[0];
             ((LVEllipse)this.VectorObjectArray.GetValue(0)).Points[1] = new PointF(this.Points[0].X + width * 2, this.Points[0].Y + width * 2);
-            ((LVEllipse)this.VectorObjectArray.GetValue(0)).StartAngle = faa;
+            ((LVEllipse)this.VectorObjectArray.GetValue(0)).StartAngle = startAngle1;
             ((LVEllipse)this.VectorObjectArray.GetValue(0)).Width = width * 2;
             ((LVEllipse)this.VectorObjectArray.GetValue(0)).Height = width * 2;
             // The rectangle's size is the full extent minus both rounded ends along the long axis.
@@ -770,7 +770,7 @@ namespace RaltaLia.Drawing
             }
             ((LVEllipse)this.VectorObjectArray.GetValue(2)).Points[0] = new PointF(this.Points[1].X - width * 2, this.Points[1].Y - width * 2);
             ((LVEllipse)this.VectorObjectArray.GetValue(2)).Points[1] = this.Points[1];
-            ((LVEllipse)this.VectorObjectArray.GetValue(2)).StartAngle = fab;
+            ((LVEllipse)this.VectorObjectArray.GetValue(2)).StartAngle = startAngle2;
             ((LVEllipse)this.VectorObjectArray.GetValue(2)).Width = width * 2;
             ((LVEllipse)this.VectorObjectArray.GetValue(2)).Height = width * 2;
 
@@ -786,17 +786,17 @@ namespace RaltaLia.Drawing
         [ComVisibleAttribute(true)]
         public void RepositionShadow()
         {
-            float faa = -1;
-            float fab = -1;
+            float startAngle1 = -1;
+            float startAngle2 = -1;
             if (this.Width > this.Height)
             {
-                faa = START_ANGLE_HORIZONTAL_1;
-                fab = START_ANGLE_HORIZONTAL_2;
+                startAngle1 = START_ANGLE_HORIZONTAL_1;
+                startAngle2 = START_ANGLE_HORIZONTAL_2;
             }
             else
             {
-                faa = START_ANGLE_VERTICAL_1;
-                fab = START_ANGLE_VERTICAL_2;
+                startAngle1 = START_ANGLE_VERTICAL_1;
+                startAngle2 = START_ANGLE_VERTICAL_2;
             }
 
             // Each shadow part is the matching child shifted by 0.05 on both axes, which puts it
@@ -812,7 +812,7 @@ namespace RaltaLia.Drawing
             LVDisplayInfo mLVDisplayInfo = (LVDisplayInfo)this.DisplayInfo.Clone();
             mLVDisplayInfo.PenColor = LVDisplayInfo.DEFAULTSHADOWCOLOR;
             mLVDisplayInfo.BrushColor = LVDisplayInfo.DEFAULTSHADOWCOLOR;
-            ((LVEllipse)this.VectorObjectArray.GetValue(0)).VectorObject = new LVEllipse(mPoints[0], mPoints[1], mLVDisplayInfo, faa, SWEEP_ANGLE, this.IsFilled);
+            ((LVEllipse)this.VectorObjectArray.GetValue(0)).VectorObject = new LVEllipse(mPoints[0], mPoints[1], mLVDisplayInfo, startAngle1, SWEEP_ANGLE, this.IsFilled);
 
             mPoints = new PointF[] { ((LVRectangle)this.VectorObjectArray.GetValue(1)).Points[0], ((LVRectangle)this.VectorObjectArray.GetValue(1)).Points[1] };
             for (int i = 0; i < mPoints.Length; i++)
@@ -828,7 +828,7 @@ namespace RaltaLia.Drawing
                 mPoints[i].X += 0.05F;
                 mPoints[i].Y += 0.05F;
             }
-            ((LVEllipse)this.VectorObjectArray.GetValue(2)).VectorObject = new LVEllipse(mPoints[0], mPoints[1], mLVDisplayInfo, fab, SWEEP_ANGLE, this.IsFilled);
+            ((LVEllipse)this.VectorObjectArray.GetValue(2)).VectorObject = new LVEllipse(mPoints[0], mPoints[1], mLVDisplayInfo, startAngle2, SWEEP_ANGLE, this.IsFilled);
         }
 
         /// <summary>

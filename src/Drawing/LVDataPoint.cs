@@ -253,48 +253,48 @@ namespace RaltaLia.Drawing
                 mName = paramXmlNode.Name + "_" + paramXmlNode.Attributes["id"].Value;
             }
 
-            for (int ctrize = 0; ctrize < paramXmlNode.ChildNodes.Count; ctrize++)
+            for (int nodeIndex = 0; nodeIndex < paramXmlNode.ChildNodes.Count; nodeIndex++)
             {
-                if (paramXmlNode.ChildNodes[ctrize].Name == "Coordinate")
+                if (paramXmlNode.ChildNodes[nodeIndex].Name == "Coordinate")
                 {
                     // Points are inserted at the front, so file order is reversed here; the "n"
                     // attribute restores the real order below. Y is negated on read, so the
                     // drawing's Y axis runs opposite to the file's.
-                    AlPoints.Insert(0, new PointF(float.Parse(paramXmlNode.ChildNodes[ctrize].Attributes["x"].Value, numformatinfo), -float.Parse(paramXmlNode.ChildNodes[ctrize].Attributes["y"].Value, numformatinfo)));
-                    AlNr.Insert(0, int.Parse(paramXmlNode.ChildNodes[ctrize].Attributes["n"].Value));
+                    AlPoints.Insert(0, new PointF(float.Parse(paramXmlNode.ChildNodes[nodeIndex].Attributes["x"].Value, numformatinfo), -float.Parse(paramXmlNode.ChildNodes[nodeIndex].Attributes["y"].Value, numformatinfo)));
+                    AlNr.Insert(0, int.Parse(paramXmlNode.ChildNodes[nodeIndex].Attributes["n"].Value));
                 }
-                else if (paramXmlNode.ChildNodes[ctrize].Name == "LineStyle")
+                else if (paramXmlNode.ChildNodes[nodeIndex].Name == "LineStyle")
                 {
-                    sLS = paramXmlNode.ChildNodes[ctrize].Attributes["value"].Value;
+                    sLS = paramXmlNode.ChildNodes[nodeIndex].Attributes["value"].Value;
                 }
-                else if (paramXmlNode.ChildNodes[ctrize].Name == "ObjectStyle")
+                else if (paramXmlNode.ChildNodes[nodeIndex].Name == "ObjectStyle")
                 {
-                    sFill = paramXmlNode.ChildNodes[ctrize].Attributes["value"].Value;
+                    sFill = paramXmlNode.ChildNodes[nodeIndex].Attributes["value"].Value;
                 }
-                else if (paramXmlNode.ChildNodes[ctrize].Name == "Pen")
+                else if (paramXmlNode.ChildNodes[nodeIndex].Name == "Pen")
                 {
-                    sPC = paramXmlNode.ChildNodes[ctrize].Attributes["color"].Value;
-                    fPW = float.Parse(paramXmlNode.ChildNodes[ctrize].Attributes["width"].Value, numformatinfo);
+                    sPC = paramXmlNode.ChildNodes[nodeIndex].Attributes["color"].Value;
+                    fPW = float.Parse(paramXmlNode.ChildNodes[nodeIndex].Attributes["width"].Value, numformatinfo);
                 }
-                else if (paramXmlNode.ChildNodes[ctrize].Name == "Brush")
+                else if (paramXmlNode.ChildNodes[nodeIndex].Name == "Brush")
                 {
-                    sBC = paramXmlNode.ChildNodes[ctrize].Attributes["color"].Value;
-                    string sBT = paramXmlNode.ChildNodes[ctrize].Attributes["brushType"].Value;
+                    sBC = paramXmlNode.ChildNodes[nodeIndex].Attributes["color"].Value;
+                    string sBT = paramXmlNode.ChildNodes[nodeIndex].Attributes["brushType"].Value;
                 }
-                else if (paramXmlNode.ChildNodes[ctrize].Name == "IsShadowed")
+                else if (paramXmlNode.ChildNodes[nodeIndex].Name == "IsShadowed")
                 {
-                    if (paramXmlNode.ChildNodes[ctrize].Attributes["value"].Value == "TRUE")
+                    if (paramXmlNode.ChildNodes[nodeIndex].Attributes["value"].Value == "TRUE")
                     {
                         isShadowed = true;
                     }
                 }
-                else if (paramXmlNode.ChildNodes[ctrize].Name == "Layer")
+                else if (paramXmlNode.ChildNodes[nodeIndex].Name == "Layer")
                 {
-                    Layer = int.Parse(paramXmlNode.ChildNodes[ctrize].Attributes["value"].Value);
+                    Layer = int.Parse(paramXmlNode.ChildNodes[nodeIndex].Attributes["value"].Value);
                 }
-                else if (paramXmlNode.ChildNodes[ctrize].Name == "DrawingOrder")
+                else if (paramXmlNode.ChildNodes[nodeIndex].Name == "DrawingOrder")
                 {
-                    DrawingOrder = float.Parse(paramXmlNode.ChildNodes[ctrize].Attributes["value"].Value, numformatinfo);
+                    DrawingOrder = float.Parse(paramXmlNode.ChildNodes[nodeIndex].Attributes["value"].Value, numformatinfo);
                 }
             }
 

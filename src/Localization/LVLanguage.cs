@@ -47,9 +47,9 @@ namespace RaltaLia.Localization
 			// (United States)" becomes "English (united states)".
 			string lFirstLetter = lText.Substring(0, 1).ToUpper();
 
-			string lteext = lText.Substring(1, lText.Length - 1).ToLower();
+			string lOtherLetters = lText.Substring(1, lText.Length - 1).ToLower();
 
-			return lFirstLetter + lteext;
+			return lFirstLetter + lOtherLetters;
 		}
 
 	}

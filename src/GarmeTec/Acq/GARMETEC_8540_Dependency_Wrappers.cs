@@ -243,14 +243,14 @@ namespace RaltaLia.GarmeTec.Acq
             byte[] initCtrl = new byte[INIT_CTRL_LENGTH];
 
             //PeakDetect
-            int barbare = 0;
+            int peakDivisor = 0;
             if (this.peakDetect)
             {
-                // In peak-detect mode the timer runs faster by barbare/2. At 1000 Hz, barbare =
+                // In peak-detect mode the timer runs faster by peakDivisor/2. At 1000 Hz, peakDivisor =
                 // round(2/1000*10000) = 20, so the timer is set to 10000 Hz.
                 float temp = 2 / this.sampleFreq * 10000F;
-                barbare = (int)System.Math.Round(temp);
-                float timer = barbare * this.sampleFreq / 2f;
+                peakDivisor = (int)System.Math.Round(temp);
+                float timer = peakDivisor * this.sampleFreq / 2f;
                 this.SetTimer(timer, ref initCtrl);
             }
             else
@@ -297,8 +297,8 @@ namespace RaltaLia.GarmeTec.Acq
             //Trigger source
             initCtrl[28] = (byte)this.trigSource;
             //Peak detect
-            initCtrl[29] = (byte)(barbare >> 8);
-            initCtrl[30] = (byte)(barbare & 0xff);
+            initCtrl[29] = (byte)(peakDivisor >> 8);
+            initCtrl[30] = (byte)(peakDivisor & 0xff);
 
             LVEmsCommand cmd = new LVEmsCommand();
             cmd.name = LVEmsGlobal.Commands.SetInitTable;

@@ -155,12 +155,12 @@ namespace RaltaLia.GarmeTec.Acq
                 case LVEmsGlobal.Commands.SetInitTable:
                     {
                         int div = cmd.command[0] * 256 + cmd.command[1] + 1;
-                        int decyear = cmd.command[2] * 256 + cmd.command[3];
+                        int decimationFactor = cmd.command[2] * 256 + cmd.command[3];
                         // Sampling frequency is 72 MHz divided by the divider times the
-                        // decimation, less 0.5. Example: div bytes 0,99 give div 100, decyear 1
+                        // decimation, less 0.5. Example: div bytes 0,99 give div 100, decimationFactor 1
                         // gives 72000000 / 99.5, about 723618 Hz. A zero decimation makes the
                         // denominator negative.
-                        samplingFreq = 72000000.0 / (div * decyear - 0.5);
+                        samplingFreq = 72000000.0 / (div * decimationFactor - 0.5);
                         nbInputs = cmd.command[5];
                         // Byte 4 counts points in units of 256 shared by all inputs. Example: 8
                         // with 4 inputs gives 8*256/4 = 512 points per signal. Zero inputs gives
@@ -185,8 +185,8 @@ namespace RaltaLia.GarmeTec.Acq
                 case LVEmsGlobal.Commands.SetInitTableForPhasorRef:
                     {
                         int div = cmd.command[0] * 256 + cmd.command[1] + 1;
-                        int decyear = cmd.command[2] * 256 + cmd.command[3];
-                        samplingFreq = 72000000.0 / (div * decyear - 0.5);
+                        int decimationFactor = cmd.command[2] * 256 + cmd.command[3];
+                        samplingFreq = 72000000.0 / (div * decimationFactor - 0.5);
                         nbInputs = cmd.command[5];
                         nbPoints = (nbInputs != 0) ? (cmd.command[4] * 256 / nbInputs) : 0;
                         for (int i = 0; i < nbInputs; i++)

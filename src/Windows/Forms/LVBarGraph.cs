@@ -198,14 +198,14 @@ namespace RaltaLia.Windows.Forms
             // of the total bar width, measured from the left edge. For example, 10 divisions of 30
             // pixels, min 0, max 100 and cursor 75 give 20 + 75*300/100 = 245. Equal min and max
             // give an infinite or NaN position.
-            float barridePixel = (float) (offsetWidth / 2 + ((this.cursorPosition - this.minScaleValue) * sizeDivisions.Width * (float)nbDivisions) / (this.maxScaleValue - this.minScaleValue));
+            float cursorPixel = (float) (offsetWidth / 2 + ((this.cursorPosition - this.minScaleValue) * sizeDivisions.Width * (float)nbDivisions) / (this.maxScaleValue - this.minScaleValue));
 
             // The cursor line overhangs the bar by a quarter of offsetHeight above and below. With
             // the defaults, it runs from y+7.5 to y+22.5+height.
             g.DrawLine(scaleLines,
-                new PointF((float)this.VisibleWindowLocation.X + barridePixel,
+                new PointF((float)this.VisibleWindowLocation.X + cursorPixel,
                 (float)this.VisibleWindowLocation.Y + this.offsetHeight * 0.25f),
-                new PointF((float)this.VisibleWindowLocation.X + barridePixel,
+                new PointF((float)this.VisibleWindowLocation.X + cursorPixel,
                 (float)this.VisibleWindowLocation.Y + this.offsetHeight * 0.75f + (float)this.sizeDivisions.Height));
 
             //Dessin des caractères

@@ -356,7 +356,7 @@ namespace RaltaLia.Windows.Forms
 			int ComboBoxIndex = GetComboBoxIndex((LVComboBox)sender);
 			// The box's previous selection. It is -1 on the box's first change, which AddItem
 			// ignores.
-			int AEImemory = (int)mSelectedItemsIndex[ComboBoxIndex];
+			int previousIndex = (int)mSelectedItemsIndex[ComboBoxIndex];
 
 			// Order matters: the old value goes back to the other boxes before the new one is
 			// removed. Switching box 0 from position 2 to 5 gives the other boxes 2 back and takes
@@ -365,7 +365,7 @@ namespace RaltaLia.Windows.Forms
 			{
 				mExcluding = true;
 				// Add the last seleceted object to the other combo box.
-				AddItem(ComboBoxIndex, AEImemory);
+				AddItem(ComboBoxIndex, previousIndex);
 
 				// Delete the current selection from the other combo box.
 				DeleteItem(ComboBoxIndex, currentIndex);
@@ -376,7 +376,7 @@ namespace RaltaLia.Windows.Forms
 			
 			// The event reports old and new enum-array positions, not item indexes in the box.
 			if(ComboBoxChanged != null)
-				ComboBoxChanged(this, new LVEnumCBChangedEventArgs(AEImemory, currentIndex, ComboBoxIndex));
+				ComboBoxChanged(this, new LVEnumCBChangedEventArgs(previousIndex, currentIndex, ComboBoxIndex));
 		}
 
 		private void InitializeComponent()

@@ -352,13 +352,13 @@ namespace RaltaLia.Windows.Forms
             // Proportions are integer percentages that must add up to exactly 100, so an empty
             // list sums to 0 and is rejected. A null list, or an item that is not a
             // ColorProportion, throws during the loop.
-            int mountain = 0;
+            int totalProportion = 0;
             foreach (ColorProportion cp in prop)
             {
                 ColorProportion cont = (ColorProportion)cp;
-                mountain += cont.Proportion;
+                totalProportion += cont.Proportion;
             }
-            if (mountain != 100)
+            if (totalProportion != 100)
             {
                 throw new Exception("The sum of the proportions is not equal to 100");
             }

@@ -192,9 +192,9 @@ namespace RaltaLia.Windows.Forms
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
-            string str = 0.ToString() + "%";
-            string percentFilter = 100.ToString() + "%";
-            string str3 = 200.ToString() + "%";
+            string zeroLabel = 0.ToString() + "%";
+            string hundredLabel = 100.ToString() + "%";
+            string twoHundredLabel = 200.ToString() + "%";
             // Each gradient brush fills a whole half first, and the solid fills after it cover the
             // parts outside the gradient spans. The left and middle solid strips are one pixel
             // wider toward the following gradient so no seam shows where they meet.
@@ -207,13 +207,13 @@ namespace RaltaLia.Windows.Forms
             // Tick marks at 75 and 100 on the 0 to 200 scale.
             e.Graphics.DrawLine(this.pen, new Point(this.GetPercentPos(75f), this.leftRectangle.Top), new Point(this.GetPercentPos(75f), this.leftRectangle.Bottom));
             e.Graphics.DrawLine(this.pen, new Point(this.GetPercentPos(100f), this.leftRectangle.Top), new Point(this.GetPercentPos(100f), this.leftRectangle.Bottom));
-            e.Graphics.DrawString(str, this.Font, this.textBrush, new Point(this.leftRectangle.Left, this.leftRectangle.Bottom + 2));
-            System.Drawing.SizeF siz = e.Graphics.MeasureString(percentFilter, this.Font);
+            e.Graphics.DrawString(zeroLabel, this.Font, this.textBrush, new Point(this.leftRectangle.Left, this.leftRectangle.Bottom + 2));
+            System.Drawing.SizeF siz = e.Graphics.MeasureString(hundredLabel, this.Font);
             // Centres the 100% label under the middle of the bar, where the right half starts. The
             // 200% label is right-aligned to the end of the bar.
-            e.Graphics.DrawString(percentFilter, this.Font, this.textBrush, new Point(this.rightRectangle.Left - ((int)(siz.Width / 2f)), this.rightRectangle.Bottom + 2));
-            siz = e.Graphics.MeasureString(str3, this.Font);
-            e.Graphics.DrawString(str3, this.Font, this.textBrush, new Point(this.rightRectangle.Right - ((int)siz.Width), this.rightRectangle.Bottom + 2));
+            e.Graphics.DrawString(hundredLabel, this.Font, this.textBrush, new Point(this.rightRectangle.Left - ((int)(siz.Width / 2f)), this.rightRectangle.Bottom + 2));
+            siz = e.Graphics.MeasureString(twoHundredLabel, this.Font);
+            e.Graphics.DrawString(twoHundredLabel, this.Font, this.textBrush, new Point(this.rightRectangle.Right - ((int)siz.Width), this.rightRectangle.Bottom + 2));
             e.Graphics.DrawLine(this.pen, new Point(this.ValuePos, this.leftRectangle.Top), new Point(this.ValuePos, this.leftRectangle.Bottom));
             // A triangle 10 pixels wide and 10 high, with its tip on the top edge at the value,
             // drawn in the top border.

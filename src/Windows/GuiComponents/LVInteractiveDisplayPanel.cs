@@ -151,11 +151,11 @@ namespace RaltaLia.Windows.GuiComponents
             protected LVInteractiveDisplayPanel.ProbeEnd mExtremity;
             protected LVInteractiveDisplayPanel.ProbeGrab mGrab;
             protected LVInstruments mInstrument;
-            public LVProbeImage( Bitmap image , Bitmap selectedImagemage , LVInteractiveDisplayPanel.ProbeEnd extremity , LVInteractiveDisplayPanel.ProbeGrab grab , LVInstruments instrument )
+            public LVProbeImage( Bitmap image , Bitmap selectedImage , LVInteractiveDisplayPanel.ProbeEnd extremity , LVInteractiveDisplayPanel.ProbeGrab grab , LVInstruments instrument )
             {
                 mExtremity = extremity;
                 mImage = image;
-                mSelectedImage = selectedImagemage;
+                mSelectedImage = selectedImage;
                 mGrab = grab;
                 mInstrument = instrument;
             }

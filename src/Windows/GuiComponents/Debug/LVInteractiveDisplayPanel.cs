@@ -446,17 +446,17 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 							// One offset is applied to both axes, the one with the larger
 							// magnitude, so an equal-sided shape stays equal-sided. A drag of (6,
 							// -2) moves Points[0] by (6, 6).
-							float Smadistance = 0f;
+							float sameOffset = 0f;
 
 							// To be able to draw a perfect circle, the same offset is used
 							// on both axes to redraw the circle					
 							if (Math.Abs(distanceMouseOffset.X) >= Math.Abs(distanceMouseOffset.Y))
-								Smadistance = distanceMouseOffset.X;
+								sameOffset = distanceMouseOffset.X;
 							else
-								Smadistance = distanceMouseOffset.Y;
+								sameOffset = distanceMouseOffset.Y;
 
 							// Resize ellipse
-							((LVVectorObject)mSelectedObject).Points[0] = new PointF(((LVVectorObject)mSelectedObject).Points[0].X + Smadistance,((LVVectorObject)mSelectedObject).Points[0].Y + Smadistance);
+							((LVVectorObject)mSelectedObject).Points[0] = new PointF(((LVVectorObject)mSelectedObject).Points[0].X + sameOffset,((LVVectorObject)mSelectedObject).Points[0].Y + sameOffset);
 						}
 							// Resizing an ellipse or test point (upper right corner)
 						else 
@@ -478,19 +478,19 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 							{
 								// To be able to draw a perfect circle, the same offset is used
 								// on both axes to redraw the circle					
-								float Smadistance = 0f;
+								float sameOffset = 0f;
 								// X is used when it is positive and at least Y, or negative and at
 								// most Y; otherwise Y is used. So (4, 1) gives 4, (1, 4) gives 4
 								// taken from Y, and (-3, -1) gives -3.
 								if ((distanceMouseOffset.X > 0 && (distanceMouseOffset.Y == 0 || distanceMouseOffset.X >= distanceMouseOffset.Y)) || (distanceMouseOffset.X < 0 && (distanceMouseOffset.Y == 0 || distanceMouseOffset.X <= distanceMouseOffset.Y)))
-									Smadistance = distanceMouseOffset.X;
+									sameOffset = distanceMouseOffset.X;
 								else
-									Smadistance = distanceMouseOffset.Y;
+									sameOffset = distanceMouseOffset.Y;
 								// Resize ellipse
-								((LVVectorObject)mSelectedObject).Points[0] = new PointF(((LVVectorObject)mSelectedObject).Points[0].X,((LVVectorObject)mSelectedObject).Points[0].Y - Smadistance);
+								((LVVectorObject)mSelectedObject).Points[0] = new PointF(((LVVectorObject)mSelectedObject).Points[0].X,((LVVectorObject)mSelectedObject).Points[0].Y - sameOffset);
 								// Points[0].Y goes up by the chosen amount while p.X goes right by
 								// it, so width and height change by the same value.
-								p.X = p.X + Smadistance;
+								p.X = p.X + sameOffset;
 							}
 						}
 							// Resizing an ellipse or test point (lower left corner)
@@ -514,16 +514,16 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 							{
 								// To be able to draw a perfect circle, the same offset is used
 								// on both axes to redraw the circle					
-								float Smadistance = 0f;
+								float sameOffset = 0f;
 								if ((distanceMouseOffset.X > 0 && (distanceMouseOffset.Y == 0 || distanceMouseOffset.X >= distanceMouseOffset.Y)) || (distanceMouseOffset.X < 0 && (distanceMouseOffset.Y == 0 || distanceMouseOffset.X <= distanceMouseOffset.Y)))
-									Smadistance = distanceMouseOffset.X;
+									sameOffset = distanceMouseOffset.X;
 								else
-									Smadistance = distanceMouseOffset.Y;
+									sameOffset = distanceMouseOffset.Y;
 								// Resize ellipse
-								((LVVectorObject)mSelectedObject).Points[0] = new PointF(((LVVectorObject)mSelectedObject).Points[0].X + Smadistance, ((LVVectorObject)mSelectedObject).Points[0].Y);
+								((LVVectorObject)mSelectedObject).Points[0] = new PointF(((LVVectorObject)mSelectedObject).Points[0].X + sameOffset, ((LVVectorObject)mSelectedObject).Points[0].Y);
 								// Points[0].X moves by the chosen amount and p.Y by its negative,
 								// keeping width equal to height.
-								p.Y = p.Y - Smadistance;
+								p.Y = p.Y - sameOffset;
 							}
 						}
 							// Resizing an ellipse or test point (lower right corner)
@@ -534,14 +534,14 @@ namespace RaltaLia.Windows.GuiComponents.Debug
 							PointF distanceMouseOffset = new PointF((e.X - mMouseDownX) / mZoomFactor, (e.Y - mMouseDownY) / mZoomFactor);
 							// To be able to draw a perfect circle, the same offset is used
 							// on both axes to redraw the circle					
-							float Smadistance = 0f;
+							float sameOffset = 0f;
 							if ((distanceMouseOffset.X > 0 && (distanceMouseOffset.Y == 0 || distanceMouseOffset.X >= distanceMouseOffset.Y)) || (distanceMouseOffset.X < 0 && (distanceMouseOffset.Y == 0 || distanceMouseOffset.X <= distanceMouseOffset.Y)))
-								Smadistance = distanceMouseOffset.X;
+								sameOffset = distanceMouseOffset.X;
 							else
-								Smadistance = distanceMouseOffset.Y;
+								sameOffset = distanceMouseOffset.Y;
 							// The lower-right corner only moves p; Points[0] stays fixed.
-							p.X = p.X + Smadistance;
-							p.Y = p.Y + Smadistance;
+							p.X = p.X + sameOffset;
+							p.Y = p.Y + sameOffset;
 						}
 						// Swap points if mouse has gone thru he opposite side of the selected object	
 						bool xChanged = false;
