@@ -131,10 +131,7 @@ namespace RaltaLia
                 catch
                 {
                     using (LVErrorMessageBox leErrorMessageBox = new LVErrorMessageBox(RaltaLia.Localization.LVLanguage.GetText("LKEY_SET_1",Assembly.GetExecutingAssembly())))
-                    {
-                        Assembly mylittleassembly = Assembly.GetExecutingAssembly();
                         leErrorMessageBox.ShowDialog();
-                    }
                 }
                 mValueChanged = false;
             }

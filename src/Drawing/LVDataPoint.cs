@@ -86,9 +86,9 @@ namespace RaltaLia.Drawing
                     // Splits the box into a top band one third high and a white lower part two
                     // thirds high. For a height of 30, the band is 10 and the dividers fall at 10
                     // and 20.
-                    float height = (float)mHeight / 3;
-                    float height2 = (float)(mHeight * 2) / 3;
-                    float width2 = (float)mWidth / 2;
+                    float height = mHeight / 3;
+                    float height2 = mHeight * 2 / 3;
+                    float width2 = mWidth / 2;
                     // The shadow is drawn first so this object paints over it. Its outline is
                     // drawn only when this object has a pen, whatever the shadow's own pen.
                     if (mLVVectorObject != null)

@@ -36,7 +36,7 @@ namespace RaltaLia.Settings
         public object Step(object val, object step, int nbSteps)
         {
             if (val is float && step is float)
-                return (System.Single)(float)val + (System.Single)((float)step) * nbSteps;
+                return (float)val + (float)step * nbSteps;
             throw new Exception("Mauvais Type");
         }
 

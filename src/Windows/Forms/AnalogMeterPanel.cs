@@ -269,8 +269,7 @@ namespace RaltaLia.Windows.Forms {
                     if (!showSymbols) {
                         strCeterValue = ((int)Math.Round(((max - min) / 2) + min)).ToString();
                     } else {
-                        int hide_100 = 100;
-                        strCeterValue = hide_100.ToString();
+                        strCeterValue = "100";
                     }
                     e.Graphics.DrawString(strCeterValue, Font, backPen.Brush, new PointF(
                         (int)Math.Round(radius * Math.Cos(start + Math.PI * angle / 180.0)) + center.X - (int)(e.Graphics.MeasureString(strCeterValue, Font).Width / 2),

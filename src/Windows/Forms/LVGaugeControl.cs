@@ -272,9 +272,8 @@ namespace RaltaLia.Windows.Forms
             {
                 RectangleF[] rects = new RectangleF[m_colorProportion.Count];
                 int index = 0;
-                foreach (ColorProportion colorPropor in m_colorProportion)
+                foreach (ColorProportion colorAndProp in m_colorProportion)
                 {
-                    ColorProportion colorAndProp = (ColorProportion)colorPropor;
                     // A band's height is its percentage of the control height: 30% of 200 is 60
                     // pixels.
                     cyBlock = height * (float)(colorAndProp.Proportion / 100.0);
@@ -304,9 +303,8 @@ namespace RaltaLia.Windows.Forms
                 {
                     ColorProportion[] colorAndProps = new ColorProportion[m_colorProportion.Count];
                     index = 0;
-                    foreach (ColorProportion colorPropor in m_colorProportion)
+                    foreach (ColorProportion colorAndProp in m_colorProportion)
                     {
-                        ColorProportion colorAndProp = (ColorProportion)colorPropor;
                         colorAndProps[index++] = colorAndProp;
                     }
                     bDrawComplete = false;
@@ -355,8 +353,7 @@ namespace RaltaLia.Windows.Forms
             int totalProportion = 0;
             foreach (ColorProportion cp in prop)
             {
-                ColorProportion cont = (ColorProportion)cp;
-                totalProportion += cont.Proportion;
+                totalProportion += cp.Proportion;
             }
             if (totalProportion != 100)
             {

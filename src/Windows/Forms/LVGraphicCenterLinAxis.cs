@@ -96,7 +96,7 @@ namespace RaltaLia.Windows.Forms
 				case Orientation.North:
 				case Orientation.South:
 					// Compute the width between divisions in pixel
-					mDivisionWidth = WindowSize.Width / (float)mDivisionNb;
+					mDivisionWidth = WindowSize.Width / mDivisionNb;
 					DrawHorizontalAxis(g);
 					DrawHorizontalDivision(g);
 					DrawHorizontalNumber(g);
@@ -104,7 +104,7 @@ namespace RaltaLia.Windows.Forms
 				case Orientation.East:
 				case Orientation.West:
 					// Compute the width between divisions in pixel
-					mDivisionWidth = WindowSize.Height / (float)mDivisionNb;
+					mDivisionWidth = WindowSize.Height / mDivisionNb;
 					DrawVerticalAxis(g);
 					DrawVerticalDivision(g);
 					DrawVerticalNumber(g);
@@ -122,11 +122,11 @@ namespace RaltaLia.Windows.Forms
 			}
 			else
 			{
-				float divInBetween = mDivInOtherAxis / (float)mSpacing;
+				float divInBetween = mDivInOtherAxis / mSpacing;
 				// Pixels per division of the other axis times mNoOtherDiv places the axis, for
 				// example height 200, mDivInOtherAxis 10, mSpacing 2 gives 5 divisions of 40 px,
 				// and mNoOtherDiv 2 puts the axis at 200 - 80 = 120.
-				float pixelBetween = WindowSize.Height / (float)divInBetween;				
+				float pixelBetween = WindowSize.Height / divInBetween;				
 				// Y grows downward, so the offset is taken from the bottom edge to count the other
 				// axis upward.
 				YpointAxis = WindowSize.Height - (int)(pixelBetween*mNoOtherDiv);
@@ -150,8 +150,8 @@ namespace RaltaLia.Windows.Forms
             }
             else
             {
-                float divInBetween = mDivInOtherAxis / (float)mSpacing;
-                float pixelBetween = WindowSize.Width / (float)divInBetween;
+                float divInBetween = mDivInOtherAxis / mSpacing;
+                float pixelBetween = WindowSize.Width / divInBetween;
                 // X grows rightward, so unlike the horizontal case the offset is taken from the
                 // left edge.
                 XpointAxis = (int)(pixelBetween * mNoOtherDiv);
@@ -175,8 +175,8 @@ namespace RaltaLia.Windows.Forms
             }
             else
             {
-                float divInBetween = mDivInOtherAxis / (float)mSpacing;
-                float pixelBetween = WindowSize.Height / (float)divInBetween;
+                float divInBetween = mDivInOtherAxis / mSpacing;
+                float pixelBetween = WindowSize.Height / divInBetween;
                 YpointAxis = WindowSize.Height - (int)(pixelBetween * mNoOtherDiv);
             }
             Int32 top, bottom, subDivTop, subDivBottom;
@@ -298,8 +298,8 @@ namespace RaltaLia.Windows.Forms
             }
             else
             {
-                float divInBetween = mDivInOtherAxis / (float)mSpacing;
-                float pixelBetween = WindowSize.Width / (float)divInBetween;
+                float divInBetween = mDivInOtherAxis / mSpacing;
+                float pixelBetween = WindowSize.Width / divInBetween;
                 XpointAxis = (int)(pixelBetween * mNoOtherDiv);
             }
 
@@ -406,8 +406,8 @@ namespace RaltaLia.Windows.Forms
             else
             {
 				
-				float divInBetween = mDivInOtherAxis/(float)mSpacing;
-				float pixelBetween = WindowSize.Height / (float)divInBetween;
+				float divInBetween = mDivInOtherAxis/mSpacing;
+				float pixelBetween = WindowSize.Height / divInBetween;
 				YpointAxis = WindowSize.Height - (int)(pixelBetween*mNoOtherDiv);
 			}
 			// Draw a string to compute its hauteur
@@ -513,8 +513,8 @@ namespace RaltaLia.Windows.Forms
             }
             else
             {
-                float divInBetween = mDivInOtherAxis / (float)mSpacing;
-                float pixelBetween = WindowSize.Width / (float)divInBetween;
+                float divInBetween = mDivInOtherAxis / mSpacing;
+                float pixelBetween = WindowSize.Width / divInBetween;
                 XpointAxis = (int)(pixelBetween * mNoOtherDiv);
             }
             // Draw the division first

@@ -509,8 +509,8 @@ namespace RaltaLia.Windows.Forms
                         stringSize = e.Graphics.MeasureString(text + "°", angleFont);
                         // Subtracting π/2 here starts the labels at the top of the dial, 20 px
                         // outside the face. The extra -5 on y lifts the text.
-                        int cx = (int)(knobMiddle.X + (middleRadius + 20) * Math.Cos(((((double)num)) * (Math.PI / 180)) - (Math.PI / 2)));
-                        int cy = (int)(knobMiddle.Y-5 + (middleRadius + 20) * Math.Sin(((((double)num)) * (Math.PI / 180)) - (Math.PI / 2)));
+                        int cx = (int)(knobMiddle.X + (middleRadius + 20) * Math.Cos((num * (Math.PI / 180)) - (Math.PI / 2)));
+                        int cy = (int)(knobMiddle.Y-5 + (middleRadius + 20) * Math.Sin((num * (Math.PI / 180)) - (Math.PI / 2)));
                         point = new Point(cx, cy);
                         e.Graphics.DrawString(text + "°", angleFont, blackPen.Brush, point.X - stringSize.Width / 2, point.Y);
                     }
