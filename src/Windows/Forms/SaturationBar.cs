@@ -69,8 +69,8 @@ namespace RaltaLia.Windows.Forms
         /// </summary>
         private void AdjustDrawingObject()
         {
-            this.leftRectangle = new Rectangle(15, 15, this.BarWidth / 2, this.BarHeight);
-            this.rightRectangle = new Rectangle(this.leftRectangle.Right, 15, this.BarWidth - this.leftRectangle.Width, this.BarHeight);
+            this.leftRectangle = new Rectangle(BORDER, BORDER, this.BarWidth / 2, this.BarHeight);
+            this.rightRectangle = new Rectangle(this.leftRectangle.Right, BORDER, this.BarWidth - this.leftRectangle.Width, this.BarHeight);
             // If the client area leaves no room inside the two 15-pixel borders, the gradient
             // rectangle is kept at least one pixel wide and high, because the LinearGradientBrush
             // constructor rejects an empty rectangle.
@@ -135,7 +135,7 @@ namespace RaltaLia.Windows.Forms
         {
             get
             {
-                return (((int)(this.BarWidth * 0.45f)) + 15);
+                return (((int)(this.BarWidth * 0.45f)) + BORDER);
             }
         }
 
@@ -143,7 +143,7 @@ namespace RaltaLia.Windows.Forms
         {
             get
             {
-                return (((int)(this.BarWidth * 0.75f)) + 15);
+                return (((int)(this.BarWidth * 0.75f)) + BORDER);
             }
         }
 
@@ -153,7 +153,7 @@ namespace RaltaLia.Windows.Forms
         /// </summary>
         protected int GetPercentPos(float percent)
         {
-            return ((((int)(this.BarWidth * (percent / 200f))) + 15));
+            return ((((int)(this.BarWidth * (percent / MAXVALUE))) + BORDER));
         }
 
         [System.Runtime.InteropServices.ComVisible(true)]
@@ -174,9 +174,9 @@ namespace RaltaLia.Windows.Forms
                 {
                     this.value = 0f;
                 }
-                if (this.value > 200f)
+                if (this.value > MAXVALUE)
                 {
-                    this.value = 200f;
+                    this.value = MAXVALUE;
                 }
             }
         }
@@ -185,7 +185,7 @@ namespace RaltaLia.Windows.Forms
         {
             get
             {
-                return (((int)(this.BarWidth * (this.value / 200f))) + 15);
+                return (((int)(this.BarWidth * (this.value / MAXVALUE))) + BORDER);
             }
         }
 
@@ -194,7 +194,7 @@ namespace RaltaLia.Windows.Forms
             base.OnPaint(e);
             string zeroLabel = 0.ToString() + "%";
             string hundredLabel = 100.ToString() + "%";
-            string twoHundredLabel = 200.ToString() + "%";
+            string twoHundredLabel = MAXVALUE.ToString() + "%";
             // Each gradient brush fills a whole half first, and the solid fills after it cover the
             // parts outside the gradient spans. The left and middle solid strips are one pixel
             // wider toward the following gradient so no seam shows where they meet.
@@ -203,7 +203,7 @@ namespace RaltaLia.Windows.Forms
             e.Graphics.FillRectangle(this.leftBrush, new Rectangle(this.leftRectangle.Left, this.leftRectangle.Top, (this.leftGradiantRectangle.Left - this.leftRectangle.Left) + 1, this.leftRectangle.Height));
             e.Graphics.FillRectangle(this.middleBrush, new Rectangle(this.leftGradiantRectangle.Right, this.leftRectangle.Top, (this.rightGradiantRectangle.Left - this.leftGradiantRectangle.Right) + 1, this.leftRectangle.Height));
             e.Graphics.FillRectangle(this.rightBrush, new Rectangle(this.rightGradiantRectangle.Right, this.rightRectangle.Top, this.rightRectangle.Right - this.rightGradiantRectangle.Right, this.rightRectangle.Height));
-            e.Graphics.DrawRectangle(this.pen, 15, 15, this.BarWidth, this.BarHeight);
+            e.Graphics.DrawRectangle(this.pen, BORDER, BORDER, this.BarWidth, this.BarHeight);
             // Tick marks at 75 and 100 on the 0 to 200 scale.
             e.Graphics.DrawLine(this.pen, new Point(this.GetPercentPos(75f), this.leftRectangle.Top), new Point(this.GetPercentPos(75f), this.leftRectangle.Bottom));
             e.Graphics.DrawLine(this.pen, new Point(this.GetPercentPos(100f), this.leftRectangle.Top), new Point(this.GetPercentPos(100f), this.leftRectangle.Bottom));
@@ -217,7 +217,7 @@ namespace RaltaLia.Windows.Forms
             e.Graphics.DrawLine(this.pen, new Point(this.ValuePos, this.leftRectangle.Top), new Point(this.ValuePos, this.leftRectangle.Bottom));
             // A triangle 10 pixels wide and 10 high, with its tip on the top edge at the value,
             // drawn in the top border.
-            Point[] points = new Point[] { new Point(this.ValuePos, this.leftRectangle.Top), new Point(this.ValuePos - 5, this.leftRectangle.Top - 10), new Point(this.ValuePos + 5, this.leftRectangle.Top - 10) };
+            Point[] points = new Point[] { new Point(this.ValuePos, this.leftRectangle.Top), new Point(this.ValuePos - INDICATORSIZE, this.leftRectangle.Top - 10), new Point(this.ValuePos + INDICATORSIZE, this.leftRectangle.Top - 10) };
             e.Graphics.FillPolygon(this.textBrush, points);
         }
 
@@ -231,7 +231,7 @@ namespace RaltaLia.Windows.Forms
         {
             get
             {
-                return ((((int)(this.BarWidth * 0.15f)) + 15));
+                return ((((int)(this.BarWidth * 0.15f)) + BORDER));
             }
         }
 
@@ -239,7 +239,7 @@ namespace RaltaLia.Windows.Forms
         {
             get
             {
-                return (((int)(this.BarWidth * 0.5f)) + 15);
+                return (((int)(this.BarWidth * 0.5f)) + BORDER);
             }
         }
     }
