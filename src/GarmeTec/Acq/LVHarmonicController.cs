@@ -330,7 +330,7 @@ namespace RaltaLia.GarmeTec.Acq
 
         private float[] GetHarmonics(float[] harmonicBuffer)
         {
-            float[] harmValue = new float[43];
+            float[] harmValue = new float[LVAcqEmsDaiDataReceiver.HARMONIC_DATA_SIZE];
             try
             {
                 // The FFT uses 1-based indexing, so the buffer has one spare leading element; the
@@ -363,7 +363,7 @@ namespace RaltaLia.GarmeTec.Acq
             }
             catch
             {
-                for (int j = 0; j < 43; j++)
+                for (int j = 0; j < LVAcqEmsDaiDataReceiver.HARMONIC_DATA_SIZE; j++)
                 {
                     harmValue[j] = 0;
                 }
