@@ -9,9 +9,8 @@ namespace RaltaLia.Examples
 	/// <summary>
 	/// An instrument's part of the 8540 prime mover in the no-module mode (the simulator answers):
 	/// CW at a speed, readings from the Ems8540 buffer, then stop. Then a controller in virtual
-	/// mode in this domain (the shared-memory stand-in is a table of this domain, which the
-	/// driver's own domain does not see): a signal the other program puts into the shared memory
-	/// comes back in a trace, and an analog output comes out in the shared memory.
+	/// mode in this domain: a signal the other program puts into the shared memory comes back in
+	/// a trace, and an analog output comes out in the shared memory.
 	/// </summary>
 	static class Ems8540Example
 	{
