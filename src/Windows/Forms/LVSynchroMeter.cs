@@ -502,15 +502,15 @@ namespace RaltaLia.Windows.Forms
                     e.Graphics.DrawString(fastText, textFont, blackPen.Brush, point.X - stringSize.Width / 2, point.Y);
 
                     //angles value
-                    for (int num = -180; num < 180; num += 15)
+                    for (int degrees = -180; degrees < 180; degrees += 15)
                     {
-                        int num2 = Math.Abs(num);
-                        string text = num2.ToString();
+                        int absDegrees = Math.Abs(degrees);
+                        string text = absDegrees.ToString();
                         stringSize = e.Graphics.MeasureString(text + "°", angleFont);
                         // Subtracting π/2 here starts the labels at the top of the dial, 20 px
                         // outside the face. The extra -5 on y lifts the text.
-                        int cx = (int)(knobMiddle.X + (middleRadius + 20) * Math.Cos((num * (Math.PI / 180)) - (Math.PI / 2)));
-                        int cy = (int)(knobMiddle.Y-5 + (middleRadius + 20) * Math.Sin((num * (Math.PI / 180)) - (Math.PI / 2)));
+                        int cx = (int)(knobMiddle.X + (middleRadius + 20) * Math.Cos((degrees * (Math.PI / 180)) - (Math.PI / 2)));
+                        int cy = (int)(knobMiddle.Y-5 + (middleRadius + 20) * Math.Sin((degrees * (Math.PI / 180)) - (Math.PI / 2)));
                         point = new Point(cx, cy);
                         e.Graphics.DrawString(text + "°", angleFont, blackPen.Brush, point.X - stringSize.Width / 2, point.Y);
                     }
