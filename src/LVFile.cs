@@ -143,6 +143,11 @@ namespace RaltaLia
             this.path = (string)info.GetValue("path", typeof(string));
             this.name = (string)info.GetValue("name", typeof(string));
             this.extension = (string)info.GetValue("extension", typeof(string));
+
+            members = new Hashtable();
+            members.Add(ParamId.Path, path);
+            members.Add(ParamId.Name, name);
+            members.Add(ParamId.Extension, extension);
         }
         #region ISerializable Members
         /// <summary>
@@ -451,6 +456,8 @@ namespace RaltaLia
 
             Stream Stream = null;
 			BinaryFormatter bformatter = new BinaryFormatter();
+            // Only LVFile and the classes derived from it are read back from a document.
+            bformatter.Binder = new FileTypesBinder();
 			LVFile file;
 
             try
@@ -498,6 +505,21 @@ namespace RaltaLia
 		}
 
 
+
+        /// <summary>
+        /// Refuses every type of a document stream other than LVFile and its derived classes, so
+        /// that opening a file creates no other object.
+        /// </summary>
+        sealed class FileTypesBinder : SerializationBinder
+        {
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName, false);
+                if (type == null || !typeof(LVFile).IsAssignableFrom(type))
+                    throw new SerializationException("Not a document type: " + typeName);
+                return type;
+            }
+        }
 
 /// <summary>
 /// Méthode à usage des extensions.

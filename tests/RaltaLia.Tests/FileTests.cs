@@ -36,6 +36,7 @@ namespace RaltaLia.Tests
 			Assert.Equal("lvf", manager[reopened].Extension);
 			Assert.False(manager[reopened].NeverBeenSaved);
 			Assert.False(manager[reopened].Modified);
+			Assert.StartsWith("Document", (string)manager[reopened][(int)LVFile.ParamId.Name]);
 		}
 
 		/// <summary>The recent files survive a reload, the newest first, cut to the number kept.</summary>
@@ -70,9 +71,23 @@ namespace RaltaLia.Tests
 			LVFileManager manager = new LVFileManager(5, "FileTests" + Guid.NewGuid().ToString("N"));
 
 			Assert.Equal(-1, manager.Open(path));
+			// A stream of another serializable type is refused before any of it is built.
+			using (FileStream stream = File.Create(path + ".lvf"))
+				new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream, new Counted());
+			Assert.Equal(-1, manager.Open(path + ".lvf"));
+			Assert.Equal(0, Counted.Built);
 			int id = manager.OpenObselete(path, typeof(OldFormatFile));
 			Assert.Equal("old", manager[id].Name);
 			Assert.False(LVFileManager.IsFileExists(path + ".missing", false));
+		}
+
+		[Serializable]
+		class Counted : System.Runtime.Serialization.ISerializable
+		{
+			public static int Built;
+			public Counted() { }
+			Counted(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { Built++; }
+			public void GetObjectData(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context) { }
 		}
 
 		class OldFormatFile : LVFile
