@@ -142,6 +142,7 @@ namespace RaltaLia.Drawing
             this.mPoints = new PointF[] { paramStartPoint, paramEndPoint }; //As return value this will be the center of the rectangle that "contains" the ellipse at the ends and the ending point of the object
             RectangleF mBoundingBox = new RectangleF(this.mPoints[0], new SizeF(this.mPoints[1].X - this.mPoints[0].X, this.mPoints[1].Y - this.mPoints[0].Y));
             this.mIsVisible = true;
+            this.mIsFilled = true;
             this.mWidth = mBoundingBox.Size.Width;
             this.mHeight = mBoundingBox.Size.Height;
 

@@ -42,11 +42,11 @@ namespace RaltaLia.Drawing
 			[ComVisible(true)]
 			set
 			{
-				mPath = value;
 				// Loads the file right away, so a missing or unreadable path throws here and the
-				// old bitmap is kept. Clearing cachedBitmap makes the next Draw rebuild its copy
-				// from the new image.
-				mBmp = new Bitmap(mPath);
+				// old bitmap and path are kept. Clearing cachedBitmap makes the next Draw rebuild
+				// its copy from the new image.
+				mBmp = new Bitmap(value);
+				mPath = value;
                 cachedBitmap = null;
 			}
 		}

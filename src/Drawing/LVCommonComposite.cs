@@ -35,8 +35,9 @@ namespace RaltaLia.Drawing
 		public LVCommonComposite(XmlNode[] paramXmlNode, float paramZoomFactor)
 		{
 			mIsVisible = true;
-			// Each XML node maps to one element in the same position. An unknown node name leaves
-			// a null entry, and Draw or IsPointOver then throws on it.
+			// Each XML node maps to one element in the same position, under the names the layer
+			// loader reads. An unknown node name leaves a null entry, and Draw or IsPointOver then
+			// throws on it.
 			LVVectorObject[] tempLVVOA = new LVVectorObject[paramXmlNode.Length];
 			for(int i=0;i<paramXmlNode.Length;i++)
 			{
@@ -56,6 +57,14 @@ namespace RaltaLia.Drawing
 				else if (paramXmlNode[i].Name == "RECTANGLE")
 				{
 					tempLVVOA.SetValue(new LVRectangle((XmlNode)paramXmlNode.GetValue(i)),i);
+				}
+				else if (paramXmlNode[i].Name == "DATAPOINT")
+				{
+					tempLVVOA.SetValue(new LVDataPoint((XmlNode)paramXmlNode.GetValue(i)),i);
+				}
+				else if (paramXmlNode[i].Name == "CURVE")
+				{
+					tempLVVOA.SetValue(new LVCurve((XmlNode)paramXmlNode.GetValue(i)),i);
 				}
 				else if (paramXmlNode[i].Name == "CIRCLE")
 				{

@@ -457,7 +457,7 @@ namespace RaltaLia.Drawing
                 LVDisplayInfo displayInfo = (LVDisplayInfo)this.mLVDisplayInfo.Clone();
                 displayInfo.PenColor = LVDisplayInfo.DEFAULTSHADOWCOLOR;
                 displayInfo.BrushColor = LVDisplayInfo.DEFAULTSHADOWCOLOR;
-                mLVVectorObject = new LVEllipse(shadowRectangleF, displayInfo, true);
+                mLVVectorObject = new LVEllipse(shadowRectangleF, displayInfo, this.mStartAngle, this.mSweepAngle, true);
             }
         }
 
@@ -860,8 +860,10 @@ namespace RaltaLia.Drawing
             for(int i=0; i<pointCdp.Length; i++)
             {
                 // The export writes a circle, so each point is moved by half the width on both
-                // axes. This yields the centre only when width and height are equal.
-                pointCdp.SetValue(new PointF(((PointF)mPoints.GetValue(i)).X+(Width/2) , ((PointF)mPoints.GetValue(i)).Y+(Width/2)), i);
+                // axes toward the other corner, the first point forward and the second back. Each
+                // then yields the centre when width and height are equal, whatever the swaps below.
+                float halfWidth = (i == 0) ? Width/2 : -Width/2;
+                pointCdp.SetValue(new PointF(((PointF)mPoints.GetValue(i)).X+halfWidth , ((PointF)mPoints.GetValue(i)).Y+halfWidth), i);
             }
 
             // These swaps undo the corner normalisation done by the XML constructor, so the points

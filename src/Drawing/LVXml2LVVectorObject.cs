@@ -76,9 +76,10 @@ namespace RaltaLia.Drawing
 											}
 											if(!mIsWrote)
 											{
-												// Members are gathered from position j onward and
-												// sorted by their order attribute.
-												XmlNode[] lTempXmlNode = GetComposite(mLayerNodeList, j, lCompositeId);
+												// Members are gathered from the whole document,
+												// whatever their layer, and sorted by their order
+												// attribute.
+												XmlNode[] lTempXmlNode = GetComposite(mLayerNodeList, 0, lCompositeId);
 												mGraphicLayer.Add(new LVCommonComposite(lTempXmlNode, paramZoomFactor));
 												mCompositeArrayList.Add(lCompositeId);
 											}

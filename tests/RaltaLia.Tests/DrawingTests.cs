@@ -153,6 +153,23 @@ namespace RaltaLia.Tests
 			LVTestPoint tp = (LVTestPoint)one[13];
 			Assert.Equal(new object[] { 3, LVInstruments.Oscilloscope, 0.5f }, new object[] { tp.TP, tp.Instruments, tp.Radius });
 			Assert.True(((LVPolyline)one[6]).HasStartArrow);
+			LVBmpImage bmp = (LVBmpImage)one[12];
+			string path = bmp.Path;
+			Assert.ThrowsAny<Exception>(() => bmp.Path = path + ".missing");
+			Assert.Equal(path, bmp.Path);
+
+			// A composite member on layer 1, after the layer 2 members: the whole composite, curve
+			// included, goes to layer 1.
+			layers = Load(DrawingXml().Replace("</drawing>", "<CURVE id=\"19\"><Coordinate n=\"0\" x=\"1\" y=\"3\"/><Coordinate n=\"1\" x=\"2\" y=\"2\"/>"
+				+ "<Pen color=\"BLUE\" width=\"0.05\"/><TENSION value=\"0.5\"/><Layer value=\"1\"/><Composite n=\"7\" order=\"2\"/></CURVE></drawing>"));
+			one = (LVGraphicLayer)layers[0];
+			Assert.Equal(new[] { "LVRectangle", "LVEllipse", "LVCurve" }, ((LVComposite)one[one.Count - 1]).VectorObjectArray.Select(o => o.GetType().Name));
+			Assert.Equal(0, ((LVGraphicLayer)layers[1]).Count);
+
+			// A circle whose corners came in reverse order is exported at its own centre.
+			XmlDocument doc = new XmlDocument();
+			doc.LoadXml("<CIRCLE id=\"20\"><Coordinate n=\"0\" x=\"4\" y=\"0\"/><Coordinate n=\"1\" x=\"2\" y=\"-2\"/><Pen color=\"BLACK\" width=\"0.05\"/><Brush color=\"RED\" brushType=\"SOLID\"/><ObjectStyle value=\"FULL\"/><Layer value=\"1\"/></CIRCLE>");
+			Assert.Equal("3", new LVEllipse(doc.DocumentElement).Export2Xml(doc)["Coordinate"].Attributes["x"].Value);
 		}
 
 		[Fact]
@@ -523,6 +540,10 @@ namespace RaltaLia.Tests
 			Assert.Equal(178f, ((LVEllipse)upright.VectorObjectArray[0]).StartAngle);
 
 			Assert.Throws<Exception>(() => new LVBanana(new PointF(5, 0), new PointF(0, 4), info));
+			Assert.True(new LVBanana(new PointF(0, 0), new PointF(10, 4), info, true).IsFilled);
+			// A shadowed pie's shadow has the pie's angles.
+			LVEllipse pie = new LVEllipse(new RectangleF(0, 0, 4, 4), info, 30, 90, true, true);
+			Assert.Equal(new[] { 30f, 90f }, new[] { ((LVEllipse)pie.VectorObject).StartAngle, ((LVEllipse)pie.VectorObject).SweepAngle });
 		}
 	}
 }
