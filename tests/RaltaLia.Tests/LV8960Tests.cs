@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using System.Threading;
 using Xunit;
 using LV8960DLL;
@@ -134,9 +135,13 @@ namespace RaltaLia.Tests
 			using (Bench b = new Bench(false))
 			{
 				b.C.Set8960PowerSupplyType((int)LVEms8960.PowerSupplyType.SolarPanel);
-				b.C.Set8960SpeIrradiance(1000);
+				// The strings set before any irradiance: the default is full light.
+				b.C.Set8960SpeNbrInParallel(30);
 				b.C.Set8960OpStatus(1);
+				LVEms8960Data first = b.Read();
+				b.C.Set8960SpeIrradiance(1000);
 				LVEms8960Data full = b.Read();
+				Assert.InRange(first[2], full[2] - 0.05f, full[2] + 0.05f);
 				b.C.Set8960SpeIrradiance(500);
 				LVEms8960Data half = b.Read();
 				// Both points stand on the 30 ohm load line, the dimmer one lower.
@@ -188,6 +193,18 @@ namespace RaltaLia.Tests
 				float later = b.Read()[1];
 				b.C.StartInFirmware(LVEms8960.Power.Stop);
 				Assert.InRange(early, 1, later - 1);
+
+				// On a geared turbine, two steps without a new speed reply give the same torque.
+				LV8960Controller ctl = (LV8960Controller)typeof(LVEmsDaiController).GetField("_8960Controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b.C);
+				ctl.Set8960WtType(LVEms8960.WindTurbineType.Typical2);
+				ctl.Set8960WtGearRatio(5);
+				typeof(LV8960Controller).GetField("instantSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctl, 1000f);
+				MethodInfo step = typeof(LV8960Controller).GetMethod("CalculTorqueFromSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
+				FieldInfo torque = typeof(LV8960Controller).GetField("instantTorque", BindingFlags.NonPublic | BindingFlags.Instance);
+				step.Invoke(ctl, null);
+				object once = torque.GetValue(ctl);
+				step.Invoke(ctl, null);
+				Assert.Equal(once, torque.GetValue(ctl));
 			}
 		}
 

@@ -128,7 +128,8 @@ namespace RaltaLia.GarmeTec.Acq
         float tqCTPrimeMoverCW = 0f;
         float tqCTPrimeMoverCCW = 0f;
         // Solar Panel Definitions
-        float speIrradiance = 1000f;
+        // A fraction of 1000 W/m², as Set8960SpeIrradiance stores it.
+        float speIrradiance = 1f;
         int speNbrInSeries = 6;
         int speNbrInParallel = 30;
         // Machine load Definition
@@ -2359,22 +2360,22 @@ namespace RaltaLia.GarmeTec.Acq
                     instantTorque = CalculMLTorqueFromSpeed(instantSpeed);
                     break;
                 case (int)Command8960.SetupLoadCmd.WindTurbine:
+                    // A copy: instantSpeed itself stays the shaft speed of the last reply.
+                    float rotorSpeed = instantSpeed;
                     switch (wtType)
                     {
                         // For the geared types, the speed is divided down to the rotor side before
-                        // the curve is evaluated, and the torque is divided again afterwards. Note
-                        // that instantSpeed itself is overwritten with the rotor speed until the
-                        // next ConvertInstantData.
+                        // the curve is evaluated, and the torque is divided again afterwards.
                         case WindTurbineType.Typical3:
-                            instantSpeed /= wtGearRatio;
+                            rotorSpeed /= wtGearRatio;
                             break;
                         case WindTurbineType.Typical2:
-                            instantSpeed /= wtGearRatio;
+                            rotorSpeed /= wtGearRatio;
                             break;
                         case WindTurbineType.Typical:
                             break;
                     }
-                    instantTorque = CalculWTTorqueFromSpeed(instantSpeed);
+                    instantTorque = CalculWTTorqueFromSpeed(rotorSpeed);
                     switch (wtType)
                     {
                         case WindTurbineType.Typical:
