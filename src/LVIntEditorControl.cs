@@ -28,10 +28,12 @@ namespace RaltaLia
 			// twice: once from the box and once from the track bar it updates.
 			mTrackBar.ValueChanged+=new EventHandler(this.mTrackBar_ValueChanged);
 			mNumValue.ValueChanged+=new EventHandler(this.mTrackBar_ValueChanged);
-			mNumValue.Maximum = (decimal)aMax;
-			mNumValue.Minimum = (decimal)aMin;
+			// The track bar takes the range first: narrowing the box's range can move its value,
+			// and the box hands that value on to the track bar.
 			mTrackBar.Minimum = aMin;
 			mTrackBar.Maximum = aMax;
+			mNumValue.Maximum = (decimal)aMax;
+			mNumValue.Minimum = (decimal)aMin;
 			mTrackBar.TickFrequency = aTickFrequency;
 			mTrackBar.SmallChange = aIncrement;
 			mNumValue.Increment = (decimal)aIncrement;

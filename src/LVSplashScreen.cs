@@ -175,11 +175,11 @@ namespace RaltaLia
 		[ComVisible(true)]
 		public void SetMinimumTime(int milliseconds)
 		{
+			// System.Timers.Timer throws ArgumentException for an interval of zero or less, before
+			// the reset, so closing is then not delayed.
+			mTimer.Interval = milliseconds;
 			// After the reset, closing the form blocks until the timer fires.
 			mShouldWait.Reset();
-
-			// System.Timers.Timer throws ArgumentException for an interval of zero or less.
-			mTimer.Interval = milliseconds;
 			mTimer.Elapsed += new System.Timers.ElapsedEventHandler(this.OnTimer);
 			mTimer.Start();
 		}

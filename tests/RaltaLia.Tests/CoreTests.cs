@@ -109,6 +109,26 @@ namespace RaltaLia.Tests
 			Assert.Equal(10, editor.Value);
 			Assert.True(changes > 0);
 			Assert.Throws<ArgumentOutOfRangeException>(() => new LVIntEditorControl(11, 0, 10, 1, 1));
+			// A range wholly above the designer's 1..60.
+			Assert.Equal(70, new LVIntEditorControl(70, 65, 80, 1, 1).Value);
+		}
+
+		[Fact]
+		public void SplashRefusesAMinimumTimeOfZeroAndClosesAtOnce()
+		{
+			bool refused = false;
+			Thread splash = new Thread(() =>
+			{
+				LVSplashScreen screen = new LVSplashScreen("RaltaLia", "", "", "");
+				try { screen.SetMinimumTime(0); }
+				catch (ArgumentException) { refused = true; }
+				screen.Show();
+				screen.Close();
+			});
+			splash.IsBackground = true;
+			splash.Start();
+			Assert.True(splash.Join(5000));
+			Assert.True(refused);
 		}
 
 		class RegistryApp : LVApp
