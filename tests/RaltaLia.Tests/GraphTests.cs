@@ -416,7 +416,6 @@ namespace RaltaLia.Tests
 			image.Image = new Bitmap(10, 10);
 			using (Graphics g = Graphics.FromImage(image.Image))
 				g.Clear(Color.Red);
-			image.UsePixelUnits = true;
 			image.Location = new PointF(5, 5);
 			image.Size = new SizeF(10, 10);
 			Assert.True(Is(Draw(image, 100, 100), 8, 8, Color.Red));

@@ -19,7 +19,9 @@ namespace RaltaLia.Windows.Forms
 
         public LVGraphicImage()
         {
-            // Size starts at 0 by 0, so nothing visible is drawn until Size is set.
+            // Size starts at 0 by 0, so nothing visible is drawn until Size is set. Location and
+            // size are drawing coordinates, so the image is drawn unless UsePixelUnits is cleared.
+            usePixelUnits = true;
             location = new PointF(0, 0);
 
             size = new SizeF(0, 0);

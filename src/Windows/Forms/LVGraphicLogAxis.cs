@@ -216,7 +216,7 @@ namespace RaltaLia.Windows.Forms
                         }
                         // Each major label is Base raised to the tick's exponent, e.g. i = 2,
                         // Spacing 10, Min 0 gives 10^20.
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         //Draw subticks
@@ -285,7 +285,7 @@ namespace RaltaLia.Windows.Forms
                     // VisualTextEnd, so it can overlap the last loop label.
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
                         lock (mTextPen) //Lock Pen from access before reading the value.
@@ -305,7 +305,7 @@ namespace RaltaLia.Windows.Forms
                         {
                             g.DrawLine(mPen, (int)(tmpSpacing * i) + mLocation.X, 0 + mLocation.Y, (int)(tmpSpacing * i) + mLocation.X, mLineLength + mLocation.Y);
                         }
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         for (int j = 1; j < mSubSpacing; j++)
@@ -353,7 +353,7 @@ namespace RaltaLia.Windows.Forms
                     tmpShowLastNumSize = new SizeF(0, 0);
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
                         lock (mTextPen) //Lock Pen from access before reading the value.
@@ -379,7 +379,7 @@ namespace RaltaLia.Windows.Forms
                             // chart.
                             g.DrawLine(mPen, WindowSize.Width + mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y, WindowSize.Width - mLineLength + mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y);
                         }
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         for (int j = 1; j < mSubSpacing; j++)
@@ -434,7 +434,7 @@ namespace RaltaLia.Windows.Forms
                     tmpShowLastNumSize = new SizeF(0, 0);
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
                         lock (mTextPen) //Lock Pen from access before reading the value.
@@ -457,7 +457,7 @@ namespace RaltaLia.Windows.Forms
                         {
                             g.DrawLine(mPen, mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y, mLineLength + mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y);
                         }
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         for (int j = 1; j < mSubSpacing; j++)
@@ -503,7 +503,7 @@ namespace RaltaLia.Windows.Forms
                     tmpShowLastNumSize = new SizeF(0, 0);
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
                         lock (mTextPen) //Lock Pen from access before reading the value.
@@ -545,7 +545,7 @@ namespace RaltaLia.Windows.Forms
                             // spacing.
                             g.DrawLine(mPen, (int)(tmpSpacing * i) + mLocation.X, WindowSize.Height + mLocation.Y, (int)(tmpSpacing * i) + mLocation.X, WindowSize.Height - mLineLength + mLocation.Y); //Draw lines.
                         }
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         for (int j = 1; j < mSubSpacing; j++)
@@ -595,7 +595,7 @@ namespace RaltaLia.Windows.Forms
                     SizeF tmpShowLastNumSize = new SizeF(0, 0);
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
 
@@ -617,7 +617,7 @@ namespace RaltaLia.Windows.Forms
                         {
                             g.DrawLine(mPen, (int)(tmpSpacing * i) + mLocation.X, mLocation.Y, (int)(tmpSpacing * i) + mLocation.X, mLineLength + mLocation.Y);
                         }
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         for (int j = 1; j < mSubSpacing; j++)
@@ -659,7 +659,7 @@ namespace RaltaLia.Windows.Forms
                     tmpShowLastNumSize = new SizeF(0, 0);
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
                         lock (mTextPen) //Lock Pen from access before reading the value.
@@ -680,7 +680,7 @@ namespace RaltaLia.Windows.Forms
                         {
                             g.DrawLine(mPen, WindowSize.Width + mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y, WindowSize.Width - mLineLength + mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y);
                         }
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         for (int j = 1; j < mSubSpacing; j++)
@@ -724,7 +724,7 @@ namespace RaltaLia.Windows.Forms
                     tmpShowLastNumSize = new SizeF(0, 0);
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
 
@@ -745,7 +745,7 @@ namespace RaltaLia.Windows.Forms
                         {
                             g.DrawLine(mPen, mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y, mLineLength + mLocation.X, WindowSize.Height - (int)(tmpSpacing * i) + mLocation.Y);
                         }
-                        float tmpAxisData = (float)Math.Pow(mBase, (i * mSpacing) + mMin);
+                        double tmpAxisData = Math.Pow(mBase, (i * mSpacing) + mMin);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         SizeF tmpTextSize = g.MeasureString(tmpString, mFont);
                         for (int j = 1; j < mSubSpacing; j++)
@@ -789,7 +789,7 @@ namespace RaltaLia.Windows.Forms
                     tmpShowLastNumSize = new SizeF(0, 0);
                     if (mShowLastNumber) //It will merge with last number.
                     {
-                        float tmpAxisData = (float)Math.Pow(mBase, mMax);
+                        double tmpAxisData = Math.Pow(mBase, mMax);
                         String tmpString = tmpAxisData.ToString(mFormat);
                         tmpShowLastNumSize = g.MeasureString(tmpString, mFont);
                         lock (mTextPen) //Lock Pen from access before reading the value.
