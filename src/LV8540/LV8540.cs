@@ -321,9 +321,10 @@ namespace LV8540
                 return "";     
             }
 
-            // Once data has begun, the loop waits for a CR with no limit, so a reply that is cut
-            // off part way blocks here.
+            // Once data has begun, the loop waits for a CR as long again, so a reply that is cut
+            // off part way counts as no answer.
             bool bFin = false;
+            WatchDog = 0;
             while (!bFin)
             {
                 for (int i = 0; i < strMsgRecv.Length; i++)
@@ -332,7 +333,11 @@ namespace LV8540
                         bFin = true;
                 }
                 if (!bFin)
+                {
+                    if (++WatchDog > 50000)
+                        return "";
                     strMsgRecv += RS232.ReadExisting();
+                }
             }
 
             return strMsgRecv;

@@ -117,6 +117,16 @@ namespace RaltaLia.Tests
 			// The replaced set point (1000) took the place of the first; one request, one record.
 			Assert.Equal(500, ((LVEms8540Data)buffer.Read(0))[0]);
 			Assert.Null(buffer.Read(0));
+
+			// A data request before the module is set up: its reply is given up, and the command
+			// behind it is still served.
+			LV8540Receiver bare = new LV8540Receiver();
+			LVEmsCommand stop = Command(LVEmsGlobal.Commands.StopSpeed8540, LVEmsGlobal.Module.Module8540, 0);
+			Assert.True(bare.AddCommand8540(Command(LVEmsGlobal.Commands.Ask8540Data, LVEmsGlobal.Module.Module8540), LVEmsGlobal.PoolAdding.Always));
+			Assert.True(bare.AddCommand8540(stop, LVEmsGlobal.PoolAdding.Always));
+			bare.Start();
+			Assert.True(Task.Run(() => bare.Stop()).Wait(3000));
+			Assert.True(bare.AddCommand8540(stop, LVEmsGlobal.PoolAdding.IfNotAdded));
 		}
 
 		// The controller in virtual mode: E1's trace comes from what the other program wrote into

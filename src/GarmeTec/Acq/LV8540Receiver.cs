@@ -264,8 +264,8 @@ namespace RaltaLia.GarmeTec.Acq
                                             if (acq8540 != null)
                                             {
                                                 // When no device has been created by InitModule8540,
-                                                // the command is still removed from the pool and its
-                                                // reply is still awaited.
+                                                // the command is still removed from the pool, and
+                                                // Process8540Data then gives up its reply.
                                                 acq8540.WriteAcq(cmd);
                                             }
                                             commands8540.RemoveAt(cptCommands);
@@ -323,7 +323,8 @@ namespace RaltaLia.GarmeTec.Acq
             byte[] rep = new byte[4];
             float[] datas = new float[2];
             
-            if(acq8540.ReadAcq(rep))
+            // With no device (before InitModule8540 or after Dispose) the reply is given up.
+            if(acq8540 != null && acq8540.ReadAcq(rep))
             {
                 // Converting
                 _8540Controller.ConvertData(rep, datas);
