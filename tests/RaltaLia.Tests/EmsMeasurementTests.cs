@@ -237,6 +237,12 @@ namespace RaltaLia.Tests
 			c.SetTimeBase(0.1f);
 			r = Acquire<ScopeRecord>(() => c.SetStartScopeAcq(true, 0));
 			AssertSine(r, 0.1);
+
+			// A trace wholly above zero keeps its own crest.
+			float[] raised = new float[P];
+			for (int j = 0; j < P; j++)
+				raised[j] = 20 + 10 * (float)Math.Sin(2 * Math.PI * 8 * j / P);
+			Assert.InRange(new LVInstrumentsCalcul(raised).CalculCrete(), 9.5, 10.5);
 		}
 
 		private static void AssertSine(ScopeRecord r, double timeBase)

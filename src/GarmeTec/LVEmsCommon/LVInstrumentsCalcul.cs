@@ -164,10 +164,9 @@ namespace RaltaLia.GarmeTec.LVEmsCommon
                 for (int i = 0; i < (nbPeriods); i++)
                 {
                     int valueX1 = startIndex + (i) * Index;
-                    // Per-slice extremes start at 0, so a slice lying wholly above or below zero
-                    // keeps 0 as its min or max.
-                    double max = 0;
-                    double min = 0;
+                    // Per-slice extremes start at the slice's first point.
+                    double max = points[valueX1];
+                    double min = points[valueX1];
                     for (int j = valueX1; j < valueX1 + Index; j++)
                     {
                         if (points[j] > max)
