@@ -76,7 +76,9 @@ namespace RaltaLia.Net
 			mConnectionRequestHandler = crh;
 			mErrorHandler = eh;
 
-			mClients = new ArrayList(maxClients);
+			// Clients join and leave on the socket threads, so the list is synchronized and walked
+			// through copies.
+			mClients = ArrayList.Synchronized(new ArrayList(maxClients));
 		}
 
 		#endregion
@@ -159,7 +161,7 @@ namespace RaltaLia.Net
 		{
 			foreach(IPEndPoint ep in clients)
 			{
-				foreach(LVTcpServer.Client clt in mClients)
+				foreach(LVTcpServer.Client clt in mClients.ToArray())
 				{
 					if(clt.Socket.RemoteEndPoint.Equals(ep))
 					{
@@ -177,11 +179,12 @@ namespace RaltaLia.Net
 		{
 			[System.Runtime.InteropServices.ComVisible(true)]get
 			{
-				IPEndPoint[] eps = new IPEndPoint[mClients.Count];
+				object[] clients = mClients.ToArray();
+				IPEndPoint[] eps = new IPEndPoint[clients.Length];
 
-				for(int i = 0; i < mClients.Count; i++)
+				for(int i = 0; i < clients.Length; i++)
 				{
-					eps[i] = (IPEndPoint)((LVTcpServer.Client)(mClients[i])).Socket.RemoteEndPoint;
+					eps[i] = (IPEndPoint)((LVTcpServer.Client)(clients[i])).Socket.RemoteEndPoint;
 				}
 
 				return eps;

@@ -232,6 +232,11 @@ namespace RaltaLia.Tests
 				server[3] ^= 1;
 				Assert.Equal(adapter.Ips[i], NetworkConfiguration.CheckHostServerSubnet(adapters, new[] { new IPAddress(server) }));
 			}
+			// An adapter with no addresses is passed over for the next one.
+			NetworkConfiguration.AdapterTCPIPSettings none = new NetworkConfiguration.AdapterTCPIPSettings(), lan = new NetworkConfiguration.AdapterTCPIPSettings();
+			lan.Ips = new[] { IPAddress.Parse("192.168.1.5") };
+			lan.SubnetMasks = new[] { IPAddress.Parse("255.255.255.0") };
+			Assert.Equal(lan.Ips[0], NetworkConfiguration.CheckHostServerSubnet(new List<NetworkConfiguration.AdapterTCPIPSettings> { none, lan }, new[] { IPAddress.Parse("192.168.1.9") }));
 			// The loopback is no adapter: nothing matches and the loopback fallback is returned.
 			Assert.Equal("127.0.0.1", NetworkConfiguration.GetLocalIPFromServerAddress("localhost"));
 		}

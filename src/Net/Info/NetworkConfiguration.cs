@@ -238,6 +238,9 @@ namespace RaltaLia.Net.Info
 
             foreach (AdapterTCPIPSettings adapter in adapters)
             {
+                // An adapter with no addresses has a null Ips and is passed over.
+                if (adapter.Ips == null)
+                    continue;
                 for (int jj = 0; jj < adapter.Ips.Length; jj++)
                 {
                     if (adapter.Ips[jj].AddressFamily == System.Net.Sockets.AddressFamily.InterNetwork && adapter.Ips[jj].ToString() != "0.0.0.0")
