@@ -281,7 +281,11 @@ namespace RaltaLia.Tests
 			Assert.NotNull(Bitmaps.capacitance);
 
 			SaturationBar bar = new SaturationBar();
+			int repaints = 0;
+			bar.CreateControl();
+			bar.Invalidated += delegate { repaints++; };
 			bar.Value = 250;
+			Assert.True(repaints > 0);
 			Assert.Equal(200, bar.Value);
 			bar.Value = -3;
 			Assert.Equal(0, bar.Value);

@@ -167,8 +167,8 @@ namespace RaltaLia.Windows.Forms
             [System.Runtime.InteropServices.ComVisible(true)]
             set
             {
-                // Out-of-range input is clamped to 0..200 so the pointer stays on the bar. The
-                // setter does not repaint, so a new value shows at the next paint.
+                // Out-of-range input is clamped to 0..200 so the pointer stays on the bar, and the
+                // bar is repainted to show it.
                 this.value = value;
                 if (this.value < 0f)
                 {
@@ -178,6 +178,7 @@ namespace RaltaLia.Windows.Forms
                 {
                     this.value = MAXVALUE;
                 }
+                this.Invalidate();
             }
         }
 
