@@ -205,6 +205,18 @@ namespace RaltaLia.Tests
 				object once = torque.GetValue(ctl);
 				step.Invoke(ctl, null);
 				Assert.Equal(once, torque.GetValue(ctl));
+
+				// The table-based turbine reads its tip-speed ratio at the rotor: a 5:1 gear at five
+				// times the speed gives a fifth of the ungeared torque.
+				ctl.Set8960WtType(LVEms8960.WindTurbineType.Typical3);
+				ctl.Set8960WtGearRatio(1);
+				typeof(LV8960Controller).GetField("instantSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctl, 955f);
+				step.Invoke(ctl, null);
+				float ungeared = (float)torque.GetValue(ctl);
+				ctl.Set8960WtGearRatio(5);
+				typeof(LV8960Controller).GetField("instantSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctl, 4775f);
+				step.Invoke(ctl, null);
+				Assert.Equal(ungeared / 5, (float)torque.GetValue(ctl), 4);
 			}
 		}
 

@@ -2532,9 +2532,10 @@ namespace RaltaLia.GarmeTec.Acq
                     break;
                 case WindTurbineType.Typical3:
                     r = WT_RAY_PASSIVE;
-                    // This computes the tip-speed ratio. If wtWindSpeed or wtGearRatio is zero,
-                    // the result is infinite or NaN and is not guarded.
-                    float tempS = WT_PI * 2 * r * ω / (60 * wtWindSpeed * wtGearRatio);
+                    // This computes the tip-speed ratio from the rotor speed, which the caller has
+                    // already divided by wtGearRatio. If wtWindSpeed is zero, the result is infinite
+                    // or NaN and is not guarded.
+                    float tempS = WT_PI * 2 * r * ω / (60 * wtWindSpeed);
                     float cq;
                     if (tempS < 0)
                     {
