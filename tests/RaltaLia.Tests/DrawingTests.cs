@@ -217,6 +217,9 @@ namespace RaltaLia.Tests
 
 			Assert.Equal(Color.Red.ToArgb(), p.PixelAt(8, 50, 50));
 			Assert.NotEqual(Color.Red.ToArgb(), p.PixelAt(2, 5, 5));
+			// Grown after its first paint, it paints at its new size instead of stretching.
+			p.Size = new Size(200, 200);
+			Assert.NotEqual(Color.Red.ToArgb(), p.PixelAt(8, 120, 120));
 		}
 
 		class ZoomedPanel : LV2DDisplayPanel
@@ -224,7 +227,7 @@ namespace RaltaLia.Tests
 			public int PixelAt(float zoom, int x, int y)
 			{
 				mZoomFactor = zoom;
-				using (Bitmap b = new Bitmap(100, 100))
+				using (Bitmap b = new Bitmap(ClientSize.Width, ClientSize.Height))
 				{
 					using (Graphics g = Graphics.FromImage(b))
 					{

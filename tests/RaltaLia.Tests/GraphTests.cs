@@ -127,6 +127,11 @@ namespace RaltaLia.Tests
 			LVGraphicLogAxis logUp = Axis(new LVGraphicLogAxis(), Orientation.West, 0, 3, 1, 20, 300);
 			Assert.Equal(100, logUp.GetImgDataFromAxisData(100));
 			Assert.Equal(100f, logUp.GetAxisDataFromImgData(100), 2);
+			// Zero lies below Min: at the bottom edge of a vertical axis, reported out of bounds.
+			int outOfBound = -1;
+			logUp.OutOfBoundPoint += (s, e) => outOfBound = ((OutOfBoundAxisEventArgs)e).Bound;
+			Assert.Equal(300, logUp.GetImgDataFromAxisData(0));
+			Assert.Equal(300, outOfBound);
 			log.Base = 2;
 			log.Max = 4;
 			Assert.Equal(300 * 3 / 4, log.GetImgDataFromAxisData(8));
@@ -358,6 +363,10 @@ namespace RaltaLia.Tests
 				graph.CursorPosition = c[0];
 				Assert.True(Is(Draw(graph, 200, 80), c[1], 10, Color.Black), "cursor " + c[0]);
 			}
+			// The labels under the bar move with it: drawn 40 px lower, they are 40 rows down.
+			int labels = Count(Draw(graph, 200, 80), new Rectangle(0, 40, 200, 20), Color.Black);
+			graph.VisibleWindowLocation = new Point(0, 40);
+			Assert.Equal(labels, Count(Draw(graph, 200, 120), new Rectangle(0, 80, 200, 20), Color.Black));
 		}
 
 		[Fact]

@@ -223,9 +223,9 @@ namespace RaltaLia.Windows.Forms
                 // "100%" at 7.5 points shifts by 10.
                 float originX = graduationString.Length * this.font.SizeInPoints / 3.0f;
 
-                // Label positions do not add VisibleWindowLocation: they are placed from the
-                // Graphics origin, one font size below the bar.
-                PointF originPoint = new PointF((float)offsetWidth / 2 + (float)i * (float)sizeDivisions.Width - originX, (float)offsetHeight / 2 + (float)sizeDivisions.Height + this.font.SizeInPoints);
+                // Labels are placed from the visible window origin, as the bar is, one font size
+                // below the bar.
+                PointF originPoint = new PointF((float)this.VisibleWindowLocation.X + (float)offsetWidth / 2 + (float)i * (float)sizeDivisions.Width - originX, (float)this.VisibleWindowLocation.Y + (float)offsetHeight / 2 + (float)sizeDivisions.Height + this.font.SizeInPoints);
 
                 g.DrawString(graduationString, this.font, fontColor, originPoint);
             }

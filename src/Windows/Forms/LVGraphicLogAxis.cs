@@ -108,11 +108,12 @@ namespace RaltaLia.Windows.Forms
         [ComVisible(true)]
         public override int GetImgDataFromAxisData(float mAxisData, bool aOutOfBoundCheck)
         {
-            // The log of zero is negative infinity, so zero is returned at once as pixel 0. No
-            // out-of-bound event is raised for it.
+            // The log of zero is negative infinity, so zero is taken at the Min edge: pixel 0 on
+            // a horizontal axis, Width when inverted, and Height, below the bottom with its
+            // out-of-bound event, on a vertical one.
             if (mAxisData == 0)
             {
-                return 0;
+                mAxisData = (float)Math.Pow(mBase, mMin);
             }
 
             float tmpDeltaAxis;

@@ -14,10 +14,11 @@ namespace RaltaLia.Windows.GuiComponents
 		#region Methods
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			// The bitmap is created once, at the size of the first paint; later client-size
-			// changes do not resize it. The drawing context is made again for each paint.
-			if(mImage == null)
+			// The bitmap is made again whenever the client size has changed since the last paint,
+			// so it is never stretched. The drawing context is made again for each paint.
+			if(mImage == null || mImage.Size != ClientSize)
 			{
+				if(mImage != null) mImage.Dispose();
 				mImage = new Bitmap(ClientSize.Width, ClientSize.Height);
 			}
 			mGraphicContext = Graphics.FromImage(mImage);
