@@ -62,6 +62,9 @@ namespace RaltaLia.Net
 					// Mis à jour du total de données reçues
 					mArgs[mCbu].ByteCount += bytesReceived;
 
+					// A full buffer waits for the handler, so that no receive of zero bytes is posted
+					while(mCwOffset + bytesReceived == mReceiveBuffer[mCbu].Length && !mRcvHdlrReady) { Thread.Sleep(1); }
+
 					// Vérifier si le gestionnaire de réception est libre
 					lock(this) { if(mRcvHdlrReady) { mustNotify = true; } }
 
@@ -269,12 +272,9 @@ namespace RaltaLia.Net
 			// Extraire la socket des paramètres du callback
 			Socket sck = (Socket)ar.AsyncState;
 
-			// Vérification de la connection
-			if(!sck.Connected) return;
-
 			try
 			{
-				// Termine l'appel asynchrone
+				// Termine l'appel asynchrone; a failed connection throws here and is reported
 				sck.EndConnect(ar);
 
 				// Évènement de connection réussie

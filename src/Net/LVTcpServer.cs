@@ -221,6 +221,8 @@ namespace RaltaLia.Net
 			}
 			else
 			{
+				// The refused connection is closed, so that it does not stay open
+				clientSocket.Close();
 				mErrorHandler(this,new Exception("Maximum clients count exceeded!"));
 			}
 		}
@@ -244,7 +246,9 @@ namespace RaltaLia.Net
 		private void OnEndSend(IAsyncResult ar)
 		{
 			Socket c = (Socket)ar.AsyncState;
-			c.EndSend(ar);
+			// A client that is gone ends the send with an error, reported as the other errors are
+			try { c.EndSend(ar); }
+			catch(Exception e) { mErrorHandler(this,e); }
 		}
 
 		#endregion

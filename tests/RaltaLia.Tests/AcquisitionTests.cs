@@ -192,6 +192,10 @@ namespace RaltaLia.Tests
 			byte[] atServer = null, atClient = null;
 			ManualResetEvent serverGot = new ManualResetEvent(false), clientGot = new ManualResetEvent(false);
 			ManualResetEvent connected = new ManualResetEvent(false), disconnected = new ManualResetEvent(false);
+			// A connection that nothing answers is reported to the error handler.
+			ManualResetEvent refused = new ManualResetEvent(false);
+			new LVTcpClient(64, (tcp, e) => { }, (tcp, e) => refused.Set()).Connect("127.0.0.1", port);
+			Assert.True(refused.WaitOne(2000));
 			LVTcpServer server = new LVTcpServer(1,
 				(tcp, e) => { atServer = e.DataBuffer.Take(e.ByteCount).ToArray(); serverGot.Set(); },
 				socket => { }, (tcp, e) => { });
@@ -211,10 +215,41 @@ namespace RaltaLia.Tests
 			server.Send(server.Clients, new byte[] { 4, 5 });
 			Assert.True(clientGot.WaitOne(2000));
 			Assert.Equal(new byte[] { 4, 5 }, atClient);
+			// A second client is over the server's maximum of one: its connection is closed.
+			ManualResetEvent overClosed = new ManualResetEvent(false);
+			LVTcpClient over = new LVTcpClient(64, (tcp, e) => { }, (tcp, e) => { });
+			over.Disconnected += delegate { overClosed.Set(); };
+			over.Connect("127.0.0.1", port);
+			Assert.True(overClosed.WaitOne(2000));
 
 			server.Stop();
 			Assert.True(disconnected.WaitOne(2000));
 			Assert.False(server.IsRunning);
+		}
+
+		[Fact]
+		public void TcpClientWithItsHandlerBusyWaitsWhenItsBufferIsFull()
+		{
+			int port = LVTcpBase.FindAvailablePort();
+			List<byte> got = new List<byte>();
+			Exception error = null;
+			ManualResetEvent connected = new ManualResetEvent(false);
+			LVTcpServer server = new LVTcpServer(1, (tcp, e) => { }, socket => connected.Set(), (tcp, e) => { });
+			server.Start("127.0.0.1", port);
+			LVTcpClient client = new LVTcpClient(4,
+				(tcp, e) => { lock (got) got.AddRange(e.DataBuffer.Take(e.ByteCount)); Thread.Sleep(300); },
+				(tcp, e) => error = e);
+			client.Connect("127.0.0.1", port);
+			Assert.True(connected.WaitOne(2000));
+			server.Send(server.Clients, new byte[] { 1, 2 });
+			Thread.Sleep(100);
+			// These fill the second buffer while the handler still holds the first.
+			server.Send(server.Clients, new byte[] { 3, 4, 5, 6 });
+			for (int i = 0; i < 100 && got.Count < 6; i++)
+				Thread.Sleep(20);
+			Assert.Null(error);
+			lock (got) Assert.Equal(new byte[] { 1, 2, 3, 4, 5, 6 }, got);
+			server.Stop();
 		}
 
 		[Fact]
