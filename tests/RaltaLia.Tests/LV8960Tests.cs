@@ -198,7 +198,8 @@ namespace RaltaLia.Tests
 				LV8960Controller ctl = (LV8960Controller)typeof(LVEmsDaiController).GetField("_8960Controller", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(b.C);
 				ctl.Set8960WtType(LVEms8960.WindTurbineType.Typical2);
 				ctl.Set8960WtGearRatio(5);
-				typeof(LV8960Controller).GetField("instantSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctl, 1000f);
+				FieldInfo speed = typeof(LV8960Controller).GetField("instantSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
+				speed.SetValue(ctl, 1000f);
 				MethodInfo step = typeof(LV8960Controller).GetMethod("CalculTorqueFromSpeed", BindingFlags.NonPublic | BindingFlags.Instance);
 				FieldInfo torque = typeof(LV8960Controller).GetField("instantTorque", BindingFlags.NonPublic | BindingFlags.Instance);
 				step.Invoke(ctl, null);
@@ -210,11 +211,11 @@ namespace RaltaLia.Tests
 				// times the speed gives a fifth of the ungeared torque.
 				ctl.Set8960WtType(LVEms8960.WindTurbineType.Typical3);
 				ctl.Set8960WtGearRatio(1);
-				typeof(LV8960Controller).GetField("instantSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctl, 955f);
+				speed.SetValue(ctl, 955f);
 				step.Invoke(ctl, null);
 				float ungeared = (float)torque.GetValue(ctl);
 				ctl.Set8960WtGearRatio(5);
-				typeof(LV8960Controller).GetField("instantSpeed", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(ctl, 4775f);
+				speed.SetValue(ctl, 4775f);
 				step.Invoke(ctl, null);
 				Assert.Equal(ungeared / 5, (float)torque.GetValue(ctl), 4);
 			}
